@@ -1,0 +1,64 @@
+using System.Collections;
+using System.Collections.Generic;
+using Sfs2X.Protocol.Serialization;
+
+namespace com.gardedex.mma.shared.data
+{
+	public class TrainingsCollection : SerializableSFSType
+	{
+		public TrainingsCollection()
+		{
+		}
+		
+		private ArrayList trainings;
+		public ArrayList Trainings {
+			get {return trainings;}
+			set {trainings = value;}
+		}
+		
+		private Dictionary<int,TrainingData> trainingsDict = new Dictionary<int,TrainingData>();
+		
+		public void SetDictionary()
+		{
+			trainingsDict.Clear();
+			for (int i=0; i<trainings.Count; i++)
+			{
+				TrainingData textData = (TrainingData)trainings[i];
+				trainingsDict.Add(textData.TrainingId, textData);
+			}
+		}
+		
+		public int TrainingsCount
+		{
+			get {return trainings.Count;}
+		}
+		
+		public int TrainingsDictCount
+		{
+			get {return trainingsDict.Count;}
+		}
+		
+		public TrainingData GetTrainingByIdx(int idx)
+		{
+			return (TrainingData)trainings[idx];
+		}
+		
+		public TrainingData GetTrainingFromDictionary(int idx)
+		{
+			return trainingsDict[idx];
+		}
+		
+		public void AddTrainings(ArrayList newTrainings)
+		{
+			trainings.AddRange(newTrainings);
+			for (int i=0; i<newTrainings.Count; i++)
+			{
+				TrainingData textData = (TrainingData)newTrainings[i];
+				if (!trainingsDict.ContainsKey(textData.TrainingId))
+				{
+					trainingsDict.Add(textData.TrainingId, textData);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MatchOpponentTutorial : ScreenTutorial
+{
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

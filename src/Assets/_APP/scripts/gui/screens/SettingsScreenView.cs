@@ -1,0 +1,64 @@
+using UnityEngine;
+
+public class SettingsScreenView : View
+{
+	private SettingsScreenController _controller;
+
+	[SerializeField]
+	private UIButton _createAccountButton;
+
+	[SerializeField]
+	private UILabel _languageLabel;
+
+	[SerializeField]
+	private GameObject _credits;
+
+	[SerializeField]
+	private TweenPosition _dravetro;
+
+	private string language;
+	private string oldLanguage;
+
+	public SwitchButtonScript switchScript;
+
+	public override void UpdateView()
+	{
+		switchScript.IsEnabled = Gina.Instance.IsShortLog;		
+		OnEnable();
+	}
+
+	private void OnEnable()
+	{
+		language = PlayerPrefs.GetString("Language", "ENG");
+		oldLanguage = language;
+	}
+
+	public void CloseSettings()
+	{
+        NGUITools.SetActive(this.gameObject, false);
+
+		// Show error message
+		if (oldLanguage != language)
+			Gina.GetInstance().mainScene.ShowErrorMessage(Localization.Get("MET_TEXT_CHANGE_LANGUAGE_INFO"), ErrorScreenController.OnOkOnlyButtonClick, null, null, null);
+	}
+
+	public void NextLanguage()
+	{
+		language = (language == "ENG") ? "RUS" : "ENG";
+		_languageLabel.text = language;
+
+		PlayerPrefs.SetString("Language", language);
+
+	}
+
+	public void ShowCredits()
+	{
+		NGUITools.SetActive(_credits, true);
+	}
+
+	public void HideCredits()
+	{
+		_dravetro.ResetToBeginning();
+		NGUITools.SetActive(_credits, false);
+	}
+}

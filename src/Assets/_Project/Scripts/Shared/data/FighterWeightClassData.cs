@@ -1,0 +1,66 @@
+using Sfs2X.Protocol.Serialization;
+
+namespace com.gardedex.mma.shared.data
+{
+    public class FighterWeightClassData : SerializableSFSType
+    {
+        #region fields
+        private BaseAttribsHandlerData attribs;
+        private BaseAttribsHandlerData maxAttribs;
+        private int weightClassId;
+        private string name;
+
+        private float maxEnergy;
+        private float maxTime;
+        private float maxHealth;
+        #endregion
+
+
+        #region constructor
+
+        public FighterWeightClassData()
+        {
+        }
+
+        #endregion
+
+        #region getters and setters
+
+        public int WeightClassId
+        {
+            get { return weightClassId; }
+            set { weightClassId = value; }
+        }
+
+        public string Name {
+            get { return name; }
+            set { name = value; }
+        }
+
+        public float MaxEnergy {
+            get { return maxEnergy; }
+            set { maxEnergy = value; }
+        }
+
+        public float MaxTime {
+            get { return maxTime; }
+            set { maxTime = value; }
+        }
+
+        public float MaxHealth {
+            get { return maxHealth; }
+            set { maxHealth = value; }
+        }
+
+        public BaseAttribsHandlerData Attribs {
+            get { return attribs; }
+            set { attribs = value; }
+        }
+
+        public BaseAttribsHandlerData MaxAttribs {
+            get { return maxAttribs; }
+            set { maxAttribs = value; }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class StyleSelection : AvatarSelection
+{
+	public StyleSelection()
+    {
+	
+	}
+
+    public void SetData( string styleName, int styleId )
+    {
+        this.name = styleId.ToString();
+        string styleIconPath = "Graphics/Styles/" + styleName;
+        Gina.GetInstance().SetTexture( _texture, styleIconPath);
+    }
+
+    public void SetData( int coachId )
+    {
+        this.name = coachId.ToString();
+
+        coachId = (coachId % 4) + 1;
+        string styleIconPath = "Graphics/Coaches/Coach_" + (coachId);
+        Gina.GetInstance().SetTexture( _texture, styleIconPath);
+    }
+
+    public void Enable(bool activate)
+    {
+        base.Enable(activate);
+    }
+}

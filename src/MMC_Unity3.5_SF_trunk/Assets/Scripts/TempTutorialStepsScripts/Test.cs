@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class Test : MonoBehaviour
+{
+
+    public void OnEnable()
+    {
+    }
+
+	public void OnDisable()
+    {
+	}
+}

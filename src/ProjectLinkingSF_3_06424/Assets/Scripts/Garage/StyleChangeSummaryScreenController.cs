@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class StyleChangeSummaryScreenController : MonoBehaviour {
+	
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
