@@ -83,7 +83,7 @@ public class Gina : MonoBehaviour {
     public bool IsShortLog;
 	public ShopItemData[] tempShopItems = null;
     public bool testNewScreen = false;
-    public delegate void ShowError(string message, int buttonMask, ErrorScreenController.OnButtonClick onOk, ErrorScreenController.OnButtonClick onCancel, ErrorScreenController.OnButtonClick onRetry);
+    public delegate void ShowError(string message, int buttonMask = ErrorScreenController.BUTTON_OK, ErrorScreenController.OnButtonClick onOk = null, ErrorScreenController.OnButtonClick onCancel = null, ErrorScreenController.OnButtonClick onRetry = null);
     public ShowError showError = null;
     public InternetConnectionChecker internetChecker;
     float timerValue = 0.0f;
@@ -607,7 +607,7 @@ public class Gina : MonoBehaviour {
         texture.keepAspectRatio = tempRatioSource;
     }
 
-    public void ResizeAspectRatio(UITexture texture, bool ratioOnly) {
+    public void ResizeAspectRatio(UITexture texture, bool ratioOnly = true) {
         float newAspectRatio = (float)texture.mainTexture.width / (float)texture.mainTexture.height;
         texture.aspectRatio = newAspectRatio;
     }

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Dravetro.Unity.Network.Client;
+using SmartFoxWrapper = Dravetro.Unity.Network.Client.SmartFoxWrapper;
 
 public class InternetConnectionChecker : MonoBehaviour
 {

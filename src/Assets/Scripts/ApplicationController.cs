@@ -11,7 +11,7 @@ public abstract class ApplicationController : MonoBehaviour
     public abstract void GoToTraining();
     public abstract void GoToCreateFighter(GameData gd);
 
-    public abstract void ShowErrorMessage(string message, int buttonMask, ErrorScreenController.OnButtonClick onOk, ErrorScreenController.OnButtonClick onCancel, ErrorScreenController.OnButtonClick onRetry);
+    public abstract void ShowErrorMessage(string message, int buttonMask = ErrorScreenController.BUTTON_OK, ErrorScreenController.OnButtonClick onOk = null, ErrorScreenController.OnButtonClick onCancel = null, ErrorScreenController.OnButtonClick onRetry = null);
 
     public virtual void Update()
     {

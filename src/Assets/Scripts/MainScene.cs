@@ -721,10 +721,10 @@ public class MainScene : ApplicationController
 		_startScreenController.GetView().LockInput(lockView);
 	}
 
-	public override void ShowErrorMessage(string message, int buttonMask, 
-	                             ErrorScreenController.OnButtonClick onOk, 
-	                             ErrorScreenController.OnButtonClick onCancel,
-	                             ErrorScreenController.OnButtonClick onRetry)
+	public override void ShowErrorMessage(string message, int buttonMask = ErrorScreenController.BUTTON_OK, 
+	                             ErrorScreenController.OnButtonClick onOk = null, 
+	                             ErrorScreenController.OnButtonClick onCancel = null,
+	                             ErrorScreenController.OnButtonClick onRetry = null)
 	{
 		if(message.Contains(Gina.TimeoutText))//timeout
 		{

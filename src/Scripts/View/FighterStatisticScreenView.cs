@@ -39,6 +39,7 @@ public class FighterStatisticScreenView : View
 	#endregion gym
 
 	#region tabs
+	public enum Tabs { Stats }
 	public List<Tab> _tabs;
 	#endregion tabs
 
@@ -250,16 +251,16 @@ public class FighterStatisticScreenView : View
 	private void CheckTutorials()
 	{
 		if (_LevelUpTutorial != null && _gina.selectedFighter.LevelPoints != 0 && _gina.selectedFighter.Level >= 2 &&
-		    (_gina.loggedPlayer.Tutorial & (int)com.gardedex.mma.shared.Tutorial.Tutorials.ADD_STATS) !=
-		    (int)com.gardedex.mma.shared.Tutorial.Tutorials.ADD_STATS)
+		    (_gina.loggedPlayer.Tutorial & (int)Tutorial.Tutorials.ADD_STATS) !=
+		    (int)Tutorial.Tutorials.ADD_STATS)
 		{
 			_LevelUpTutorial.SetAlreadyPlayed(false);
 			_LevelUpTutorial.PlayTutorialOnce();
 			return;
 		}
 		if (_GroupTutorial != null && _gina.selectedFighter.Level > 9 &&
-		    (_gina.loggedPlayer.Tutorial & (int)com.gardedex.mma.shared.Tutorial.Tutorials.FIRST_GROUP_FIGHT) !=
-		    (int)com.gardedex.mma.shared.Tutorial.Tutorials.FIRST_GROUP_FIGHT)
+		    (_gina.loggedPlayer.Tutorial & (int)Tutorial.Tutorials.FIRST_GROUP_FIGHT) !=
+		    (int)Tutorial.Tutorials.FIRST_GROUP_FIGHT)
 		{
 			_GroupTutorial.SetAlreadyPlayed(false);
 			_GroupTutorial.PlayTutorialOnce();

@@ -28,7 +28,7 @@ public class HomeScreenController : Controller
 		_view.Init();
 	}
 
-	public override View GetView()
+	public override HomeScreenView GetView()
 	{
 		return _view;
 	}

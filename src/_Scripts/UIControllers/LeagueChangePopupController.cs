@@ -62,7 +62,7 @@ public class LeagueChangePopupController : Controller
         string description = Localization.Get("FB_Share_05");
         description = _gina.ReplaceFirst(description, " X", " " + _gina.selectedFighter.Name);
 
-        if (_leagueType == com.gardedex.mma.shared.data.FightData.FightLeague.Legal)
+        if (_leagueType == com.gardedex.mma.shared.data.FightData.FightLeague.LEGAL)
         {
             description = _gina.ReplaceFirst(description, " X", " " + _gina.GameData.GetLegalLeagueFromDictionary(_newLeagueId).Name);
             apiParameters.Add("picture", "http://gamestudio.example/facebookimages/legalleague" + _newLeagueId + ".png");
@@ -82,7 +82,7 @@ public class LeagueChangePopupController : Controller
 
     public static string GetLeagueNameById(int id)
     {
-        if (Gina.GetInstance().OurMerchandise == Merchandise.Leet)
+        if (Gina.GetInstance().OurMerchandise == Gina.Merchandise.LorsaRen)
         {
             switch (id)
             {
@@ -101,7 +101,7 @@ public class LeagueChangePopupController : Controller
 
     public static string GetLeagueLockitKeyById(int id)
     {
-        if (Gina.GetInstance().OurMerchandise == Merchandise.Leet)
+        if (Gina.GetInstance().OurMerchandise == Gina.Merchandise.LorsaRen)
         {
             switch (id)
             {

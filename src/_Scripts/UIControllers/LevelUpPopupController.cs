@@ -53,7 +53,7 @@ public class LevelUpPopupController : Controller
         {
         }
 
-        _gina.mainScene.SetStatisticScreenTab((int)StatisticScreenView.Tabs.Stats);
+        _gina.mainScene.SetStatisticScreenTab((int)FighterStatisticScreenView.Tabs.Stats);
         ((MainScene)_app).GoToFighterInfo(Gina.Instance.selectedFighter);
 
         NGUITools.SetActive(this.gameObject, false);

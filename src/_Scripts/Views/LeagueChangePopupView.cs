@@ -35,7 +35,7 @@ public class LeagueChangePopupView : View, IFacebookView
         int leagueId = _controller.GetNewLeagueId();
         FightData.FightLeague leagueType = _controller.GetLeagueType();
 
-        if (leagueType == FightData.FightLeague.Legal)
+        if (leagueType == FightData.FightLeague.LEGAL)
         {
             _leagueLogoSprite.spriteName = "LegalLeague_0" + leagueId;
         }
@@ -48,7 +48,7 @@ public class LeagueChangePopupView : View, IFacebookView
         if (advancment)
         {
             _popupTitleLabel.text = Localization.Get("MET_TEXT_PROMOTION");
-            if (leagueType == FightData.FightLeague.Legal)
+            if (leagueType == FightData.FightLeague.LEGAL)
             {
                 _leagueChangeLabel.text = Localization.Get("MET_TEXT_" + LeagueChangePopupController.GetLeagueLockitKeyById(leagueId) + "_PROMOTION");
             }
@@ -62,7 +62,7 @@ public class LeagueChangePopupView : View, IFacebookView
         else
         {
             _popupTitleLabel.text = Localization.Get("MET_TEXT_DEGRADATION");
-            if (leagueType == FightData.FightLeague.Legal)
+            if (leagueType == FightData.FightLeague.LEGAL)
             {
                 _leagueChangeLabel.text = Localization.Get("MET_TEXT_" + LeagueChangePopupController.GetLeagueLockitKeyById(leagueId) + "_DROP");
             }

@@ -244,7 +244,7 @@ public class TrainingSelectionPanel : MonoBehaviour
 
         foreach (ActiveTrainingField field in _trainingsSlots)
         {
-            field.SetTrainingIcon(null);
+            field.SetTrainingIcon((string)null);
             field.SetActiveDragDrop(false);
             field.slot.Clear();
         }
@@ -264,7 +264,7 @@ public class TrainingSelectionPanel : MonoBehaviour
             _trainingsSlots[i].SetActiveDragDrop(false);
 
             _trainingsSlots[i].slot.Clear();
-            _trainingsSlots[i].SetTrainingIcon(null);
+            _trainingsSlots[i].SetTrainingIcon((string)null);
         }
     }
 

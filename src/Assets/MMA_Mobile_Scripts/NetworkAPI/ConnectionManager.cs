@@ -85,7 +85,7 @@ public class ConnectionManager : MonoBehaviour
         _serverConnector.Logout();
     }
 
-    public void LoginUser(string login, string password, NoParametersDelegate onLoginHandler, View view = null)
+    public void LoginUser(string login, string password, NoParametersDelegate onLoginHandler = null, View view = null)
     {
         if (view != null)
         {

@@ -75,7 +75,7 @@ public class AtlasManager : MonoBehaviour
     public void LoadLeagueAtlas(Gina.Merchandise merchandise)
     {
         
-        if (merchandise == Gina.Merchandise.OurMMA)
+        if (merchandise == Gina.Merchandise.LorsaRen)
         {
             _ReferenceLeagueAtlas.replacement = _LorsaRenLeagueAtlas;
         }

@@ -80,7 +80,7 @@ public class MessageCenterScreenController : Controller
         else
         {
 
-            _ms.ShowErrorMessage("Couldn't get fight data\n" + response.Msg, ErrorScreenController.ErrorButtons.OK);
+            _ms.ShowErrorMessage("Couldn't get fight data\n" + response.Msg, ErrorScreenController.BUTTON_OK);
         }
 
     }
@@ -125,7 +125,7 @@ public class MessageCenterScreenController : Controller
         }
         else
         {
-            _ms.ShowErrorMessage("Couldn't clear all messages:\n" + response.Msg, ErrorScreenController.ErrorButtons.OK);
+            _ms.ShowErrorMessage("Couldn't clear all messages:\n" + response.Msg, ErrorScreenController.BUTTON_OK);
         }
     }
 
@@ -139,7 +139,7 @@ public class MessageCenterScreenController : Controller
         }
         else
         {
-            _ms.ShowErrorMessage("Couldn't set message as already read", ErrorScreenController.ErrorButtons.OK);
+            _ms.ShowErrorMessage("Couldn't set message as already read", ErrorScreenController.BUTTON_OK);
         }
     }
 

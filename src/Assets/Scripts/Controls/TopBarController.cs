@@ -68,7 +68,7 @@ public class TopBarController : Controller {
 		_view.UpdatePlayerLevel ();
 	}
 
-	public override View GetView ()
+	public override TopBarView GetView ()
 	{
 		return _view;
 	}

@@ -16,7 +16,7 @@ public class BoostersScreenController : Controller
 	
 	}
 
-	public override View GetView()
+	public override BoostersScreenView GetView()
 	{
 		return _view;
 	}

@@ -63,7 +63,7 @@ public class LeagueDescriptionPopupCaller : InfoPopupCaller
     }
     private string GetLegalLeagueNameById(int id)
     {
-        if(Gina.GetInstance().OurMerchandise == Globals.Merchandise.MMA){
+        if(Gina.GetInstance().OurMerchandise == Gina.Merchandise.LorsaRen){
             switch (id)
             {
                 case 1:

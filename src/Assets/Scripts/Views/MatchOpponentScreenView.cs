@@ -461,7 +461,7 @@ public class MatchOpponentScreenView : View
             {
                 if (t == tabToActivate)
                 {
-                    t.ActivateTab();
+                    t.ActivateTab(true);
                     _selectedTab = t;
                 }
                 else
@@ -495,7 +495,7 @@ public class MatchOpponentScreenView : View
                 SetSelectedOpponent(opponent);
                 if (opponent != null)
                 {
-                    opponent.Select();
+                    opponent.Select(true);
                     float scrollProgressbarSetValue = opponentsBar.FindIndex(x => x == opponent) / tabBarCount;
                     scrollProgressbarSetValue += scrollProgressbarSetValue / tabBarCount;
                     StartCoroutine(LateSetScrollPosition(_selectedTab, scrollProgressbarSetValue));

@@ -115,7 +115,7 @@ public class TransitionPanelScreenView : View {
 	}
 
 	public void SwitchMerchandise(Gina.Merchandise origin) {
-		if(origin == Gina.Merchandise.LORSAREN) {
+		if(origin == Gina.Merchandise.LorsaRen) {
 			_tweenLeft = _M1tweenLeft;
 			_tweenRight = _M1tweenRight;
 			NGUITools.SetActive(_BSAtweenLeft.gameObject, false);

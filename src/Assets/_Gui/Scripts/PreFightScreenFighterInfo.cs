@@ -67,11 +67,11 @@ public class PreFightScreenFighterInfo : MonoBehaviour
 			_playerWeightClassLabel.text = Localization.Get("Met_text_weight_name_0"+wcd.WeightClassId);
 		}
 
-		if(fd.FightType == FightTypes.LEGAL) {
-			_playerWinRatioLabel.text = fd.FighterA.LegalWinLossRecord.ToString(fd.FighterA.FighterId == fd.WinnerId, fd.Result == FightResults.DRAW);
+		if(fd.FightType == FightData.FightLeague.LEGAL) {
+			_playerWinRatioLabel.text = fd.FighterA.LegalWinLossRecord.ToString(fd.FighterA.FighterId == fd.WinnerId, fd.Result == (int)FightData.FightResult.DRAW);
 			_opponentWinRatioLabel.text  = fd.FighterB.LegalWinLossRecord.ToString();
 		}else {
-			_playerWinRatioLabel.text = fd.FighterA.IllegalWinLossRecord.ToString(fd.FighterA.FighterId == fd.WinnerId, fd.Result == FightResults.DRAW);
+			_playerWinRatioLabel.text = fd.FighterA.IllegalWinLossRecord.ToString(fd.FighterA.FighterId == fd.WinnerId, fd.Result == (int)FightData.FightResult.DRAW);
 			_opponentWinRatioLabel.text  = fd.FighterB.IllegalWinLossRecord.ToString();
 		}
 

@@ -340,7 +340,7 @@ class ActiveTrainingFieldTutorialStep : TutorialStep
             }
             if (_reward._amount > 0)
                 GiveReward();
-            if (_TutorialName != TutorialList.TutorialNames.none)
+            if (_TutorialName != Tutorial.Tutorials.None)
             {
                 Gina.Instance.tutorial.Set(_TutorialName);
             }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using com.gardedex.mma.shared.data;
 
 public class AnimatedFightSummary : MonoBehaviour {
    

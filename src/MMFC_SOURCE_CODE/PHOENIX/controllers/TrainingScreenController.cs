@@ -48,7 +48,7 @@ public class TrainingScreenController : Controller
         _cm = ConnectionManager.GetInstance();
     }
 
-    public override View GetView()
+    public override TrainingScreenView GetView()
     {
         return _view;
     }

@@ -217,7 +217,7 @@ public class TrainerMetaScreenView : View
         {
             c.Select(false);
         }
-        slot.Select();
+        slot.Select(true);
         selectedSlot = slot;
     }
 

@@ -38,7 +38,7 @@ public class StartScreenView : View {
 	}
 	
 	private void Start() {		
-		if (Gina.GetInstance().OurMerchandise == MerchType.LorsaRen) {
+		if (Gina.GetInstance().OurMerchandise == Gina.Merchandise.LorsaRen) {
 			NGUITools.SetActive(_LorsaRenSprite.gameObject, true);
 		} else {
 			NGUITools.SetActive(_LorsaRenSprite.gameObject, false);
@@ -89,7 +89,7 @@ public class StartScreenView : View {
 			NGUITools.SetActive(_loginButton.gameObject, true);
 			NGUITools.SetActive(_createUserButton.gameObject, !activatePlayButton);
 
-			if (Gina.GetInstance().OurMerchandise == MerchType.LorsaRen) {
+			if (Gina.GetInstance().OurMerchandise == Gina.Merchandise.LorsaRen) {
 				_welcomeLabel.text = (Localization.Get("Met_Text_Welcome_Screen_M1_Msg"));
 			} else {
 				_welcomeLabel.text = (Localization.Get("Met_Text_Welcome_Screen_Msg"));

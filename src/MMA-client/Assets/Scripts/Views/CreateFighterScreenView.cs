@@ -257,7 +257,7 @@ public class CreateFighterScreenView : View
         _selectedTemplateScrollView.InstantCenterOn(null);
         _selectedTemplateScrollView.CreateBalls();
 
-        if (_chooseTypeTutorial != null && (_gina.loggedPlayer.Tutorial & Tutorial.Tutorials.CreateFighter) != Tutorial.Tutorials.CreateFighter)
+        if (_chooseTypeTutorial != null && ((Tutorial.Tutorials)_gina.loggedPlayer.Tutorial & Tutorial.Tutorials.CreateFighter) != Tutorial.Tutorials.CreateFighter)
             _chooseTypeTutorial.PlayTutorial();
     }
 
@@ -273,7 +273,7 @@ public class CreateFighterScreenView : View
         _weightClassScaleCenteredChild.InstantCenterOn(null);
         _weightClassScaleCenteredChild.CreateBalls();
 
-        if (_weightClassTutorial != null && (_gina.loggedPlayer.Tutorial & Tutorial.Tutorials.CreateFighter) != Tutorial.Tutorials.CreateFighter)
+        if (_weightClassTutorial != null && ((Tutorial.Tutorials)_gina.loggedPlayer.Tutorial & Tutorial.Tutorials.CreateFighter) != Tutorial.Tutorials.CreateFighter)
             _weightClassTutorial.PlayTutorial();
     }
 
@@ -518,12 +518,12 @@ public class CreateFighterScreenView : View
     #region Tutorials
 
     public override void OnTutorial(bool display, Tutorial.Tutorials tutorial) {
-        if (_chooseSexTutorial != null && (_gina.loggedPlayer.Tutorial & Tutorial.Tutorials.CreateFighter) != Tutorial.Tutorials.CreateFighter)
+        if (_chooseSexTutorial != null && ((Tutorial.Tutorials)_gina.loggedPlayer.Tutorial & Tutorial.Tutorials.CreateFighter) != Tutorial.Tutorials.CreateFighter)
             _chooseSexTutorial.PlayTutorial();
     }
 
     public void CheckTutorials() {
-        if (_chooseSexTutorial != null && (_gina.loggedPlayer.Tutorial & Tutorial.Tutorials.CreateFighter) != Tutorial.Tutorials.CreateFighter)
+        if (_chooseSexTutorial != null && ((Tutorial.Tutorials)_gina.loggedPlayer.Tutorial & Tutorial.Tutorials.CreateFighter) != Tutorial.Tutorials.CreateFighter)
             _chooseSexTutorial.PlayTutorial();
     }
     #endregion

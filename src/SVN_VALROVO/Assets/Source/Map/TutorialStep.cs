@@ -190,7 +190,7 @@ public class TutorialStep : MonoBehaviour
         }
     }
 
-    public void Init(ScreenTutorial screenTutorial)
+    public void Init(ScreenTutorial screenTutorial = null)
     {
         if (!_initialized)
         {

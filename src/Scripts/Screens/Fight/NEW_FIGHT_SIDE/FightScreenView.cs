@@ -409,7 +409,7 @@ public class FightScreenView : View
 				string what = string.Empty;
 				string where = string.Empty;
 				bool onTheGround = hit.OnTheGround;
-				string roundTexts = _controller.GetFightLogTextGenerator().GetHitLogText(hit, onTheGround, attacker, defender, attackerColor, defenderColor, lastHit, (FightData.FightResult)fd.Result, out what, out where);
+				string roundTexts = _controller.GetFightLogTextGenerator().GetHitLogText(hit, onTheGround, attacker, defender, attackerColor, defenderColor, lastHit, (FightData.FightResult)fd.Result, ref what, ref where);
 				string roundText = string.Empty;
 				if (fd.League == 1)
 				{

@@ -10,8 +10,8 @@ namespace com.gardedex.mma.shared.data
 		{
 		}
 		
-		private ArrayList trainings;
-		public ArrayList Trainings {
+		private List<TrainingData> trainings;
+		public List<TrainingData> Trainings {
 			get {return trainings;}
 			set {trainings = value;}
 		}
@@ -48,7 +48,7 @@ namespace com.gardedex.mma.shared.data
 			return trainingsDict[idx];
 		}
 		
-		public void AddTrainings(ArrayList newTrainings)
+		public void AddTrainings(List<TrainingData> newTrainings)
 		{
 			trainings.AddRange(newTrainings);
 			for (int i=0; i<newTrainings.Count; i++)

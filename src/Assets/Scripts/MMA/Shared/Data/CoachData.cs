@@ -9,7 +9,7 @@ namespace com.gardedex.mma.shared.data
     public class CoachData : SerializableSFSType
     {
         private ArrayList stylesAssignments;
-        private ArrayList trainings;
+        private List<TrainingData> trainings;
         private int coachId;
         private int martialArtGroupId;
         private String name;
@@ -65,7 +65,7 @@ namespace com.gardedex.mma.shared.data
             set { stylesAssignments = value; }
         }
 
-        public ArrayList Trainings
+        public List<TrainingData> Trainings
         {
             get { return trainings; }
             set { trainings = value; }

@@ -61,11 +61,11 @@ public class MessagePopupController : MonoBehaviour
 	{
 		if (response.IsOK)
 		{
-			_gina.showError("Message Send: ", ErrorScreenController.OnOkOnlyButtonClick, null, null, null);
+			_gina.showError("Message Send: ", ErrorScreenController.BUTTON_OK, null, null, null);
 		}
 		else
 		{
-			_gina.showError("Message NOT Send: " + response.Msg, ErrorScreenController.OnOkOnlyButtonClick, null, null, null);
+			_gina.showError("Message NOT Send: " + response.Msg, ErrorScreenController.BUTTON_OK, null, null, null);
 		}
 	}
 

@@ -110,7 +110,7 @@ public class MoneyShopScreenController : Controller
 		}
 		else
 		{
-			_ms.ShowErrorMessage("Cannot buy item:\n" + response.Msg, ErrorScreenController.OnOkOnlyButtonClick, null, null, null);
+			_ms.ShowErrorMessage("Cannot buy item:\n" + response.Msg, ErrorScreenController.BUTTON_OK, null, null, null);
 		}
 		_item = null;
 		_view.LockInput(false);

@@ -104,7 +104,7 @@ public class SettingsScreenController : Controller
         }
         else
         {
-            _ms.ShowErrorMessage("Cannot buy item:\n" + response.Msg, ErrorScreenController.OnOkOnlyButtonClick, null, null, null);
+            _ms.ShowErrorMessage("Cannot buy item:\n" + response.Msg, ErrorScreenController.BUTTON_OK, null, null, null);
         }
         _view.LockInput(false);
 	}   

@@ -39,7 +39,7 @@ public class SettingsScreenView : View
 
 		// Show error message
 		if (oldLanguage != language)
-			Gina.GetInstance().mainScene.ShowErrorMessage(Localization.Get("MET_TEXT_CHANGE_LANGUAGE_INFO"), ErrorScreenController.OnOkOnlyButtonClick, null, null, null);
+			Gina.GetInstance().mainScene.ShowErrorMessage(Localization.Get("MET_TEXT_CHANGE_LANGUAGE_INFO"), ErrorScreenController.BUTTON_OK, null, null, null);
 	}
 
 	public void NextLanguage()

@@ -95,7 +95,7 @@ public class ShopScreenController : Controller
 		}
 		else
 		{
-			_ms.ShowErrorMessage("Cannot buy item:\n" + response.Msg, ErrorScreenController.OnOkOnlyButtonClick, null, null, null);
+			_ms.ShowErrorMessage("Cannot buy item:\n" + response.Msg, ErrorScreenController.BUTTON_OK, null, null, null);
 		}
 		_item = null;
 	}

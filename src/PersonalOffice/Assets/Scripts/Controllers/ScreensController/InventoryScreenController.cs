@@ -32,7 +32,7 @@ public class InventoryScreenController : Controller {
         _view.PrepareItemBars(); //animations
     }
 
-    public override View GetView() {
+    public override InventoryScreenView GetView() {
         return _view;
     }
 

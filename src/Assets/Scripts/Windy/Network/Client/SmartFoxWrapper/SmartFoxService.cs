@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Dravetro.Unity.Network.Client.SmartFoxWrapper
 {
-    public interface IService
+    public interface IService : IDisposable
     {
         object Client {
             set;

@@ -66,7 +66,7 @@ public class TrainingScreenView : View {
     {
         foreach (var item in _activeTrainingFields)
         {
-            item.SetTrainingIcon(null);
+            item.SetTrainingIcon((string)null);
             item.SetActiveDragDrop(false);
             item.slot.Clear();
         }
@@ -297,7 +297,7 @@ public class TrainingScreenView : View {
 
     public void ResetActiveTraining(ActiveTrainingField field)
     {
-        field.SetTrainingIcon(null);
+        field.SetTrainingIcon((string)null);
         field.SetActiveDragDrop(false);
         field.slot.Clear();
         UpdateActiveTrainings();
@@ -474,7 +474,7 @@ public class TrainingScreenView : View {
         ClearTrainings();
         for (int i = 0; i < _activeTrainingFields.Count; i++)
         {
-            _activeTrainingFields[i].SetTrainingIcon(null);
+            _activeTrainingFields[i].SetTrainingIcon((string)null);
 
             if (i < combo.SlotsCollection.SlotsCount)
             {

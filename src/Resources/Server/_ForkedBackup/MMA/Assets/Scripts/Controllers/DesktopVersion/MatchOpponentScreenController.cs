@@ -33,7 +33,7 @@ public class MatchOpponentScreenController : Controller {
 	}
 	
 	#region Controller implementation 
-	public override View GetView(){
+	public override MatchOpponentScreenView GetView(){
 		return _view;
 	}
 	#endregion
@@ -83,14 +83,14 @@ public class MatchOpponentScreenController : Controller {
 			if(rr.IsOK){
 				
 			    _gina.selectedFighter.AllowIllegal = _gina.selectedFighter.AllowIllegal == 1?0:1;
-				_illegalFightBar.state = _gina.selectedFighter.GetAllowIllegal()?SetChallengeBar.State.DISABLE:SetChallengeBar.State.ENABLE;
+				_illegalFightBar.state = _gina.selectedFighter.GetAllowIllegal()?SetChallengeBar.State.NotSet:SetChallengeBar.State.Set;
 
 			}else if(rr.IsError){
-				_illegalFightBar.state = _gina.selectedFighter.GetAllowIllegal()?SetChallengeBar.State.ENABLE:SetChallengeBar.State.DISABLE;
+				_illegalFightBar.state = _gina.selectedFighter.GetAllowIllegal()?SetChallengeBar.State.Set:SetChallengeBar.State.NotSet;
 			}else{
 			
 				_ms.ShowErrorMessage(rr.Msg,
-				                     ErrorScreenController.ButtonVisible.OK,
+				                     ErrorScreenController.BUTTON_OK,
 				                     UnlockView,null,null);
 				
 				if(!_cm.connectionLost){					
@@ -142,7 +142,7 @@ public class MatchOpponentScreenController : Controller {
 				
 			}else{
 				_ms.ShowErrorMessage(rr.Msg,
-				                     ErrorScreenController.ButtonVisible.OK,
+				                     ErrorScreenController.BUTTON_OK,
 				                     UnlockView,null,null);
 				
 				if(!_cm.connectionLost){					
@@ -192,7 +192,7 @@ public class MatchOpponentScreenController : Controller {
 			_cm.RequestAction(afar,OnChallengeRequestHandler);
 		}
 		else{
-			_ms.ShowErrorMessage(Localization.Get("MET_TEXT_DONT_HAVE_MONYE_FOR_CHALLANGE"),ErrorScreenController.ButtonVisible.OK,_view.UnlockChallengeBar,null,null);
+			_ms.ShowErrorMessage(Localization.Get("MET_TEXT_DONT_HAVE_MONYE_FOR_CHALLANGE"),ErrorScreenController.BUTTON_OK,_view.UnlockChallengeBar,null,null);
 		}
 	}
 	
@@ -350,7 +350,7 @@ public class MatchOpponentScreenController : Controller {
 		}
 		else
 		{
-			_ms.ShowErrorMessage(rr.Msg,ErrorScreenController.ButtonVisible.OK,UnlockView,null,null);
+			_ms.ShowErrorMessage(rr.Msg,ErrorScreenController.BUTTON_OK,UnlockView,null,null);
 		}
 		
 		_ms.LockInput(false);
@@ -372,7 +372,7 @@ public class MatchOpponentScreenController : Controller {
 		}
 		else
 		{
-			_ms.ShowErrorMessage(rr.Msg,ErrorScreenController.ButtonVisible.OK,UnlockView,null,null);
+			_ms.ShowErrorMessage(rr.Msg,ErrorScreenController.BUTTON_OK,UnlockView,null,null);
 		}
 		
 		_ms.LockInput(false);

@@ -1,0 +1,7 @@
+namespace com.gardedex.mma.shared.vo
+{
+}
+
+namespace com.gardedex.mma.shared.data.prototype
+{
+}

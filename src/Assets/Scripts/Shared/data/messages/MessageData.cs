@@ -1,0 +1,7 @@
+namespace com.gardedex.mma.shared.data
+{
+	public interface MessageData
+	{
+		int MessageId { get; }
+	}
+}

@@ -1,0 +1,3 @@
+namespace Dravetro.Unity.Utils
+{
+}

@@ -1,0 +1,7 @@
+namespace com.gardedex.mma.shared.@params
+{
+}
+
+namespace com.gardedex.mma.shared.mathematics
+{
+}

@@ -1,0 +1,9 @@
+using System;
+using Sfs2X.Entities.Data;
+
+public class AddStyleAndTrainersRequest : PlayerActionRequest
+{
+    public AddStyleAndTrainersRequest() : base(typeof (AddStyleAndTrainersRequest))
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using Sfs2X.Entities.Data;
+
+public class FillWinLostRatioRequest : PlayerActionRequest
+{
+    public FillWinLostRatioRequest() : base(typeof (FillWinLostRatioRequest))
+    {
+    }
+}

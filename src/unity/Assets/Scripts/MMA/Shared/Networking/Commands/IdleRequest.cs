@@ -1,0 +1,18 @@
+using System;
+using Sfs2X.Entities.Data;
+
+public class IdleRequest : PlayerActionRequest
+{
+    private static String PLAYER_ID_PARAM = "playerId";
+
+    public IdleRequest(int playerId) : base(typeof (IdleRequest))
+    {
+        _sendObject.PutInt(PLAYER_ID_PARAM, playerId);
+    }
+
+    public override RequestResponse HandleResponse(ISFSObject response)
+    {
+        RequestResponse ret = new IdleResponse(response);
+        return ret;
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using Sfs2X.Entities.Data;
+
+public class RefreshDailyRewardRequest : PlayerActionRequest
+{
+    private static String DAILY_STATUS_PARAM = "dailyStatus";
+
+    public RefreshDailyRewardRequest(int dailyStatus) : base(typeof (RefreshDailyRewardRequest))
+    {
+        _sendObject.PutInt(DAILY_STATUS_PARAM, dailyStatus);
+    }
+
+    public override RequestResponse HandleResponse(ISFSObject response)
+    {
+        RequestResponse ret = new RefreshDailyRewardResponse(response);
+        return ret;
+    }
+}

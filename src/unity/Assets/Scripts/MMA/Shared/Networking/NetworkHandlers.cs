@@ -1,0 +1,3 @@
+namespace com.gardedex.mma.shared.network.handlers
+{
+}

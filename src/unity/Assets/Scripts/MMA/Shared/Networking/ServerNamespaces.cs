@@ -1,0 +1,11 @@
+namespace com.gardedex.mma.server.requests
+{
+}
+
+namespace com.gardedex.mma.server.responses
+{
+}
+
+namespace com.gardedex.mma.request
+{
+}

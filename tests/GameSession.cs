@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+
+// Starts the server stand-in and the game as the README does, types console commands and reads what `show` prints.
+public sealed class GameSession : IDisposable
+{
+	public const int Port = 9933;
+	static readonly string Dir = AppContext.BaseDirectory;
+
+	Process _server;
+	Process _game;
+	readonly BlockingCollection<string> _lines = new BlockingCollection<string>();
+	public readonly string PrefsFile;
+
+	public GameSession(string prefsFile = null, bool startServer = true)
+	{
+		PrefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "mma-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+		if (startServer)
+			StartServer();
+		StartGame();
+	}
+
+	public void StartServer()
+	{
+		_server = Launch("GameServer.dll", Port.ToString(), null);
+		var ready = new ManualResetEventSlim();
+		_server.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.StartsWith("listening on")) ready.Set(); };
+		_server.BeginOutputReadLine();
+		_server.BeginErrorReadLine();
+		if (!ready.Wait(TimeSpan.FromSeconds(30)))
+			throw new Exception("server stand-in did not start");
+	}
+
+	public void StopServer()
+	{
+		Kill(_server);
+		_server = null;
+	}
+
+	void StartGame()
+	{
+		_game = Launch("MMA.dll", "", PrefsFile);
+		_game.OutputDataReceived += (s, e) => { if (e.Data != null) _lines.Add(e.Data); };
+		_game.BeginOutputReadLine();
+		_game.BeginErrorReadLine();
+	}
+
+	static Process Launch(string dll, string args, string prefs)
+	{
+		var psi = new ProcessStartInfo("dotnet", Path.Combine(Dir, dll) + " " + args)
+		{
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+			UseShellExecute = false,
+			WorkingDirectory = Dir,
+		};
+		if (prefs != null)
+			psi.Environment["MMA_PLAYERPREFS"] = prefs;
+		var p = Process.Start(psi);
+		p.ErrorDataReceived += (s, e) => { };
+		return p;
+	}
+
+	public void Type(string command)
+	{
+		_game.StandardInput.WriteLine(command);
+		_game.StandardInput.Flush();
+	}
+
+	/// <summary>Types `show` and returns what it printed, up to the closing `--`.</summary>
+	public string Show()
+	{
+		Type("show");
+		var sb = new StringBuilder();
+		string line;
+		while (_lines.TryTake(out line, TimeSpan.FromSeconds(30)))
+		{
+			if (line == "--")
+				return sb.ToString();
+			sb.AppendLine(line);
+		}
+		throw new Exception("no answer to show; got:\n" + sb);
+	}
+
+	/// <summary>Shows until the screen holds <paramref name="text"/>, or fails after the timeout.</summary>
+	public string ShowUntil(string text, double seconds = 20)
+	{
+		var until = DateTime.UtcNow.AddSeconds(seconds);
+		string screen = Show();
+		while (!screen.Contains(text) && DateTime.UtcNow < until)
+		{
+			Thread.Sleep(250);
+			screen = Show();
+		}
+		if (!screen.Contains(text))
+			throw new Exception("screen never showed \"" + text + "\":\n" + screen);
+		return screen;
+	}
+
+	public void Quit()
+	{
+		if (_game == null) return;
+		try { Type("quit"); _game.WaitForExit(10000); } catch (Exception) { }
+		Kill(_game);
+		_game = null;
+	}
+
+	/// <summary>Quits the game and starts it again with the same PlayerPrefs file.</summary>
+	public void Restart()
+	{
+		Quit();
+		while (_lines.TryTake(out _)) { }
+		StartGame();
+	}
+
+	static void Kill(Process p)
+	{
+		if (p == null) return;
+		try { if (!p.HasExited) p.Kill(true); p.WaitForExit(5000); } catch (Exception) { }
+		p.Dispose();
+	}
+
+	public void Dispose()
+	{
+		Quit();
+		StopServer();
+		try { File.Delete(PrefsFile); } catch (Exception) { }
+	}
+}
