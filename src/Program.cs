@@ -1,6 +1,88 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+
+// The start: builds the scene that Unity would load (there is no scene file) and runs the player with its console.
 public static class Program
 {
 	public static void Main(string[] args)
 	{
+		GameObject root = new GameObject("Root");
+		GameObject gina = new GameObject("Gina(Singleton)");
+		gina.tag = "Gina";
+		Gina g = gina.AddComponent<Gina>();
+		g.gameVersion = 1.0f;
+		gina.AddComponent<ConnectionManager>().target = ConnectionManager.ConnectionTarget.Local;
+		g.soundManager = gina.AddComponent<SoundManager>();
+		gina.AddComponent<SoundsList>();
+		g.atlasManager = gina.AddComponent<AtlasManager>();
+		g.storeManager = gina.AddComponent<StoreManager>();
+		g.tutorial = gina.AddComponent<Tutorial>();
+		g.social = gina.AddComponent<SocialManager>();
+		g.internetChecker = gina.AddComponent<InternetConnectionChecker>();
+
+		MainScene ms = root.AddComponent<MainScene>();
+		g.mainScene = ms;
+		Screen(root, ms, "_startScreenObject", "StartScreen", typeof(StartScreenController), typeof(StartScreenView));
+		Screen(root, ms, "_homeScreenObject", "HomeScreen", typeof(HomeScreenController), typeof(HomeScreenView), typeof(HomeScreenTutorial));
+		Screen(root, ms, "_trainingScreenObject", "TrainingScreen", typeof(TrainingScreenController), typeof(TrainingScreenView));
+		Screen(root, ms, "_trainingSummaryScreenObject", "TrainingSummaryScreen", typeof(TrainingSummaryScreenController), typeof(TrainingSummaryScreenView));
+		Screen(root, ms, "_trainingInfoPopupObject", "TrainingInfoPopup", typeof(TrainingInfoPopupController), typeof(TrainingInfoPopupView));
+		Screen(root, ms, "_matchOpponentScreenObject", "MatchOpponentScreen", typeof(MatchOpponentScreenController), typeof(MatchOpponentScreenView), typeof(MatchOpponentTutorial));
+		Screen(root, ms, "_fightScreenObject", "FightScreen", typeof(FightScreenController), typeof(FightScreenView));
+		Screen(root, ms, "_fightSummaryScreenObject", "FightSummaryScreen", typeof(FightSummaryScreenController), typeof(FightSummaryScreenView));
+		Screen(root, ms, "_createFighterScreenObject", "CreateFighterScreen", typeof(CreateFighterScreenController), typeof(CreateFighterScreenView), typeof(CreateFighterScreenTutorial));
+		Screen(root, ms, "_errorScreenObject", "ErrorScreen", typeof(ErrorScreenController), typeof(ErrorScreenView));
+		Screen(root, ms, "_transitionPanelScreenObject", "TransitionPanelScreen", typeof(TransitionPanelScreenController), typeof(TransitionPanelScreenView));
+		Screen(root, ms, "_leagueChangePopupObject", "LeagueChangePopup", typeof(LeagueChangePopupController), typeof(LeagueChangePopupView));
+		Screen(root, ms, "_fighterStatisticScreenObject", "FighterStatisticScreen", typeof(FighterStatisticScreenController), typeof(FighterStatisticScreenView), typeof(FighterStatisticScreenTutorial));
+		Screen(root, ms, "_levelUpPopupObject", "LevelUpPopup", typeof(LevelUpPopupController), typeof(LevelUpPopupView));
+		Screen(root, ms, "_messageCenterPopupObject", "MessageCenterScreen", typeof(MessageCenterScreenController), typeof(MessageCenterScreenView));
+		Screen(root, ms, "_topBarObject", "TopBar", typeof(TopBarController), typeof(TopBarView));
+		Screen(root, ms, "_shopScreenObject", "ShopScreen", typeof(ShopScreenController), typeof(ShopScreenView));
+		Screen(root, ms, "_inventoryScreenObject", "InventoryScreen", typeof(InventoryScreenController), typeof(InventoryScreenView));
+		Screen(root, ms, "_moneyShopScreenObject", "MoneyShopScreen", typeof(MoneyShopScreenController), typeof(MoneyShopScreenView));
+		Screen(root, ms, "_dailyBonusScreenObject", "DailyBonusScreen", typeof(DailyBonusScreenController), typeof(DailyBonusScreenView));
+		Screen(root, ms, "_trainerMetaScreenObject", "TrainerMetaScreen", typeof(TrainerMetaScreenController), typeof(TrainerMetaScreenView));
+		Screen(root, ms, "_boostersScreenObject", "BoostersScreen", typeof(BoostersScreenController), typeof(BoostersScreenView));
+		Screen(root, ms, "_infoPopupScreenObject", "InfoPopupScreen", typeof(InfoPopupController), typeof(InfoPopupView));
+		Screen(root, ms, "_settingsScreenObject", "SettingsScreen", typeof(SettingsScreenController), typeof(SettingsScreenView));
+		Screen(root, ms, "_accountPopupObject", "AccountPopup", typeof(AccountPopupController), typeof(AccountPopupView));
+		Screen(root, ms, "_waitingIndicator", "WaitingIndicator", typeof(WaitingIndicatorController));
+		Set(ms, "_waitingIndicatorController", Child(root, "WaitingIndicator").GetComponent<WaitingIndicatorController>());
+		Child(root, "AdminScreen").AddComponent<AdminScreenController>();
+		Child(root, "MessagePopup").AddComponent<MessagePopupController>();
+		Child(root, "DailyMessagePopup").AddComponent<DailyMessagePopupController>();
+
+		Player.FillScene(root, gina);
+		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
+			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
+				Child(step.gameObject, "Panel").AddComponent<UIPanel>();
+		Player.LoadScene(root, gina);
+		Player.Run();
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		Transform t = parent.transform.FindChild(name);
+		if (t != null)
+			return t.gameObject;
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	// One screen object of MainScene: a child of Root carrying the screen's components.
+	static void Screen(GameObject root, MainScene ms, string field, string name, params Type[] components)
+	{
+		GameObject go = Child(root, name);
+		foreach (Type t in components)
+			go.AddComponent(t);
+		Set(ms, field, go);
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 	}
 }

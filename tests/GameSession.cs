@@ -8,7 +8,8 @@ using System.Threading;
 // Starts the server stand-in and the game as the README does, types console commands and reads what `show` prints.
 public sealed class GameSession : IDisposable
 {
-	public const int Port = 9933;
+	// The client's Local target (9933); MMA_SFS_PORT moves the server and the game's connection elsewhere.
+	public static readonly int Port = int.Parse(Environment.GetEnvironmentVariable("MMA_SFS_PORT") ?? "9933");
 	static readonly string Dir = AppContext.BaseDirectory;
 
 	Process _server;

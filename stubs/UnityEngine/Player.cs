@@ -38,12 +38,18 @@ namespace UnityEngine
 		// then wakes every active object (Awake on all, then OnEnable on all; Start comes before the first Update).
 		public static void LoadScene(params GameObject[] sceneRoots)
 		{
-			foreach (GameObject root in sceneRoots)
-				if (root != null) FillTree(root);
+			FillScene(sceneRoots);
 			loaded = true;
 			List<Behaviour> list = new List<Behaviour>();
 			foreach (GameObject go in SceneObjects(true)) AddBehaviours(go, list);
 			RefreshList(list);
+		}
+
+		// Only the fill of LoadScene, for a start that adds what the filled objects look up before they wake.
+		public static void FillScene(params GameObject[] sceneRoots)
+		{
+			foreach (GameObject root in sceneRoots)
+				if (root != null) FillTree(root);
 		}
 
 		// Marks a tree as a prefab asset: out of the scene, no messages; Instantiate/NGUITools.AddChild clone it into the scene.
@@ -485,6 +491,7 @@ namespace UnityEngine
 			foreach (FieldInfo f in SerializedFields(c.GetType()))
 			{
 				Type ft = f.FieldType;
+				if (f.GetValue(c) == null && SerializedDefault(ft, out object value)) { f.SetValue(c, value); continue; }
 				bool isGo = ft == typeof(GameObject), isTransform = ft == typeof(Transform);
 				bool isComp = !isGo && !isTransform && typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters && !IsEngineBase(ft) && !chain.Contains(ft);
 				if (!isGo && !isTransform && !isComp) continue;
@@ -504,6 +511,18 @@ namespace UnityEngine
 					if (!(nc is Transform)) Fill(nc, depth + 1, chain);
 				chain.RemoveAt(chain.Count - 1);
 			}
+		}
+
+		// As Unity deserializes them: a null serialized string, array, list or [Serializable] class is empty, not null.
+		static bool SerializedDefault(Type ft, out object value)
+		{
+			value = null;
+			if (ft == typeof(string)) value = "";
+			else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+			else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
+			else if (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
+				&& ft.Namespace != "System" && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null) value = Activator.CreateInstance(ft);
+			return value != null;
 		}
 
 		// ---------- Instantiate ----------
