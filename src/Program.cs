@@ -54,12 +54,108 @@ public static class Program
 		Child(root, "MessagePopup").AddComponent<MessagePopupController>();
 		Child(root, "DailyMessagePopup").AddComponent<DailyMessagePopupController>();
 
+		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
+		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
 				Child(step.gameObject, "Panel").AddComponent<UIPanel>();
 		Player.LoadScene(root, gina);
 		Player.Run();
+	}
+
+	// The transition panel: its tweens are the default merchandise's (LorsaRen) tweens, as Gina.SetMerchandise switches to them.
+	static void BuildTransitionPanelScreen(GameObject screen)
+	{
+		TransitionPanelScreenView view = screen.GetComponent<TransitionPanelScreenView>();
+		view._M1tweenLeft = view._tweenLeft = Child(screen, "_tweenLeft").AddComponent<TweenPosition>();
+		view._M1tweenRight = view._tweenRight = Child(screen, "_tweenRight").AddComponent<TweenPosition>();
+	}
+
+	// The create-fighter wizard: its four pages, the sex buttons, the template tabs with their avatar scrolls, the stat bars,
+	// the weight class scroll, and the buttons wired to the handlers the scene's buttons call.
+	static void BuildCreateFighterScreen(GameObject screen)
+	{
+		CreateFighterScreenController controller = screen.GetComponent<CreateFighterScreenController>();
+		CreateFighterScreenView view = screen.GetComponent<CreateFighterScreenView>();
+		Func<GameObject, string, MonoBehaviour[], string[], UIButton> button = (parent, name, targets, methods) =>
+		{
+			GameObject go = Child(parent, name);
+			go.AddComponent<UISprite>();
+			UIButton b = go.AddComponent<UIButton>();
+			for (int i = 0; i < targets.Length; i++)
+				b.onClick.Add(new EventDelegate(targets[i], methods[i]));
+			return b;
+		};
+		Func<GameObject, string, string, int, ScrollViewScaleCenteredChild> scroll = (parent, name, item, count) =>
+		{
+			GameObject go = Child(parent, name);
+			go.AddComponent<UIPanel>();
+			go.AddComponent<UICenterOnChild>();
+			ScrollViewScaleCenteredChild s = go.AddComponent<ScrollViewScaleCenteredChild>();
+			for (int i = 0; i < count; i++)
+			{
+				GameObject it = Child(go, item + i);
+				it.transform.localPosition = new Vector3(i * 200f, 0f, 0f);
+				it.AddComponent<TweenScale>();
+				GameObject content = Child(it, "Content");
+				if (item == "Avatar")
+					Set(it.AddComponent<AvatarSelection>(), "_texture", content.AddComponent<UITexture>());
+				else
+					content.AddComponent<UILabel>();
+			}
+			Set(s, "_ballController", Child(parent, name + "Balls").AddComponent<BallLabelController>());
+			return s;
+		};
+
+		GameObject[] pages = new GameObject[4];
+		for (int i = 0; i < pages.Length; i++)
+			pages[i] = Child(screen, "Page" + (i + 1));
+		Set(view, "_pages", pages);
+
+		button(pages[0], "FemaleButton", new MonoBehaviour[] { view }, new[] { "OnSexChooseClick" });
+		button(pages[0], "MaleButton", new MonoBehaviour[] { view }, new[] { "OnSexChooseClick" });
+		Set(view, "_page1NextButton", button(screen, "_page1NextButton", new MonoBehaviour[] { controller }, new[] { "GoToPage2" }));
+
+		var tabs = new System.Collections.Generic.List<Tab>();
+		var scrolls = new System.Collections.Generic.List<ScrollViewScaleCenteredChild>();
+		var avatarScrolls = new System.Collections.Generic.List<GameObject>();
+		foreach (string name in new[] { "EktomorphTab", "EndomorphTab", "MezomorphTab" })
+		{
+			Tab tab = button(pages[1], name, new MonoBehaviour[] { view }, new[] { "OnTemplateTabClick" }).gameObject.AddComponent<Tab>();
+			ScrollViewScaleCenteredChild s = scroll(tab.gameObject, "Avatars", "Avatar", 4);
+			tab.panelToActivate = s.GetComponent<UIPanel>();
+			Set(tab, "_spriteToActivate", Child(tab.gameObject, "_spriteToActivate").AddComponent<UISprite>());
+			tabs.Add(tab);
+			scrolls.Add(s);
+			avatarScrolls.Add(s.gameObject);
+		}
+		Set(view, "_tabs", tabs);
+		Set(view, "_scaleCenteredChild", scrolls);
+		Set(view, "_avatarsScroll", avatarScrolls);
+		GameObject stats = Child(pages[1], "Stats");
+		string[] statNames = { "Strength", "Dexterity", "Constitution", "Speed", "Grappling", "Health", "Energy", "Time",
+			"StandUpAttack", "StandUpDefence", "OnTheGroundAttack", "OnTheGroundDefence" };
+		StatisticBar[] bars = new StatisticBar[statNames.Length];
+		for (int i = 0; i < bars.Length; i++)
+		{
+			GameObject bar = Child(stats, statNames[i]);
+			Child(bar, "statBarValue").AddComponent<UILabel>();
+			bars[i] = bar.AddComponent<StatisticBar>();
+		}
+		Set(stats.AddComponent<StatListController>(), "_statBars", bars);
+		Set(view, "_Page2Stats", stats.GetComponent<StatListController>());
+		button(pages[1], "NextButton", new MonoBehaviour[] { controller }, new[] { "GoToPage3" });
+
+		ScrollViewScaleCenteredChild weightScroll = scroll(pages[2], "WeightClasses", "WeightClass", 3);
+		Set(view, "_weightClassScaleCenteredChild", weightScroll);
+		com.gardedex.mma.shared.model.WeightClassSelectionController weights = Child(pages[2], "WeightClassSelection").AddComponent<com.gardedex.mma.shared.model.WeightClassSelectionController>();
+		Set(weights, "_weightClassScroll", weightScroll);
+		Set(view, "_weightClassSelectionController", weights);
+		button(pages[2], "NextButton", new MonoBehaviour[] { view, controller }, new[] { "OnPage3NextClick", "GoToPage4" });
+
+		Set(view, "_transparentBackground", button(screen, "_transparentBackground", new MonoBehaviour[] { view }, new[] { "OnCancelSexChooseClick" }).gameObject);
+		Set(view, "_createFighterButton", button(screen, "_createFighterButton", new MonoBehaviour[] { controller }, new[] { "OnCreateFighterClick" }));
 	}
 
 	static GameObject Child(GameObject parent, string name)

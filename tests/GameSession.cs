@@ -103,6 +103,30 @@ public sealed class GameSession : IDisposable
 		return screen;
 	}
 
+	/// <summary>Creates a guest account and walks the create-fighter wizard (male, first template and avatar, second
+	/// weight class, <paramref name="name"/>) until the home screen shows the fighter.</summary>
+	public void CreateGuestWithFighter(string name)
+	{
+		const string screen = "Root/CreateFighterScreen/";
+		ShowUntil("button Root/StartScreen/_createUserButton");
+		Type("tap Root/StartScreen CreateGuestAccount");
+		ShowUntil("button " + screen + "Page1/MaleButton");
+		Type("tap " + screen + "Page1/MaleButton OnClick");
+		Type("tap " + screen + "_page1NextButton OnClick");
+		ShowUntil("button " + screen + "Page2/NextButton");
+		Type("wait 1");
+		Type("tap " + screen + "Page2/NextButton OnClick");
+		ShowUntil("button " + screen + "Page3/NextButton");
+		Type("wait 1");
+		Type("tap " + screen + "Page3/WeightClasses CenterOnNext");
+		Type("tap " + screen + "Page3/NextButton OnClick");
+		ShowUntil("input " + screen + "_fighterName: TEMP_name_01");
+		Type("wait 1");
+		Type("type " + screen + "_fighterName " + name);
+		Type("tap " + screen + "_createFighterButton OnClick");
+		ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: ");
+	}
+
 	public void Quit()
 	{
 		if (_game == null) return;
