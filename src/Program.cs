@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -56,6 +57,7 @@ public static class Program
 
 		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
+		BuildShopScreen(Child(root, "ShopScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -156,6 +158,104 @@ public static class Program
 
 		Set(view, "_transparentBackground", button(screen, "_transparentBackground", new MonoBehaviour[] { view }, new[] { "OnCancelSexChooseClick" }).gameObject);
 		Set(view, "_createFighterButton", button(screen, "_createFighterButton", new MonoBehaviour[] { controller }, new[] { "OnCreateFighterClick" }));
+	}
+
+	// The shop: the supplements, boosters and league items tabs with their item bars, the description icons, the buy button
+	// and its confirmation popup, the stat panel in its scroll view, the gym background's texture, the shop tutorial's items.
+	static void BuildShopScreen(GameObject screen)
+	{
+		ShopScreenView view = screen.GetComponent<ShopScreenView>();
+		screen.AddComponent<FakeShopItemsController>();
+		Set(view, "_tabs", ItemTabs(screen, view, 5));
+		Set(view, "_itemDescriptionIcons", Sprites(Child(screen, "_itemDescriptionIcons"), 3));
+		Set(view, "_confirmationPopup", WarningPanel(screen, "_confirmationPopup"));
+		Set(view, "_buyButton", Button(screen, "_buyButton", screen.GetComponent<ShopScreenController>(), "OnBuyItemClick"));
+		Set(view, "_mainStatPanel", StatPanel(screen));
+		Set(view, "_gymBackground", GymBackground(screen));
+	}
+
+	// The item category tabs of the shop and the inventory: a button each calling view.OnTabClick(tab), its panel holding the
+	// grid of item bars (each bar its own main button).
+	static List<Tab> ItemTabs(GameObject screen, MonoBehaviour view, int bars)
+	{
+		List<Tab> tabs = new List<Tab>();
+		foreach (string name in new[] { "SupplementsTab", "BoostersTab", "LeagueItemsTab" })
+		{
+			GameObject go = Child(screen, name);
+			go.AddComponent<UISprite>();
+			Tab tab = go.AddComponent<Tab>();
+			EventDelegate click = new EventDelegate(view, "OnTabClick");
+			click.parameters[0] = new EventDelegate.Parameter(tab, null);
+			go.AddComponent<UIButton>().onClick.Add(click);
+			Set(tab, "_spriteToActivate", Child(go, "_spriteToActivate").AddComponent<UISprite>());
+			GameObject items = Child(go, "Items");
+			tab.panelToActivate = items.AddComponent<UIPanel>();
+			UIScrollView scroll = items.AddComponent<UIScrollView>();
+			scroll.horizontalScrollBar = scroll.verticalScrollBar = Child(go, "ScrollBar").AddComponent<UIProgressBar>();
+			items.AddComponent<MyGrid>();
+			for (int i = 0; i < bars; i++)
+			{
+				GameObject bar = Child(items, "Item" + i);
+				bar.AddComponent<UISprite>();
+				bar.AddComponent<TweenScale>();
+				UIButton main = bar.AddComponent<UIButton>();
+				ItemBar ib = bar.AddComponent<ItemBar>();
+				Set(ib, "_mainButton", main);
+				Set(ib, "_boostIcons", Sprites(Child(bar, "_boostIcons"), 3));
+			}
+			tabs.Add(tab);
+		}
+		return tabs;
+	}
+
+	static UISprite[] Sprites(GameObject parent, int count)
+	{
+		UISprite[] sprites = new UISprite[count];
+		for (int i = 0; i < count; i++)
+			sprites[i] = Child(parent, "Icon" + i).AddComponent<UISprite>();
+		return sprites;
+	}
+
+	static UIButton Button(GameObject parent, string name, MonoBehaviour target, string method)
+	{
+		GameObject go = Child(parent, name);
+		go.AddComponent<UISprite>();
+		UIButton b = go.AddComponent<UIButton>();
+		b.onClick.Add(new EventDelegate(target, method));
+		return b;
+	}
+
+	// A WarningPanel: its first child is the popup it shows and hides, holding the buttons and labels.
+	static WarningPanel WarningPanel(GameObject parent, string name)
+	{
+		GameObject go = Child(parent, name);
+		GameObject popup = Child(go, "Popup");
+		WarningPanel panel = go.AddComponent<WarningPanel>();
+		foreach (string b in new[] { "okButton", "cancelButton", "bankButton" })
+		{
+			GameObject button = Child(popup, b);
+			button.AddComponent<UISprite>();
+			Set(panel, b, button.AddComponent<UIButton>());
+		}
+		foreach (string l in new[] { "okButtonText", "cancelButtonText", "bankButtonText", "messageLabel", "titleLabel" })
+			Set(panel, l, Child(popup, l).AddComponent<UILabel>());
+		return panel;
+	}
+
+	// The hp/energy/time panel (MainStatPanel) in the scroll view that its ShowHidePanel slides.
+	static MainStatPanel StatPanel(GameObject screen)
+	{
+		GameObject go = Child(screen, "_mainStatPanel");
+		go.AddComponent<UIScrollView>();
+		return go.AddComponent<MainStatPanel>();
+	}
+
+	// The gym background as the scene has it: showing the first gym's texture.
+	static UITexture GymBackground(GameObject screen)
+	{
+		UITexture texture = Child(screen, "_gymBackground").AddComponent<UITexture>();
+		texture.mainTexture = (Texture)Resources.Load("Graphics/Gyms/Gym_1");
+		return texture;
 	}
 
 	static GameObject Child(GameObject parent, string name)
