@@ -58,6 +58,7 @@ public static class Program
 		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
 		BuildShopScreen(Child(root, "ShopScreen"));
+		BuildMoneyShopScreen(Child(root, "MoneyShopScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -172,6 +173,20 @@ public static class Program
 		Set(view, "_buyButton", Button(screen, "_buyButton", screen.GetComponent<ShopScreenController>(), "OnBuyItemClick"));
 		Set(view, "_mainStatPanel", StatPanel(screen));
 		Set(view, "_gymBackground", GymBackground(screen));
+	}
+
+	// The bank: five credit packs and five premium packs, each a BankItem with its buy button.
+	static void BuildMoneyShopScreen(GameObject screen)
+	{
+		MoneyShopScreenView view = screen.GetComponent<MoneyShopScreenView>();
+		foreach (string kind in new[] { "credits", "premium" })
+		{
+			GameObject items = Child(screen, "_" + kind + "ItemsObject");
+			List<BankItem> list = new List<BankItem>();
+			for (int i = 0; i < 5; i++)
+				list.Add(Child(items, "Pack" + i).AddComponent<BankItem>());
+			Set(view, "_" + kind + "BankItems", list);
+		}
 	}
 
 	// The item category tabs of the shop and the inventory: a button each calling view.OnTabClick(tab), its panel holding the

@@ -98,12 +98,12 @@ public class InventoryScreenView : View
     {
         if (toActivated == true && isMax == false)
         {
-            _confirmationPopup.ShowConfirmationPopup(toActivated, OnAcceptClick, OnCancelClick, msg, isMax);
+            _confirmationPopup.ShowConfirmationPopup(toActivated, OnAcceptClick, OnCancelClick, msg, isMax, true);
         }
         else if (toActivated == true && isMax == true)
         {
             _confirmationPopup.SetTitleToCaution();
-            _confirmationPopup.ShowConfirmationPopup(toActivated, OnCancelClick, null, msg, isMax);
+            _confirmationPopup.ShowConfirmationPopup(toActivated, OnCancelClick, null, msg, isMax, true);
         }
         else
         {

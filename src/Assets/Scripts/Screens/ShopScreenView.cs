@@ -364,7 +364,7 @@ public class ShopScreenView : View {
 
 	public void ShowConfirmationPopup(bool toActivated ) {
 		if (toActivated) {
-			_confirmationPopup.ShowConfirmationPopup(toActivated, new EventDelegate.Callback(OnAcceptClick), new EventDelegate.Callback(OnCancelClick), "MET_TEXT_CONFIRMED_PURCHASE");
+			_confirmationPopup.ShowConfirmationPopup(toActivated, new EventDelegate.Callback(OnAcceptClick), new EventDelegate.Callback(OnCancelClick), "MET_TEXT_CONFIRMED_PURCHASE", false, true);
 		} else if (!toActivated){
 			_confirmationPopup.HideConfirmationPopup();
 		}
