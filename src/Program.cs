@@ -182,6 +182,7 @@ public static class Program
 		foreach (string kind in new[] { "credits", "premium" })
 		{
 			GameObject items = Child(screen, "_" + kind + "ItemsObject");
+			Set(view, "_" + kind + "ItemsObject", items);
 			List<BankItem> list = new List<BankItem>();
 			for (int i = 0; i < 5; i++)
 				list.Add(Child(items, "Pack" + i).AddComponent<BankItem>());
