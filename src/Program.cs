@@ -59,6 +59,8 @@ public static class Program
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
 		BuildShopScreen(Child(root, "ShopScreen"));
 		BuildMoneyShopScreen(Child(root, "MoneyShopScreen"));
+		BuildInventoryScreen(Child(root, "InventoryScreen"));
+		BuildBoostersScreen(Child(root, "BoostersScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -175,6 +177,27 @@ public static class Program
 		Set(view, "_gymBackground", GymBackground(screen));
 	}
 
+	// The inventory: the supplements, boosters and league items tabs with their item bars, the use button and its warning
+	// popup, the stat panel in its scroll view, the gym background's texture.
+	static void BuildInventoryScreen(GameObject screen)
+	{
+		InventoryScreenView view = screen.GetComponent<InventoryScreenView>();
+		Set(view, "_tabs", ItemTabs(screen, view, 5));
+		Set(view, "_confirmationPopup", WarningPanel(screen, "_confirmationPopup"));
+		Set(view, "_useButton", Button(screen, "_useButton", screen.GetComponent<InventoryScreenController>(), "OnUseItemClick"));
+		Set(view, "_mainStatPanel", StatPanel(screen));
+		Set(view, "_gymBackground", GymBackground(screen));
+	}
+
+	// The active boosters: a grid of five item bars (three boosters, two league item increases).
+	static void BuildBoostersScreen(GameObject screen)
+	{
+		GameObject grid = Child(screen, "_myGrid");
+		Set(screen.GetComponent<BoostersScreenView>(), "_myGrid", grid.AddComponent<MyGrid>());
+		for (int i = 0; i < 5; i++)
+			ItemBar(grid, "Booster" + i);
+	}
+
 	// The bank: five credit packs and five premium packs, each a BankItem with its buy button.
 	static void BuildMoneyShopScreen(GameObject screen)
 	{
@@ -210,18 +233,22 @@ public static class Program
 			scroll.horizontalScrollBar = scroll.verticalScrollBar = Child(go, "ScrollBar").AddComponent<UIProgressBar>();
 			items.AddComponent<MyGrid>();
 			for (int i = 0; i < bars; i++)
-			{
-				GameObject bar = Child(items, "Item" + i);
-				bar.AddComponent<UISprite>();
-				bar.AddComponent<TweenScale>();
-				UIButton main = bar.AddComponent<UIButton>();
-				ItemBar ib = bar.AddComponent<ItemBar>();
-				Set(ib, "_mainButton", main);
-				Set(ib, "_boostIcons", Sprites(Child(bar, "_boostIcons"), 3));
-			}
+				ItemBar(items, "Item" + i);
 			tabs.Add(tab);
 		}
 		return tabs;
+	}
+
+	// An item bar: its own button is its main button, with its tween and three boost icons.
+	static ItemBar ItemBar(GameObject parent, string name)
+	{
+		GameObject bar = Child(parent, name);
+		bar.AddComponent<TweenScale>();
+		UIButton main = bar.AddComponent<UIButton>();
+		ItemBar ib = bar.AddComponent<ItemBar>();
+		Set(ib, "_mainButton", main);
+		Set(ib, "_boostIcons", Sprites(Child(bar, "_boostIcons"), 3));
+		return ib;
 	}
 
 	static UISprite[] Sprites(GameObject parent, int count)

@@ -498,7 +498,7 @@ public class InventoryScreenView : View
                         {
                             NGUITools.SetActive(child.gameObject, true);
                             ItemBar itabBar = child.GetComponent<ItemBar>();
-                            itabBar.SetData(inventoryItemData);
+                            itabBar.SetData(inventoryItemData, false);
 
                             break;
                         }
@@ -560,7 +560,7 @@ public class InventoryScreenView : View
         }
         else
         {
-            selectedItem.SetData(iid);
+            selectedItem.SetData(iid, false);
             SetMainStatPanelValues(selectedItem.item);
         }
     }
