@@ -56,6 +56,7 @@ public static class Program
 
 		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
+		BuildStartScreen(Child(root, "StartScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -70,6 +71,12 @@ public static class Program
 		TransitionPanelScreenView view = screen.GetComponent<TransitionPanelScreenView>();
 		view._M1tweenLeft = view._tweenLeft = Child(screen, "_tweenLeft").AddComponent<TweenPosition>();
 		view._M1tweenRight = view._tweenRight = Child(screen, "_tweenRight").AddComponent<TweenPosition>();
+	}
+
+	// The start screen logs in with the saved account by itself (the scene's auto-login; Play needs Gina.login that it sets).
+	static void BuildStartScreen(GameObject screen)
+	{
+		Set(screen.GetComponent<StartScreenView>(), "_autoLogin", true);
 	}
 
 	// The create-fighter wizard: its four pages, the sex buttons, the template tabs with their avatar scrolls, the stat bars,

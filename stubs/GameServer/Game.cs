@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -64,6 +65,9 @@ namespace GameServer
 				config = doc.RootElement.Clone();
 			}
 			gameData = (GameData)Obj.FromJson(config.GetProperty("gameData"), typeof(GameData));
+			// MMA_GAME_VERSION, when set, stands for a server of another game version.
+			string version = Environment.GetEnvironmentVariable("MMA_GAME_VERSION");
+			if (version != null) Obj.Set(gameData.Global, "gameVersion", float.Parse(version, CultureInfo.InvariantCulture));
 			items = (ArrayList)Obj.FromJson(config.GetProperty("items"), typeof(ArrayList));
 			foreach (object gym in Data("gyms")) items.Add(Obj.Clone(gym));
 			combos = (ArrayList)Obj.FromJson(config.GetProperty("combos"), typeof(ArrayList));
