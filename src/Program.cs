@@ -56,6 +56,8 @@ public static class Program
 
 		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
+		BuildHomeScreen(Child(root, "HomeScreen"));
+		BuildFighterStatisticScreen(Child(root, "FighterStatisticScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -156,6 +158,121 @@ public static class Program
 
 		Set(view, "_transparentBackground", button(screen, "_transparentBackground", new MonoBehaviour[] { view }, new[] { "OnCancelSexChooseClick" }).gameObject);
 		Set(view, "_createFighterButton", button(screen, "_createFighterButton", new MonoBehaviour[] { controller }, new[] { "OnCreateFighterClick" }));
+	}
+
+	// The home screen: the legal/illegal ranked lists with their rank bars and switch tweens, and the buttons to fight,
+	// train and see the statistics.
+	static void BuildHomeScreen(GameObject screen)
+	{
+		HomeScreenController controller = screen.GetComponent<HomeScreenController>();
+		foreach (string method in new[] { "OnRankFightButtonClick", "OnTrainAttributeButtonClick", "OnStatisticButtonClick" })
+			Child(screen, method.Substring(2, method.Length - 7)).AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, method));
+		GameObject ranked = Child(screen, "_rankedList");
+		RankedFighterListDouble lists = ranked.AddComponent<RankedFighterListDouble>();
+		Set(screen.GetComponent<HomeScreenView>(), "_rankedList", lists);
+		foreach (string name in new[] { "_rankList", "_topRankList", "_illegalList", "_topIllegalList" })
+		{
+			GameObject list = Child(ranked, name);
+			list.AddComponent<TweenAlpha>();
+			var bars = new System.Collections.Generic.List<RankBar>();
+			for (int i = 0; i < (name.StartsWith("_top") ? 3 : 5); i++)
+			{
+				GameObject bar = Child(list, "RankBar" + (i + 1));
+				bar.AddComponent<UISprite>();
+				bars.Add(bar.AddComponent<RankBar>());
+				Set(bars[i], "_highlight", Child(bar, "_highlight").AddComponent<UISprite>());
+			}
+			MonoBehaviour rankList = name.StartsWith("_top") ? list.AddComponent<TopRankedFighterList>() : (MonoBehaviour)list.AddComponent<RankedFighterList>();
+			Set(rankList, name.StartsWith("_top") ? "_topRankBars" : "LegalRankBars", bars);
+			Set(lists, name, rankList);
+		}
+		foreach (string name in new[] { "_rankListLabel", "_illegalListLabel" })
+		{
+			Set(lists, name, Child(ranked, name).AddComponent<UILabel>());
+			Child(ranked, name).AddComponent<TweenAlpha>();
+		}
+		foreach (string name in new[] { "_legalButton", "_illegalButton" })
+		{
+			GameObject button = Child(ranked, name);
+			Set(lists, name, button.AddComponent<UISprite>());
+			button.AddComponent<TweenScale>();
+			Child(button, "Label").AddComponent<TweenAlpha>();
+			button.AddComponent<UIButton>().onClick.Add(new EventDelegate(lists, name == "_legalButton" ? "ShowLegalList" : "ShowIllegalList"));
+		}
+	}
+
+	// The fighter statistics screen: the stats, group and gym tabs with the tab bar, the nine attribute bars, and the group
+	// panel's fighter-slot scroll (one slot per GameData.maxFighterSlots) with its create-fighter button.
+	static void BuildFighterStatisticScreen(GameObject screen)
+	{
+		FighterStatisticScreenView view = screen.GetComponent<FighterStatisticScreenView>();
+		GameObject root = screen.transform.parent.gameObject;
+		GameObject stats = Child(screen, "Stats");
+		string[] statNames = { "Strength", "Dexterity", "Constitution", "Speed", "Grappling", "StandUpAttack", "StandUpDefence",
+			"OnTheGroundAttack", "OnTheGroundDefence" };
+		StatisticBar[] bars = new StatisticBar[statNames.Length];
+		for (int i = 0; i < bars.Length; i++)
+		{
+			GameObject bar = Child(stats, statNames[i]);
+			Child(bar, "statBarName").AddComponent<UILabel>().text = statNames[i];
+			Child(bar, "statBarValue_left").AddComponent<UILabel>();
+			Child(bar, "statBarValue_right").AddComponent<UILabel>();
+			bars[i] = bar.AddComponent<StatisticBar>();
+		}
+		Set(view, "_statBars", bars);
+
+		GroupPanel group = Child(screen, "_groupPanel").AddComponent<GroupPanel>();
+		Set(view, "_groupPanel", group);
+		Set(group, "_ms", root.GetComponent<MainScene>());
+		Set(group, "_fighterStatView", view);
+		Set(group, "_topBarController", Child(root, "TopBar").GetComponent<TopBarController>());
+		GameObject slots = Child(group.gameObject, "_scaleScroll");
+		slots.AddComponent<UIPanel>();
+		slots.AddComponent<UICenterOnChild>();
+		ScrollViewScaleCenteredChild scroll = slots.AddComponent<ScrollViewScaleCenteredChild>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject slot = Child(slots, "Slot" + i);
+			slot.AddComponent<TweenScale>();
+			Child(slot, "Texture").AddComponent<UITexture>();
+		}
+		Set(group, "_scaleScroll", scroll);
+		Set(view, "_groupScrollController", scroll);
+		Set(screen.GetComponent<FighterStatisticScreenTutorial>(), "_scaleCentered", scroll);
+		GameObject statPanel = Child(group.gameObject, "_mainStatPanel");
+		statPanel.AddComponent<UIScrollView>();
+		Set(group, "_mainStatPanel", statPanel.AddComponent<MainStatPanel>());
+		GameObject create = Child(group.gameObject, "_createNewFighterButton");
+		create.AddComponent<UIButton>().onClick.Add(new EventDelegate(screen.GetComponent<FighterStatisticScreenController>(), "OnCreateNewFighterButtonClick"));
+		Set(group, "_createNewFighterButton", create);
+		GymUpgradePanel gym = Child(screen, "_gymPanel").AddComponent<GymUpgradePanel>();
+		Set(gym, "_mainScene", root.GetComponent<MainScene>());
+		Set(view, "_gymPanel", gym);
+
+		TabulatorsBarController tabBar = Child(screen, "_tabulatorsBarController").AddComponent<TabulatorsBarController>();
+		Set(view, "_tabulatorsBarController", tabBar);
+		var tabs = new System.Collections.Generic.List<Tab>();
+		var lines = new System.Collections.Generic.List<UISprite>();
+		var locks = new System.Collections.Generic.List<UISprite>();
+		GameObject[] contents = { stats, group.gameObject, gym.gameObject };
+		foreach (string name in new[] { "StatsTab", "GroupTab", "GymTab" })
+		{
+			GameObject go = Child(screen, name);
+			go.AddComponent<UISprite>();
+			Tab tab = go.AddComponent<Tab>();
+			tab.panelToActivate = Child(go, "Panel").AddComponent<UIPanel>();
+			Set(tab, "_spriteToActivate", Child(go, "_spriteToActivate").AddComponent<UISprite>());
+			tab._tabObjects.Add(contents[tabs.Count]);
+			EventDelegate click = new EventDelegate(view, "OnTabClick");
+			click.parameters[0] = new EventDelegate.Parameter(tab, null);
+			go.AddComponent<UIButton>().onClick.Add(click);
+			tabs.Add(tab);
+			lines.Add(Child(tabBar.gameObject, "TabLine" + tabs.Count).AddComponent<UISprite>());
+			locks.Add(Child(go, "LockedIcon").AddComponent<UISprite>());
+		}
+		view._tabs = tabs;
+		Set(tabBar, "TabLines", lines);
+		Set(tabBar, "TabLockedIcons", locks);
 	}
 
 	static GameObject Child(GameObject parent, string name)

@@ -48,6 +48,7 @@ namespace GameServer
 		private readonly Dictionary<int, PlayerData> owners = new Dictionary<int, PlayerData>();
 		private readonly Dictionary<int, FightData> fights = new Dictionary<int, FightData>();
 		private readonly Dictionary<string, DateTime> timers = new Dictionary<string, DateTime>();
+		private readonly Dictionary<int, DateTime> regenerated = new Dictionary<int, DateTime>();
 		private int lastPlayerId, lastFighterId, lastFightId, lastMessageId, lastBot;
 
 		public Game(string dataFile)
@@ -431,15 +432,31 @@ namespace GameServer
 				if (item is FighterSlotData) slots += Obj.I(item, "count");
 			if (player.Fighters.Count >= slots) throw new Refused("No free fighter slot");
 			string name = p.GetUtfString("fighterName");
-			return NewFighter(player, p.GetInt("avatarId"), p.GetInt("fighterTemplateId"), p.GetInt("weightClassId"), string.IsNullOrEmpty(name) ? "Unnamed" : name);
+			FighterData f = NewFighter(player, p.GetInt("avatarId"), p.GetInt("fighterTemplateId"), p.GetInt("weightClassId"), string.IsNullOrEmpty(name) ? "Unnamed" : name);
+			Rank();
+			return f;
+		}
+
+		// Energy and time come back by rules.regenPerSecond for every second since the fighter's last refresh, up to the max.
+		private void Regenerate(FighterData f)
+		{
+			DateTime now = DateTime.UtcNow, last;
+			if (!regenerated.TryGetValue(f.FighterId, out last)) last = now;
+			int seconds = (int)(now - last).TotalSeconds;
+			regenerated[f.FighterId] = last.AddSeconds(seconds);
+			int points = seconds * Cfg("rules", "regenPerSecond");
+			if (f.Energy < f.MaxEnergy) f.Energy = Math.Min(f.MaxEnergy, f.Energy + points);
+			if (f.Time < f.MaxTime) f.Time = Math.Min(f.MaxTime, f.Time + points);
 		}
 
 		private object Idle(PlayerData player)
 		{
 			ArrayList list = new ArrayList();
+			Rank();
 			foreach (FighterData f in player.Fighters)
 			{
 				Tick(f);
+				Regenerate(f);
 				list.Add(new IdleFighterData
 				{
 					FighterId = f.FighterId, Energy = f.Energy, Time = f.Time, Health = f.Health, Exp = f.Exp, AdPrice = f.BaseAdPrice,
