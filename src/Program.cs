@@ -54,12 +54,70 @@ public static class Program
 		Child(root, "MessagePopup").AddComponent<MessagePopupController>();
 		Child(root, "DailyMessagePopup").AddComponent<DailyMessagePopupController>();
 
+		BuildSettingsScreen(Child(root, "SettingsScreen"));
+		BuildAdminScreen(Child(root, "AdminScreen"));
+		BuildMessagePopup(Child(root, "MessagePopup"), Child(root, "AdminScreen"));
+		BuildDailyMessagePopup(Child(root, "DailyMessagePopup"), Child(root, "AdminScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
 				Child(step.gameObject, "Panel").AddComponent<UIPanel>();
 		Player.LoadScene(root, gina);
 		Player.Run();
+	}
+
+	// The settings screen: volume sliders wired to the controller with their value, the short-log switch pointing at it.
+	static void BuildSettingsScreen(GameObject screen)
+	{
+		SettingsScreenController controller = screen.GetComponent<SettingsScreenController>();
+		foreach (string slider in new[] { "_SfxVolume", "_MusicVolume" })
+		{
+			UISlider s = Child(screen, slider).AddComponent<UISlider>();
+			EventDelegate onChange = new EventDelegate(controller, slider == "_SfxVolume" ? "SetSFXVolume" : "SetMusicVolume");
+			onChange.parameters[0] = new EventDelegate.Parameter(s, "value");
+			s.onChange.Add(onChange);
+			Set(controller, slider, s);
+		}
+		SwitchButtonScript sw = Child(screen, "switchScript").AddComponent<SwitchButtonScript>();
+		sw.controller = controller;
+		screen.GetComponent<SettingsScreenView>().switchScript = sw;
+	}
+
+	// The admin screen: the bot level is typed into an input whose label the controller reads.
+	static void BuildAdminScreen(GameObject screen)
+	{
+		screen.GetComponent<AdminScreenController>().lvlLabel = InputLabel(screen, "lvlLabel");
+	}
+
+	// The admin message popup: player id, title and message typed into inputs whose labels the controller reads.
+	static void BuildMessagePopup(GameObject popup, GameObject adminTool)
+	{
+		MessagePopupController c = popup.GetComponent<MessagePopupController>();
+		c.playerIDLabel = InputLabel(popup, "playerIDLabel");
+		c.titleLabel = InputLabel(popup, "titleLabel");
+		c.messageLabel = InputLabel(popup, "messageLabel");
+		c.playerIDLabelInput = c.playerIDLabel.transform.parent.GetComponent<UIInput>();
+		c.titleLabelInput = c.titleLabel.transform.parent.GetComponent<UIInput>();
+		c.messageLabelInput = c.messageLabel.transform.parent.GetComponent<UIInput>();
+		c.AdminTool = adminTool;
+	}
+
+	// The admin daily message popup: LCD, title and message typed into inputs whose labels the controller reads.
+	static void BuildDailyMessagePopup(GameObject popup, GameObject adminPanel)
+	{
+		DailyMessagePopupController c = popup.GetComponent<DailyMessagePopupController>();
+		c.lcdLabel = InputLabel(popup, "lcdLabel");
+		c.titleLabel = InputLabel(popup, "titleLabel");
+		c.messageLabel = InputLabel(popup, "messageLabel");
+		c.adminPanel = adminPanel;
+	}
+
+	// An NGUI input NAMEInput whose child label NAME shows what is typed.
+	static UILabel InputLabel(GameObject parent, string name)
+	{
+		UIInput input = Child(parent, name + "Input").AddComponent<UIInput>();
+		input.label = Child(input.gameObject, name).AddComponent<UILabel>();
+		return input.label;
 	}
 
 	static GameObject Child(GameObject parent, string name)

@@ -85,7 +85,10 @@ public class UIInput : MonoBehaviour
 {
 	string mValue = "";
 
-	public string value { get { return mValue; } set { mValue = value ?? ""; } }
+	// The label showing the value (left unfilled by the scene fill: only the start sets it, where the code reads the label).
+	[System.NonSerialized] public UILabel label;
+
+	public string value { get { return mValue; } set { mValue = value ?? ""; if (label != null) label.text = mValue; } }
 
 	protected internal override string Describe(out string text) { text = mValue; return "input"; }
 	protected internal override bool ConsoleType(string text) { value = text; return true; }
@@ -131,7 +134,11 @@ public class UIProgressBar : MonoBehaviour
 	}
 }
 
-public class UISlider : UIProgressBar { }
+public class UISlider : UIProgressBar
+{
+	// The console's `type` on a slider: the thumb dragged to that value.
+	protected internal override bool ConsoleType(string text) { value = float.Parse(text, CultureInfo.InvariantCulture); return true; }
+}
 
 public class UIScrollView : MonoBehaviour
 {
