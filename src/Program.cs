@@ -7,6 +7,11 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
+		if (args.Length == 1)
+		{
+			BuildConnectorScript();
+			return;
+		}
 		GameObject root = new GameObject("Root");
 		GameObject gina = new GameObject("Gina(Singleton)");
 		gina.tag = "Gina";
@@ -55,6 +60,7 @@ public static class Program
 		Child(root, "DailyMessagePopup").AddComponent<DailyMessagePopupController>();
 
 		BuildSettingsScreen(Child(root, "SettingsScreen"));
+		BuildLostConnectionPopup(Child(root, "TopBar"));
 		BuildAdminScreen(Child(root, "AdminScreen"));
 		BuildMessagePopup(Child(root, "MessagePopup"), Child(root, "AdminScreen"));
 		BuildDailyMessagePopup(Child(root, "DailyMessagePopup"), Child(root, "AdminScreen"));
@@ -81,6 +87,24 @@ public static class Program
 		SwitchButtonScript sw = Child(screen, "switchScript").AddComponent<SwitchButtonScript>();
 		sw.controller = controller;
 		screen.GetComponent<SettingsScreenView>().switchScript = sw;
+	}
+
+	// The top bar's lost-connection popup: hidden until the connection is lost, with its message.
+	static void BuildLostConnectionPopup(GameObject topBar)
+	{
+		GameObject popup = Child(topBar, "_lostConnectionPopup");
+		Child(popup, "Label").AddComponent<UILabel>().text = "Met_Text_Connection_Lost";
+		popup.SetActive(false);
+		Set(topBar.GetComponent<TopBarView>(), "_lostConnectionPopup", popup);
+	}
+
+	// The load test scene (one argument): only the ConnectorScript object, which connects, logs in and sends its requests.
+	static void BuildConnectorScript()
+	{
+		GameObject go = new GameObject("ConnectorScript");
+		go.AddComponent<ConnectorScript>();
+		Player.LoadScene(go);
+		Player.Run();
 	}
 
 	// The admin screen: the bot level is typed into an input whose label the controller reads.

@@ -1,3 +1,5 @@
+using System.Diagnostics;
+using System.Threading;
 using Xunit;
 
 public class SettingsTests
@@ -37,5 +39,53 @@ public class SettingsTests
 			string screen = game.ShowUntil("label Root/InfoPopupScreen/_infoMessage: Met_text_tut_back_03");
 			Assert.Contains("label Root/InfoPopupScreen/_buttonGoToLabel: Quit", screen);
 		}
+	}
+
+	[Fact]
+	public void LostConnectionPopupShowsWhileTheServerIsDown()
+	{
+		using (var game = new GameSession())
+		{
+			game.ShowUntil("button Root/StartScreen/_createUserButton");
+			game.Type("tap Root/StartScreen CreateGuestAccount");
+			string screen = game.ShowUntil("input Root/CreateFighterScreen/_fighterName");
+			Assert.DoesNotContain("Met_Text_Connection_Lost", screen);
+			game.StopServer();
+			game.ShowUntil("label Root/TopBar/_lostConnectionPopup/Label: Met_Text_Connection_Lost");
+			game.StartServer();
+			Assert.DoesNotContain("_lostConnectionPopup", game.ShowUntil("Login and password don't match"));
+		}
+	}
+
+	[Fact]
+	public void UnansweredRequestShowsServerErrorAndRetryResendsIt()
+	{
+		using (var game = new GameSession())
+		{
+			game.ShowUntil("button Root/StartScreen/_createUserButton");
+			game.Type("tap Root/StartScreen CreateGuestAccount");
+			game.ShowUntil("input Root/CreateFighterScreen/_fighterName");
+			game.Type("type Root/AdminScreen/lvlLabelInput 5");
+			SignalServer("STOP");
+			try
+			{
+				game.Type("tap Root/AdminScreen GenerateBots");
+				string screen = game.ShowUntil("label Root/ErrorScreen/_errorMessage: Met_Text_Server_Error", 30);
+				Assert.Contains("button Root/ErrorScreen/_buttonRetry", screen);
+			}
+			finally { SignalServer("CONT"); }
+			Thread.Sleep(500);
+			game.Type("tap Root/ErrorScreen RetryClick");
+			game.ShowUntil("label Root/ErrorScreen/_errorMessage: Bots Generated");
+		}
+	}
+
+	// Freezes or thaws the server stand-in of this port: it keeps the connection but answers nothing.
+	static void SignalServer(string signal)
+	{
+		var ps = Process.Start(new ProcessStartInfo("pgrep", "-f \"GameServer.dll " + GameSession.Port + "$\"") { RedirectStandardOutput = true });
+		foreach (string pid in ps.StandardOutput.ReadToEnd().Split('\n', System.StringSplitOptions.RemoveEmptyEntries))
+			Process.Start("kill", "-" + signal + " " + pid).WaitForExit();
+		ps.WaitForExit();
 	}
 }

@@ -71,6 +71,11 @@ namespace GameServer
 				AddBot(b.GetProperty("name").GetString(), b.GetProperty("level").GetInt32(), b.GetProperty("avatarId").GetInt32(),
 					b.GetProperty("templateId").GetInt32(), b.GetProperty("weightClassId").GetInt32(), b.GetProperty("rankPoints").GetInt32(),
 					b.GetProperty("baseAdPrice").GetInt32());
+			foreach (JsonElement a in config.GetProperty("accounts").EnumerateArray())
+			{
+				string login = a.GetProperty("login").GetString();
+				accounts[login] = new Account { Login = login, Password = a.GetProperty("password").GetString(), Player = NewPlayer(login) };
+			}
 		}
 
 		private IList Data(string field) { return Obj.L(gameData, field); }

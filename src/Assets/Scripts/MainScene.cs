@@ -730,7 +730,7 @@ public class MainScene : ApplicationController
 		{
 			CloseAllTopBarWindows();
 			ConnectionManager.GetInstance().TimeOutRequest();
-			_errorScreenController.SetMessage("Met_Text_Server_Error", 1);
+			_errorScreenController.SetMessage("Met_Text_Server_Error", ErrorScreenController.BUTTON_RETRY);
 			_errorScreenController.onOK = null;
 			_errorScreenController.onCancel = null;
 			_errorScreenController.onRetry = ConnectionManager.Instance.RetrySendingRequest;

@@ -132,6 +132,9 @@ namespace Dravetro.Unity.Network.Client.SmartFoxWrapper
                     requestQueue.Remove(node);
 
                     OnRequestEvent(new RequestEventArgs(RequestEvent.TimeOut, node.Value.TimeStamp, exTime, null));
+
+                    node.Value.Callback(node.Value.Request, new RequestResponse(false, string.Format("[{0}] {1}  - Timed out after: {2}",
+                        node.Value.TimeStamp.ToLongTimeString(), node.Value.CMD, requestExpirationTime.ToString())));
                 }
             }
         }
