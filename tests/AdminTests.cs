@@ -30,6 +30,7 @@ public class AdminTests
 			{
 				RedirectStandardInput = true,
 				RedirectStandardOutput = true,
+				RedirectStandardError = true,
 				UseShellExecute = false,
 				WorkingDirectory = AppContext.BaseDirectory,
 			};
@@ -38,7 +39,9 @@ public class AdminTests
 			using (var connector = Process.Start(psi))
 			{
 				connector.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+				connector.ErrorDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
 				connector.BeginOutputReadLine();
+				connector.BeginErrorReadLine();
 				System.Threading.Thread.Sleep(5000);
 				connector.StandardInput.WriteLine("quit");
 				connector.WaitForExit(5000);

@@ -28,7 +28,7 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void BackKeyOnCreateFighterAsksBeforeQuitting()
+	public void BackKeyWhileTheCreateFighterTutorialPlaysAsksBeforeQuitting()
 	{
 		using (var game = new GameSession())
 		{
@@ -36,7 +36,7 @@ public class SettingsTests
 			game.Type("tap Root/StartScreen CreateGuestAccount");
 			game.ShowUntil("input Root/CreateFighterScreen/_fighterName");
 			game.Type("key Escape");
-			string screen = game.ShowUntil("label Root/InfoPopupScreen/_infoMessage: Met_text_tut_back_03");
+			string screen = game.ShowUntil("label Root/InfoPopupScreen/_infoMessage: MET_TEXT_TUT_BACK_02");
 			Assert.Contains("label Root/InfoPopupScreen/_buttonGoToLabel: Quit", screen);
 		}
 	}
