@@ -7,6 +7,11 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
+		if (args.Length == 1)
+		{
+			BuildConnectorScript();
+			return;
+		}
 		GameObject root = new GameObject("Root");
 		GameObject gina = new GameObject("Gina(Singleton)");
 		gina.tag = "Gina";
@@ -54,6 +59,11 @@ public static class Program
 		Child(root, "MessagePopup").AddComponent<MessagePopupController>();
 		Child(root, "DailyMessagePopup").AddComponent<DailyMessagePopupController>();
 
+		BuildSettingsScreen(Child(root, "SettingsScreen"));
+		BuildLostConnectionPopup(Child(root, "TopBar"));
+		BuildAdminScreen(Child(root, "AdminScreen"));
+		BuildMessagePopup(Child(root, "MessagePopup"), Child(root, "AdminScreen"));
+		BuildDailyMessagePopup(Child(root, "DailyMessagePopup"), Child(root, "AdminScreen"));
 		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
 		BuildStartScreen(Child(root, "StartScreen"));
@@ -65,6 +75,78 @@ public static class Program
 				Child(step.gameObject, "Panel").AddComponent<UIPanel>();
 		Player.LoadScene(root, gina);
 		Player.Run();
+	}
+
+	// The settings screen: volume sliders wired to the controller with their value, the short-log switch pointing at it.
+	static void BuildSettingsScreen(GameObject screen)
+	{
+		SettingsScreenController controller = screen.GetComponent<SettingsScreenController>();
+		foreach (string slider in new[] { "_SfxVolume", "_MusicVolume" })
+		{
+			UISlider s = Child(screen, slider).AddComponent<UISlider>();
+			EventDelegate onChange = new EventDelegate(controller, slider == "_SfxVolume" ? "SetSFXVolume" : "SetMusicVolume");
+			onChange.parameters[0] = new EventDelegate.Parameter(s, "value");
+			s.onChange.Add(onChange);
+			Set(controller, slider, s);
+		}
+		SwitchButtonScript sw = Child(screen, "switchScript").AddComponent<SwitchButtonScript>();
+		sw.controller = controller;
+		screen.GetComponent<SettingsScreenView>().switchScript = sw;
+	}
+
+	// The top bar's lost-connection popup: hidden until the connection is lost, with its message.
+	static void BuildLostConnectionPopup(GameObject topBar)
+	{
+		GameObject popup = Child(topBar, "_lostConnectionPopup");
+		Child(popup, "Label").AddComponent<UILabel>().text = "Met_Text_Connection_Lost";
+		popup.SetActive(false);
+		Set(topBar.GetComponent<TopBarView>(), "_lostConnectionPopup", popup);
+	}
+
+	// The load test scene (one argument): only the ConnectorScript object, which connects, logs in and sends its requests.
+	static void BuildConnectorScript()
+	{
+		GameObject go = new GameObject("ConnectorScript");
+		go.AddComponent<ConnectorScript>();
+		Player.LoadScene(go);
+		Player.Run();
+	}
+
+	// The admin screen: the bot level is typed into an input whose label the controller reads.
+	static void BuildAdminScreen(GameObject screen)
+	{
+		screen.GetComponent<AdminScreenController>().lvlLabel = InputLabel(screen, "lvlLabel");
+	}
+
+	// The admin message popup: player id, title and message typed into inputs whose labels the controller reads.
+	static void BuildMessagePopup(GameObject popup, GameObject adminTool)
+	{
+		MessagePopupController c = popup.GetComponent<MessagePopupController>();
+		c.playerIDLabel = InputLabel(popup, "playerIDLabel");
+		c.titleLabel = InputLabel(popup, "titleLabel");
+		c.messageLabel = InputLabel(popup, "messageLabel");
+		c.playerIDLabelInput = c.playerIDLabel.transform.parent.GetComponent<UIInput>();
+		c.titleLabelInput = c.titleLabel.transform.parent.GetComponent<UIInput>();
+		c.messageLabelInput = c.messageLabel.transform.parent.GetComponent<UIInput>();
+		c.AdminTool = adminTool;
+	}
+
+	// The admin daily message popup: LCD, title and message typed into inputs whose labels the controller reads.
+	static void BuildDailyMessagePopup(GameObject popup, GameObject adminPanel)
+	{
+		DailyMessagePopupController c = popup.GetComponent<DailyMessagePopupController>();
+		c.lcdLabel = InputLabel(popup, "lcdLabel");
+		c.titleLabel = InputLabel(popup, "titleLabel");
+		c.messageLabel = InputLabel(popup, "messageLabel");
+		c.adminPanel = adminPanel;
+	}
+
+	// An NGUI input NAMEInput whose child label NAME shows what is typed.
+	static UILabel InputLabel(GameObject parent, string name)
+	{
+		UIInput input = Child(parent, name + "Input").AddComponent<UIInput>();
+		input.label = Child(input.gameObject, name).AddComponent<UILabel>();
+		return input.label;
 	}
 
 	// The transition panel: its tweens are the default merchandise's (LorsaRen) tweens, as Gina.SetMerchandise switches to them.
