@@ -8,6 +8,11 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
+		if (args.Length == 1)
+		{
+			BuildConnectorScript();
+			return;
+		}
 		GameObject root = new GameObject("Root");
 		GameObject gina = new GameObject("Gina(Singleton)");
 		gina.tag = "Gina";
@@ -55,8 +60,16 @@ public static class Program
 		Child(root, "MessagePopup").AddComponent<MessagePopupController>();
 		Child(root, "DailyMessagePopup").AddComponent<DailyMessagePopupController>();
 
+		BuildSettingsScreen(Child(root, "SettingsScreen"));
+		BuildLostConnectionPopup(Child(root, "TopBar"));
+		BuildAdminScreen(Child(root, "AdminScreen"));
+		BuildMessagePopup(Child(root, "MessagePopup"), Child(root, "AdminScreen"));
+		BuildDailyMessagePopup(Child(root, "DailyMessagePopup"), Child(root, "AdminScreen"));
 		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
+		BuildStartScreen(Child(root, "StartScreen"));
+		BuildHomeScreen(Child(root, "HomeScreen"));
+		BuildFighterStatisticScreen(Child(root, "FighterStatisticScreen"));
 		BuildShopScreen(Child(root, "ShopScreen"));
 		BuildMoneyShopScreen(Child(root, "MoneyShopScreen"));
 		BuildInventoryScreen(Child(root, "InventoryScreen"));
@@ -69,12 +82,90 @@ public static class Program
 		Player.Run();
 	}
 
+	// The settings screen: volume sliders wired to the controller with their value, the short-log switch pointing at it.
+	static void BuildSettingsScreen(GameObject screen)
+	{
+		SettingsScreenController controller = screen.GetComponent<SettingsScreenController>();
+		foreach (string slider in new[] { "_SfxVolume", "_MusicVolume" })
+		{
+			UISlider s = Child(screen, slider).AddComponent<UISlider>();
+			EventDelegate onChange = new EventDelegate(controller, slider == "_SfxVolume" ? "SetSFXVolume" : "SetMusicVolume");
+			onChange.parameters[0] = new EventDelegate.Parameter(s, "value");
+			s.onChange.Add(onChange);
+			Set(controller, slider, s);
+		}
+		SwitchButtonScript sw = Child(screen, "switchScript").AddComponent<SwitchButtonScript>();
+		sw.controller = controller;
+		screen.GetComponent<SettingsScreenView>().switchScript = sw;
+	}
+
+	// The top bar's lost-connection popup: hidden until the connection is lost, with its message.
+	static void BuildLostConnectionPopup(GameObject topBar)
+	{
+		GameObject popup = Child(topBar, "_lostConnectionPopup");
+		Child(popup, "Label").AddComponent<UILabel>().text = "Met_Text_Connection_Lost";
+		popup.SetActive(false);
+		Set(topBar.GetComponent<TopBarView>(), "_lostConnectionPopup", popup);
+	}
+
+	// The load test scene (one argument): only the ConnectorScript object, which connects, logs in and sends its requests.
+	static void BuildConnectorScript()
+	{
+		GameObject go = new GameObject("ConnectorScript");
+		go.AddComponent<ConnectorScript>();
+		Player.LoadScene(go);
+		Player.Run();
+	}
+
+	// The admin screen: the bot level is typed into an input whose label the controller reads.
+	static void BuildAdminScreen(GameObject screen)
+	{
+		screen.GetComponent<AdminScreenController>().lvlLabel = InputLabel(screen, "lvlLabel");
+	}
+
+	// The admin message popup: player id, title and message typed into inputs whose labels the controller reads.
+	static void BuildMessagePopup(GameObject popup, GameObject adminTool)
+	{
+		MessagePopupController c = popup.GetComponent<MessagePopupController>();
+		c.playerIDLabel = InputLabel(popup, "playerIDLabel");
+		c.titleLabel = InputLabel(popup, "titleLabel");
+		c.messageLabel = InputLabel(popup, "messageLabel");
+		c.playerIDLabelInput = c.playerIDLabel.transform.parent.GetComponent<UIInput>();
+		c.titleLabelInput = c.titleLabel.transform.parent.GetComponent<UIInput>();
+		c.messageLabelInput = c.messageLabel.transform.parent.GetComponent<UIInput>();
+		c.AdminTool = adminTool;
+	}
+
+	// The admin daily message popup: LCD, title and message typed into inputs whose labels the controller reads.
+	static void BuildDailyMessagePopup(GameObject popup, GameObject adminPanel)
+	{
+		DailyMessagePopupController c = popup.GetComponent<DailyMessagePopupController>();
+		c.lcdLabel = InputLabel(popup, "lcdLabel");
+		c.titleLabel = InputLabel(popup, "titleLabel");
+		c.messageLabel = InputLabel(popup, "messageLabel");
+		c.adminPanel = adminPanel;
+	}
+
+	// An NGUI input NAMEInput whose child label NAME shows what is typed.
+	static UILabel InputLabel(GameObject parent, string name)
+	{
+		UIInput input = Child(parent, name + "Input").AddComponent<UIInput>();
+		input.label = Child(input.gameObject, name).AddComponent<UILabel>();
+		return input.label;
+	}
+
 	// The transition panel: its tweens are the default merchandise's (LorsaRen) tweens, as Gina.SetMerchandise switches to them.
 	static void BuildTransitionPanelScreen(GameObject screen)
 	{
 		TransitionPanelScreenView view = screen.GetComponent<TransitionPanelScreenView>();
 		view._M1tweenLeft = view._tweenLeft = Child(screen, "_tweenLeft").AddComponent<TweenPosition>();
 		view._M1tweenRight = view._tweenRight = Child(screen, "_tweenRight").AddComponent<TweenPosition>();
+	}
+
+	// The start screen logs in with the saved account by itself (the scene's auto-login; Play needs Gina.login that it sets).
+	static void BuildStartScreen(GameObject screen)
+	{
+		Set(screen.GetComponent<StartScreenView>(), "_autoLogin", true);
 	}
 
 	// The create-fighter wizard: its four pages, the sex buttons, the template tabs with their avatar scrolls, the stat bars,
@@ -161,6 +252,121 @@ public static class Program
 
 		Set(view, "_transparentBackground", button(screen, "_transparentBackground", new MonoBehaviour[] { view }, new[] { "OnCancelSexChooseClick" }).gameObject);
 		Set(view, "_createFighterButton", button(screen, "_createFighterButton", new MonoBehaviour[] { controller }, new[] { "OnCreateFighterClick" }));
+	}
+
+	// The home screen: the legal/illegal ranked lists with their rank bars and switch tweens, and the buttons to fight,
+	// train and see the statistics.
+	static void BuildHomeScreen(GameObject screen)
+	{
+		HomeScreenController controller = screen.GetComponent<HomeScreenController>();
+		foreach (string method in new[] { "OnRankFightButtonClick", "OnTrainAttributeButtonClick", "OnStatisticButtonClick" })
+			Child(screen, method.Substring(2, method.Length - 7)).AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, method));
+		GameObject ranked = Child(screen, "_rankedList");
+		RankedFighterListDouble lists = ranked.AddComponent<RankedFighterListDouble>();
+		Set(screen.GetComponent<HomeScreenView>(), "_rankedList", lists);
+		foreach (string name in new[] { "_rankList", "_topRankList", "_illegalList", "_topIllegalList" })
+		{
+			GameObject list = Child(ranked, name);
+			list.AddComponent<TweenAlpha>();
+			var bars = new System.Collections.Generic.List<RankBar>();
+			for (int i = 0; i < (name.StartsWith("_top") ? 3 : 5); i++)
+			{
+				GameObject bar = Child(list, "RankBar" + (i + 1));
+				bar.AddComponent<UISprite>();
+				bars.Add(bar.AddComponent<RankBar>());
+				Set(bars[i], "_highlight", Child(bar, "_highlight").AddComponent<UISprite>());
+			}
+			MonoBehaviour rankList = name.StartsWith("_top") ? list.AddComponent<TopRankedFighterList>() : (MonoBehaviour)list.AddComponent<RankedFighterList>();
+			Set(rankList, name.StartsWith("_top") ? "_topRankBars" : "LegalRankBars", bars);
+			Set(lists, name, rankList);
+		}
+		foreach (string name in new[] { "_rankListLabel", "_illegalListLabel" })
+		{
+			Set(lists, name, Child(ranked, name).AddComponent<UILabel>());
+			Child(ranked, name).AddComponent<TweenAlpha>();
+		}
+		foreach (string name in new[] { "_legalButton", "_illegalButton" })
+		{
+			GameObject button = Child(ranked, name);
+			Set(lists, name, button.AddComponent<UISprite>());
+			button.AddComponent<TweenScale>();
+			Child(button, "Label").AddComponent<TweenAlpha>();
+			button.AddComponent<UIButton>().onClick.Add(new EventDelegate(lists, name == "_legalButton" ? "ShowLegalList" : "ShowIllegalList"));
+		}
+	}
+
+	// The fighter statistics screen: the stats, group and gym tabs with the tab bar, the nine attribute bars, and the group
+	// panel's fighter-slot scroll (one slot per GameData.maxFighterSlots) with its create-fighter button.
+	static void BuildFighterStatisticScreen(GameObject screen)
+	{
+		FighterStatisticScreenView view = screen.GetComponent<FighterStatisticScreenView>();
+		GameObject root = screen.transform.parent.gameObject;
+		GameObject stats = Child(screen, "Stats");
+		string[] statNames = { "Strength", "Dexterity", "Constitution", "Speed", "Grappling", "StandUpAttack", "StandUpDefence",
+			"OnTheGroundAttack", "OnTheGroundDefence" };
+		StatisticBar[] bars = new StatisticBar[statNames.Length];
+		for (int i = 0; i < bars.Length; i++)
+		{
+			GameObject bar = Child(stats, statNames[i]);
+			Child(bar, "statBarName").AddComponent<UILabel>().text = statNames[i];
+			Child(bar, "statBarValue_left").AddComponent<UILabel>();
+			Child(bar, "statBarValue_right").AddComponent<UILabel>();
+			bars[i] = bar.AddComponent<StatisticBar>();
+		}
+		Set(view, "_statBars", bars);
+
+		GroupPanel group = Child(screen, "_groupPanel").AddComponent<GroupPanel>();
+		Set(view, "_groupPanel", group);
+		Set(group, "_ms", root.GetComponent<MainScene>());
+		Set(group, "_fighterStatView", view);
+		Set(group, "_topBarController", Child(root, "TopBar").GetComponent<TopBarController>());
+		GameObject slots = Child(group.gameObject, "_scaleScroll");
+		slots.AddComponent<UIPanel>();
+		slots.AddComponent<UICenterOnChild>();
+		ScrollViewScaleCenteredChild scroll = slots.AddComponent<ScrollViewScaleCenteredChild>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject slot = Child(slots, "Slot" + i);
+			slot.AddComponent<TweenScale>();
+			Child(slot, "Texture").AddComponent<UITexture>();
+		}
+		Set(group, "_scaleScroll", scroll);
+		Set(view, "_groupScrollController", scroll);
+		Set(screen.GetComponent<FighterStatisticScreenTutorial>(), "_scaleCentered", scroll);
+		GameObject statPanel = Child(group.gameObject, "_mainStatPanel");
+		statPanel.AddComponent<UIScrollView>();
+		Set(group, "_mainStatPanel", statPanel.AddComponent<MainStatPanel>());
+		GameObject create = Child(group.gameObject, "_createNewFighterButton");
+		create.AddComponent<UIButton>().onClick.Add(new EventDelegate(screen.GetComponent<FighterStatisticScreenController>(), "OnCreateNewFighterButtonClick"));
+		Set(group, "_createNewFighterButton", create);
+		GymUpgradePanel gym = Child(screen, "_gymPanel").AddComponent<GymUpgradePanel>();
+		Set(gym, "_mainScene", root.GetComponent<MainScene>());
+		Set(view, "_gymPanel", gym);
+
+		TabulatorsBarController tabBar = Child(screen, "_tabulatorsBarController").AddComponent<TabulatorsBarController>();
+		Set(view, "_tabulatorsBarController", tabBar);
+		var tabs = new System.Collections.Generic.List<Tab>();
+		var lines = new System.Collections.Generic.List<UISprite>();
+		var locks = new System.Collections.Generic.List<UISprite>();
+		GameObject[] contents = { stats, group.gameObject, gym.gameObject };
+		foreach (string name in new[] { "StatsTab", "GroupTab", "GymTab" })
+		{
+			GameObject go = Child(screen, name);
+			go.AddComponent<UISprite>();
+			Tab tab = go.AddComponent<Tab>();
+			tab.panelToActivate = Child(go, "Panel").AddComponent<UIPanel>();
+			Set(tab, "_spriteToActivate", Child(go, "_spriteToActivate").AddComponent<UISprite>());
+			tab._tabObjects.Add(contents[tabs.Count]);
+			EventDelegate click = new EventDelegate(view, "OnTabClick");
+			click.parameters[0] = new EventDelegate.Parameter(tab, null);
+			go.AddComponent<UIButton>().onClick.Add(click);
+			tabs.Add(tab);
+			lines.Add(Child(tabBar.gameObject, "TabLine" + tabs.Count).AddComponent<UISprite>());
+			locks.Add(Child(go, "LockedIcon").AddComponent<UISprite>());
+		}
+		view._tabs = tabs;
+		Set(tabBar, "TabLines", lines);
+		Set(tabBar, "TabLockedIcons", locks);
 	}
 
 	// The shop: the supplements, boosters and league items tabs with their item bars, the description icons, the buy button

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -48,6 +49,7 @@ namespace GameServer
 		private readonly Dictionary<int, PlayerData> owners = new Dictionary<int, PlayerData>();
 		private readonly Dictionary<int, FightData> fights = new Dictionary<int, FightData>();
 		private readonly Dictionary<string, DateTime> timers = new Dictionary<string, DateTime>();
+		private readonly Dictionary<int, DateTime> regenerated = new Dictionary<int, DateTime>();
 		private int lastPlayerId, lastFighterId, lastFightId, lastMessageId, lastBot;
 
 		public Game(string dataFile)
@@ -64,6 +66,9 @@ namespace GameServer
 				config = doc.RootElement.Clone();
 			}
 			gameData = (GameData)Obj.FromJson(config.GetProperty("gameData"), typeof(GameData));
+			// MMA_GAME_VERSION, when set, stands for a server of another game version.
+			string version = Environment.GetEnvironmentVariable("MMA_GAME_VERSION");
+			if (version != null) Obj.Set(gameData.Global, "gameVersion", float.Parse(version, CultureInfo.InvariantCulture));
 			items = (ArrayList)Obj.FromJson(config.GetProperty("items"), typeof(ArrayList));
 			foreach (object gym in Data("gyms")) items.Add(Obj.Clone(gym));
 			combos = (ArrayList)Obj.FromJson(config.GetProperty("combos"), typeof(ArrayList));
@@ -71,6 +76,11 @@ namespace GameServer
 				AddBot(b.GetProperty("name").GetString(), b.GetProperty("level").GetInt32(), b.GetProperty("avatarId").GetInt32(),
 					b.GetProperty("templateId").GetInt32(), b.GetProperty("weightClassId").GetInt32(), b.GetProperty("rankPoints").GetInt32(),
 					b.GetProperty("baseAdPrice").GetInt32());
+			foreach (JsonElement a in config.GetProperty("accounts").EnumerateArray())
+			{
+				string login = a.GetProperty("login").GetString();
+				accounts[login] = new Account { Login = login, Password = a.GetProperty("password").GetString(), Player = NewPlayer(login) };
+			}
 		}
 
 		private IList Data(string field) { return Obj.L(gameData, field); }
@@ -431,15 +441,31 @@ namespace GameServer
 				if (item is FighterSlotData) slots += Obj.I(item, "count");
 			if (player.Fighters.Count >= slots) throw new Refused("No free fighter slot");
 			string name = p.GetUtfString("fighterName");
-			return NewFighter(player, p.GetInt("avatarId"), p.GetInt("fighterTemplateId"), p.GetInt("weightClassId"), string.IsNullOrEmpty(name) ? "Unnamed" : name);
+			FighterData f = NewFighter(player, p.GetInt("avatarId"), p.GetInt("fighterTemplateId"), p.GetInt("weightClassId"), string.IsNullOrEmpty(name) ? "Unnamed" : name);
+			Rank();
+			return f;
+		}
+
+		// Energy and time come back by rules.regenPerSecond for every second since the fighter's last refresh, up to the max.
+		private void Regenerate(FighterData f)
+		{
+			DateTime now = DateTime.UtcNow, last;
+			if (!regenerated.TryGetValue(f.FighterId, out last)) last = now;
+			int seconds = (int)(now - last).TotalSeconds;
+			regenerated[f.FighterId] = last.AddSeconds(seconds);
+			int points = seconds * Cfg("rules", "regenPerSecond");
+			if (f.Energy < f.MaxEnergy) f.Energy = Math.Min(f.MaxEnergy, f.Energy + points);
+			if (f.Time < f.MaxTime) f.Time = Math.Min(f.MaxTime, f.Time + points);
 		}
 
 		private object Idle(PlayerData player)
 		{
 			ArrayList list = new ArrayList();
+			Rank();
 			foreach (FighterData f in player.Fighters)
 			{
 				Tick(f);
+				Regenerate(f);
 				list.Add(new IdleFighterData
 				{
 					FighterId = f.FighterId, Energy = f.Energy, Time = f.Time, Health = f.Health, Exp = f.Exp, AdPrice = f.BaseAdPrice,
