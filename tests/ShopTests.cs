@@ -1,0 +1,107 @@
+using Xunit;
+
+public class ShopTests
+{
+	const string Shop = "Root/ShopScreen/";
+	const string Inventory = "Root/InventoryScreen/";
+
+	// Opens the shop, chooses the item on its tab and buys it through the confirmation popup.
+	static void Buy(GameSession game, string tab, int itemId)
+	{
+		game.Type("tap Root/TopBar OnShopButtonClick");
+		game.ShowUntil("button " + Shop + tab + "/Items/" + itemId);
+		game.Type("tap " + Shop + tab + " OnClick");
+		game.Type("tap " + Shop + tab + "/Items/" + itemId + " OnClick");
+		game.Type("tap " + Shop + "_buyButton OnClick");
+		game.ShowUntil("label " + Shop + "_confirmationPopup/Popup/messageLabel: MET_TEXT_CONFIRMED_PURCHASE");
+		game.Type("tap " + Shop + "_confirmationPopup/Popup/okButton OnClick");
+	}
+
+	[Fact]
+	public void BuyingAnItemTakesItsPriceOnceFromTheTopBarCash()
+	{
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("Buyer");
+			Buy(game, "SupplementsTab", 101);
+			game.ShowUntil("label Root/TopBar/_baseCashLabel: 900");
+			Buy(game, "SupplementsTab", 101);
+			game.ShowUntil("label Root/TopBar/_baseCashLabel: 800");
+			game.Type("wait 1");
+			Assert.Contains("label Root/TopBar/_baseCashLabel: 800", game.Show());
+			game.Type("tap Root/TopBar OnInventoryButtonClick");
+			game.ShowUntil("label " + Inventory + "SupplementsTab/Items/101/_itemPriceLabel: Met_text_count: 4");
+		}
+	}
+
+	[Fact]
+	public void TooLittleCashOpensTheNeedMoneyPopupInsteadOfBuying()
+	{
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("Poor");
+			Buy(game, "LeagueItemsTab", 301);
+			Buy(game, "LeagueItemsTab", 301);
+			game.ShowUntil("label Root/TopBar/_baseCashLabel: 0");
+			game.Type("tap " + Shop + "LeagueItemsTab/Items/301 OnClick");
+			game.Type("tap " + Shop + "_buyButton OnClick");
+			string screen = game.ShowUntil("label Root/InfoPopupScreen/_infoTitle: INF_Title_No_Currency_In_Shop");
+			Assert.DoesNotContain("Popup/messageLabel: MET_TEXT_CONFIRMED_PURCHASE", screen);
+			Assert.DoesNotContain("Root/ErrorScreen/_errorMessage", screen);
+		}
+	}
+
+	[Fact]
+	public void UsingALeagueItemRaisesEnergyAndListsItAmongTheActiveBoosters()
+	{
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("User");
+			Buy(game, "LeagueItemsTab", 301);
+			game.ShowUntil("label Root/TopBar/_baseCashLabel: 500");
+			game.Type("tap Root/TopBar OnInventoryButtonClick");
+			game.ShowUntil("label " + Inventory + "LeagueItemsTab/Items/301/_itemPriceLabel: Met_text_count: 1");
+			game.Type("tap " + Inventory + "LeagueItemsTab OnClick");
+			game.Type("tap " + Inventory + "LeagueItemsTab/Items/301 OnClick");
+			game.Type("tap " + Inventory + "_useButton OnClick");
+			string screen = game.ShowUntil("label Root/HomeScreen/_energyBarProgress/_label: 110/110");
+			Assert.DoesNotContain(Inventory + "LeagueItemsTab/Items/301", screen);
+			game.Type("tap Root/TopBar OnBoosterActiveClick");
+			screen = game.ShowUntil("label Root/BoostersScreen/_myGrid/Booster0/_itemNameLabel: Met_Text_Temp_Energy_Increase");
+			Assert.Contains("label Root/BoostersScreen/_myGrid/Booster0/_itemPriceLabel: 1 MET_TEXT_HOURS_LEFT", screen);
+			Assert.Contains("label Root/BoostersScreen/_myGrid/Booster1/_itemNameLabel: Met_Text_Temp_Time_Increase", screen);
+		}
+	}
+
+	[Fact]
+	public void ASupplementForAFullStatOnlyWarnsAndIsKept()
+	{
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("Full");
+			game.Type("tap Root/TopBar OnInventoryButtonClick");
+			game.ShowUntil("button " + Inventory + "SupplementsTab/Items/101");
+			game.Type("tap " + Inventory + "SupplementsTab/Items/101 OnClick");
+			game.Type("tap " + Inventory + "_useButton OnClick");
+			game.ShowUntil("label " + Inventory + "_confirmationPopup/Popup/messageLabel: WARNING_INV_MAX_HEALTH");
+			game.Type("tap " + Inventory + "_confirmationPopup/Popup/okButton OnClick");
+			game.Type("wait 1");
+			string screen = game.Show();
+			Assert.DoesNotContain(Inventory + "_confirmationPopup/Popup/messageLabel", screen);
+			Assert.Contains("label " + Inventory + "SupplementsTab/Items/101/_itemPriceLabel: Met_text_count: 2", screen);
+		}
+	}
+
+	[Fact]
+	public void BuyingACreditPackInTheBankRaisesTheCash()
+	{
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("Rich");
+			game.Type("tap Root/TopBar OpenMoneyPackShopBase");
+			game.ShowUntil("label Root/MoneyShopScreen/_creditsItemsObject/Pack1/_countLabel: 5000");
+			game.Type("tap Root/MoneyShopScreen/_creditsItemsObject/Pack1/_buyButton OnClick");
+			game.ShowUntil("label Root/TopBar/_baseCashLabel: 6000");
+		}
+	}
+}
