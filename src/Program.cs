@@ -74,6 +74,7 @@ public static class Program
 		BuildMoneyShopScreen(Child(root, "MoneyShopScreen"));
 		BuildInventoryScreen(Child(root, "InventoryScreen"));
 		BuildBoostersScreen(Child(root, "BoostersScreen"));
+		BuildGymUpgradePanel(Child(root, "FighterStatisticScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -402,6 +403,28 @@ public static class Program
 		Set(screen.GetComponent<BoostersScreenView>(), "_myGrid", grid.AddComponent<MyGrid>());
 		for (int i = 0; i < 5; i++)
 			ItemBar(grid, "Booster" + i);
+	}
+
+	// The statistics screen's gym upgrade panel: the next gym's training icons (each showing its training's info), the unlock
+	// button; the gym tab's button also updates the panel.
+	static void BuildGymUpgradePanel(GameObject screen)
+	{
+		GymUpgradePanel gym = Child(screen, "_gymPanel").GetComponent<GymUpgradePanel>();
+		GameObject parent = Child(gym.gameObject, "_trainingsParent");
+		Set(gym, "_trainingsParent", parent);
+		List<GameObject> trainings = new List<GameObject>();
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject icon = Child(parent, "Training" + i);
+			icon.AddComponent<UISprite>();
+			EventDelegate info = new EventDelegate(gym, "ShowTrainingInfo");
+			info.parameters[0] = new EventDelegate.Parameter(icon);
+			icon.AddComponent<UIButton>().onClick.Add(info);
+			trainings.Add(icon);
+		}
+		Set(gym, "_Tranings", trainings);
+		Set(gym, "_unlockGymButton", Button(gym.gameObject, "_unlockGymButton", gym, "OnUnlockButtonClick"));
+		Child(screen, "GymTab").GetComponent<UIButton>().onClick.Add(new EventDelegate(screen.GetComponent<FighterStatisticScreenView>(), "UpdateGymPanel"));
 	}
 
 	// The bank: five credit packs and five premium packs, each a BankItem with its buy button.

@@ -104,4 +104,32 @@ public class ShopTests
 			game.ShowUntil("label Root/TopBar/_baseCashLabel: 6000");
 		}
 	}
+
+	[Fact]
+	public void UnlockingTheNextGymPaysItAndOffersTheOneAfterUnlessCashOrLevelIsTooLow()
+	{
+		const string gym = "Root/FighterStatisticScreen/_gymPanel/";
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("Gymrat");
+			game.Type("tap Root/TopBar OnManageButtonClick");
+			game.ShowUntil("button Root/FighterStatisticScreen/GymTab");
+			game.Type("tap Root/FighterStatisticScreen/GymTab OnClick");
+			game.ShowUntil("label " + gym + "_gymNameLabel: Gyms_ID_02");
+			game.Type("tap " + gym + "_unlockGymButton OnClick");
+			game.ShowUntil("label Root/InfoPopupScreen/_infoTitle: INF_Title_No_Currency");
+			game.Type("tap Root/InfoPopupScreen CloseClick");
+			game.Type("tap Root/TopBar OpenMoneyPackShopBase");
+			game.Type("tap Root/MoneyShopScreen/_creditsItemsObject/Pack1/_buyButton OnClick");
+			game.ShowUntil("label Root/TopBar/_baseCashLabel: 6000");
+			game.Type("tap Root/MoneyShopScreen OnBackClick");
+			game.Type("tap " + gym + "_unlockGymButton OnClick");
+			string screen = game.ShowUntil("label " + gym + "_gymNameLabel: Gyms_ID_03");
+			Assert.Contains("label Root/TopBar/_baseCashLabel: 4000", screen);
+			Assert.Contains("button " + gym + "_trainingsParent/Training_8", screen);
+			game.Type("tap " + gym + "_unlockGymButton OnClick");
+			screen = game.ShowUntil("label Root/InfoPopupScreen/_infoTitle: Met_Text_Level");
+			Assert.Contains("label Root/TopBar/_baseCashLabel: 4000", screen);
+		}
+	}
 }
