@@ -35,6 +35,7 @@ public class AdminTests
 				WorkingDirectory = AppContext.BaseDirectory,
 			};
 			psi.Environment["MMA_SFS_HOST"] = "127.0.0.1";
+			psi.Environment["MMA_SFS_PORT"] = GameSession.Port.ToString();
 			var output = new StringBuilder();
 			using (var connector = Process.Start(psi))
 			{
