@@ -56,6 +56,7 @@ public static class Program
 
 		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
+		BuildTrainingScreen(Child(root, "TrainingScreen"), Child(root, "TrainingSummaryScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -156,6 +157,123 @@ public static class Program
 
 		Set(view, "_transparentBackground", button(screen, "_transparentBackground", new MonoBehaviour[] { view }, new[] { "OnCancelSexChooseClick" }).gameObject);
 		Set(view, "_createFighterButton", button(screen, "_createFighterButton", new MonoBehaviour[] { controller }, new[] { "OnCreateFighterClick" }));
+	}
+
+	// The training screen: five tabs (strength, agility, cardio, speed, skills) whose panels hold the training hexes the view
+	// instantiates from its prefab, five slots to drop them on, the combo book, the stat change bars and the buttons; the
+	// training summary's slots, stat labels and a link back to the training screen.
+	static void BuildTrainingScreen(GameObject screen, GameObject summary)
+	{
+		TrainingScreenController controller = screen.GetComponent<TrainingScreenController>();
+		TrainingScreenView view = screen.GetComponent<TrainingScreenView>();
+		Func<GameObject, string, UIButton> button = (parent, name) =>
+		{
+			GameObject go = Child(parent, name);
+			go.AddComponent<UISprite>();
+			return go.AddComponent<UIButton>();
+		};
+		Func<GameObject, string, bool, ActiveTrainingField> field = (parent, name, draggable) =>
+		{
+			GameObject go = Child(parent, name);
+			Set(go.AddComponent<TrainingDragDrop>(), "_activeTrainingField", draggable);
+			UISprite[] levels = new UISprite[3];
+			for (int i = 0; i < levels.Length; i++)
+				levels[i] = Child(Child(go, "Intensification" + (i + 1)), "Sprite").AddComponent<UISprite>();
+			go.AddComponent<BoxCollider>();
+			ActiveTrainingField f = go.AddComponent<ActiveTrainingField>();
+			Set(f, "_widget", go.AddComponent<UIWidget>());
+			Set(f, "_dragDrop", go.GetComponent<TrainingDragDrop>());
+			Set(f, "_intensification", levels);
+			return f;
+		};
+
+		var tabs = new System.Collections.Generic.List<Tab>();
+		foreach (string name in new[] { "StrengthTab", "AgilityTab", "CardioTab", "SpeedTab", "SkillsTab" })
+		{
+			GameObject tab = Child(Child(screen, "Tabs"), name);
+			tab.AddComponent<UIWidget>();
+			GameObject panel = Child(tab, "Trainings");
+			panel.AddComponent<UIGrid>();
+			panel.AddComponent<UIScrollView>();
+			tabs.Add(tab.AddComponent<Tab>());
+			tabs[tabs.Count - 1].panelToActivate = panel.AddComponent<UIPanel>();
+		}
+		Set(view, "_tabs", tabs);
+
+		GameObject hex = new GameObject("TrainingHex");
+		hex.AddComponent<UIWidget>();
+		UIButton hexButton = hex.AddComponent<UIButton>();
+		TrainingHex th = hex.AddComponent<TrainingHex>();
+		UISprite icon = Child(hex, "_trainingIcon").AddComponent<UISprite>();
+		Set(th, "_trainingIcon", icon);
+		Set(th, "_button", hexButton);
+		Set(th, "_trainingDragDrop", hex.AddComponent<TrainingDragDrop>());
+		Set(hex.GetComponent<TrainingDragDrop>(), "_icon", icon);
+		Player.MakePrefab(hex);
+		Set(view, "_trainingHexPrefab", hex);
+
+		var slots = new System.Collections.Generic.List<ActiveTrainingField>();
+		for (int i = 0; i < 5; i++)
+			slots.Add(field(Child(screen, "Slots"), "Slot" + i, true));
+		Set(view, "_activeTrainingFields", slots);
+		UIButton train = button(screen, "_trainButton");
+		train.onClick.Add(new EventDelegate(controller, "OnTrainButtonClick"));
+		Set(view, "_trainButton", train);
+
+		GameObject comboList = Child(screen, "_comboList");
+		ComboList list = comboList.AddComponent<ComboList>();
+		ComboBookElement[] elements = new ComboBookElement[4];
+		for (int i = 0; i < elements.Length; i++)
+		{
+			GameObject element = Child(comboList, "Combo" + i);
+			elements[i] = element.AddComponent<ComboBookElement>();
+			var fields = new System.Collections.Generic.List<ActiveTrainingField>();
+			for (int j = 0; j < 5; j++)
+				fields.Add(field(element, "Slot" + j, false));
+			Set(elements[i], "_trainingFields", fields);
+			EventDelegate setCombo = new EventDelegate(view, "SetCombo");
+			setCombo.parameters[0].obj = elements[i];
+			setCombo.parameters[0].field = "combo";
+			UIButton set = button(element, "_setButton");
+			set.onClick.Add(setCombo);
+			Set(elements[i], "_setButton", set);
+		}
+		Set(list, "_comboElements", elements);
+		Set(view, "_comboList", list);
+		UIButton comboListButton = button(screen, "_comboListButton");
+		comboListButton.onClick.Add(new EventDelegate(list, "ShowAndHide"));
+		Set(view, "_comboListButton", comboListButton);
+
+		GameObject statChange = Child(screen, "_statChangeScroll");
+		var bars = new System.Collections.Generic.List<TrainingScreenStatChange>();
+		foreach (com.gardedex.mma.shared.data.FighterData.Attribute a in Enum.GetValues(typeof(com.gardedex.mma.shared.data.FighterData.Attribute)))
+		{
+			TrainingScreenStatChange bar = Child(statChange, a.ToString()).AddComponent<TrainingScreenStatChange>();
+			bar.statName = a;
+			bars.Add(bar);
+		}
+		Set(statChange.AddComponent<StatChangeScroll>(), "_statChange", bars);
+		Set(view, "_statChangeScroll", statChange.GetComponent<StatChangeScroll>());
+		GameObject stats = Child(screen, "_mainStatPanel");
+		stats.AddComponent<UIScrollView>();
+		Set(view, "_mainStatPanel", stats.AddComponent<MainStatPanel>());
+
+		TrainingSummaryScreenView summaryView = summary.GetComponent<TrainingSummaryScreenView>();
+		Set(summaryView, "_trainingScreenView", view);
+		summaryView._trainingFields = new System.Collections.Generic.List<ActiveTrainingField>();
+		summaryView._changeStatIcons = new System.Collections.Generic.List<UISprite>();
+		summaryView._changeStatLabels = new System.Collections.Generic.List<UILabel>();
+		for (int i = 0; i < 5; i++)
+			summaryView._trainingFields.Add(field(Child(summary, "Slots"), "Slot" + i, false));
+		for (int i = 0; i < 9; i++)
+		{
+			GameObject stat = Child(Child(summary, "Stats"), "Stat" + i);
+			summaryView._changeStatIcons.Add(Child(stat, "Icon").AddComponent<UISprite>());
+			summaryView._changeStatLabels.Add(Child(stat, "Value").AddComponent<UILabel>());
+		}
+		Child(summary, "_comboLabel").AddComponent<TweenScale>();
+		Set(summaryView, "_comboLabel", Child(summary, "_comboLabel").AddComponent<UILabel>());
+		button(summary, "OKButton").onClick.Add(new EventDelegate(summary.GetComponent<TrainingSummaryScreenController>(), "OnOKButtonClick"));
 	}
 
 	static GameObject Child(GameObject parent, string name)

@@ -432,7 +432,7 @@ namespace UnityEngine
 
 		static void Tap(string rest)
 		{
-			int sp = rest.IndexOf(' ');
+			int sp = rest.TrimEnd().LastIndexOf(' ');
 			string path = sp < 0 ? rest : rest.Substring(0, sp);
 			string method = sp < 0 ? "" : rest.Substring(sp + 1).Trim();
 			GameObject go = GameObject.Find(path);
@@ -456,6 +456,12 @@ namespace UnityEngine
 		{
 			string[] parts = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			if (parts.Length < 2) { Out("! usage: drag PATH TARGETPATH"); return; }
+			// object names may hold spaces: split where both sides name an object
+			for (int i = 1; i < parts.Length && parts.Length > 2; i++)
+			{
+				string a = string.Join(" ", parts, 0, i), b = string.Join(" ", parts, i, parts.Length - i);
+				if (GameObject.Find(a) != null && GameObject.Find(b) != null) { parts = new[] { a, b }; break; }
+			}
 			GameObject go = GameObject.Find(parts[0]);
 			if (go == null) { Out("! not found " + parts[0]); return; }
 			GameObject target = GameObject.Find(parts[1]);
@@ -551,7 +557,9 @@ namespace UnityEngine
 			{
 				for (Type t = p.Key.GetType(); t != null && !IsEngineBase(t); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						f.SetValue(p.Value, Remap(f.GetValue(p.Key), map));
+						// as Unity: a game script's unserialized field keeps the value its initializer gives the copy
+						if (t.Assembly == typeof(Player).Assembly || f.IsInitOnly || (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), true))
+							f.SetValue(p.Value, Remap(f.GetValue(p.Key), map));
 				Behaviour b = p.Key as Behaviour;
 				if (b != null) ((Behaviour)p.Value)._enabled = b._enabled;
 			}
