@@ -56,7 +56,8 @@ public static class Program
 
 		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
-		BuildTrainingScreen(Child(root, "TrainingScreen"), Child(root, "TrainingSummaryScreen"));
+		BuildTrainingScreen(Child(root, "TrainingScreen"), Child(root, "TrainingSummaryScreen"), Child(root, "TrainingInfoPopup"));
+		BuildLevelUpPopup(Child(root, "LevelUpPopup"), Child(root, "FighterStatisticScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -161,8 +162,8 @@ public static class Program
 
 	// The training screen: five tabs (strength, agility, cardio, speed, skills) whose panels hold the training hexes the view
 	// instantiates from its prefab, five slots to drop them on, the combo book, the stat change bars and the buttons; the
-	// training summary's slots, stat labels and a link back to the training screen.
-	static void BuildTrainingScreen(GameObject screen, GameObject summary)
+	// training summary's slots, stat labels and a link back to the training screen; the training info popup's stat labels.
+	static void BuildTrainingScreen(GameObject screen, GameObject summary, GameObject info)
 	{
 		TrainingScreenController controller = screen.GetComponent<TrainingScreenController>();
 		TrainingScreenView view = screen.GetComponent<TrainingScreenView>();
@@ -274,6 +275,49 @@ public static class Program
 		Child(summary, "_comboLabel").AddComponent<TweenScale>();
 		Set(summaryView, "_comboLabel", Child(summary, "_comboLabel").AddComponent<UILabel>());
 		button(summary, "OKButton").onClick.Add(new EventDelegate(summary.GetComponent<TrainingSummaryScreenController>(), "OnOKButtonClick"));
+
+		var infoIcons = new System.Collections.Generic.List<UISprite>();
+		var infoLabels = new System.Collections.Generic.List<UILabel>();
+		for (int i = 0; i < 7; i++)
+		{
+			GameObject stat = Child(Child(info, "Stats"), "Stat" + i);
+			infoIcons.Add(Child(stat, "Icon").AddComponent<UISprite>());
+			infoLabels.Add(Child(stat, "Value").AddComponent<UILabel>());
+		}
+		TrainingInfoPopupView infoView = info.GetComponent<TrainingInfoPopupView>();
+		Set(infoView, "_statIcons", infoIcons);
+		Set(infoView, "_statLabels", infoLabels);
+		Set(infoView, "_fighterStatisticScreenView", screen.transform.parent.FindChild("FighterStatisticScreen").GetComponent<FighterStatisticScreenView>());
+		button(info, "CloseButton").onClick.Add(new EventDelegate(info.GetComponent<TrainingInfoPopupController>(), "OnClosePopupButtonClick"));
+	}
+
+	// The level-up popup's OK/abort buttons and the statistics screen's level point controls it leads to: each +/- button
+	// runs its MainStatChangeControl and the view's OnChangeStatClick; OK sends the points.
+	static void BuildLevelUpPopup(GameObject popup, GameObject statistics)
+	{
+		LevelUpPopupController controller = popup.GetComponent<LevelUpPopupController>();
+		foreach (string method in new[] { "OnOKClick", "OnAbortClick" })
+		{
+			GameObject go = Child(popup, method.Substring(2, method.Length - 7) + "Button");
+			go.AddComponent<UISprite>();
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, method));
+		}
+		FighterStatisticScreenView view = statistics.GetComponent<FighterStatisticScreenView>();
+		foreach (string name in new[] { "_hpChange", "_energyChange", "_timeChange" })
+		{
+			GameObject go = Child(statistics, name);
+			MainStatChangeControl control = go.AddComponent<MainStatChangeControl>();
+			Set(view, name, control);
+			foreach (string button in new[] { "_increaseButton", "_decreaseButton" })
+			{
+				UIButton b = Child(go, button).AddComponent<UIButton>();
+				b.onClick.Add(new EventDelegate(control, "OnChangePointsValueClick"));
+				b.onClick.Add(new EventDelegate(view, "OnChangeStatClick"));
+				Set(control, button, b);
+			}
+		}
+		view._okButton = Child(statistics, "_okButton").AddComponent<UIButton>();
+		view._okButton.onClick.Add(new EventDelegate(statistics.GetComponent<FighterStatisticScreenController>(), "OnOKClick"));
 	}
 
 	static GameObject Child(GameObject parent, string name)
