@@ -56,6 +56,7 @@ public static class Program
 
 		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
+		BuildDailyBonusScreen(Child(root, "DailyBonusScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -156,6 +157,32 @@ public static class Program
 
 		Set(view, "_transparentBackground", button(screen, "_transparentBackground", new MonoBehaviour[] { view }, new[] { "OnCancelSexChooseClick" }).gameObject);
 		Set(view, "_createFighterButton", button(screen, "_createFighterButton", new MonoBehaviour[] { controller }, new[] { "OnCreateFighterClick" }));
+	}
+
+	// The daily bonus screen: one item per day of GameData.DailyRewards (7), the claim/wait and pay/reset button sets.
+	static void BuildDailyBonusScreen(GameObject screen)
+	{
+		DailyBonusScreenController controller = screen.GetComponent<DailyBonusScreenController>();
+		var items = new System.Collections.Generic.List<DailyBonusItem>();
+		for (int i = 1; i <= 7; i++)
+		{
+			GameObject item = Child(screen, "Day" + i);
+			DailyBonusItem bonus = item.AddComponent<DailyBonusItem>();
+			Set(bonus, "_rewardSprite", Child(item, "_rewardSprite").AddComponent<UISprite>().gameObject);
+			Set(bonus, "_cashSprite", Child(item, "_cashSprite").AddComponent<UISprite>().gameObject);
+			items.Add(bonus);
+		}
+		DailyBonusScreenView view = screen.GetComponent<DailyBonusScreenView>();
+		Set(view, "_items", items);
+		GameObject receive = Child(screen, "_receiveSetButtons"), reset = Child(screen, "_resetSetButtons");
+		Set(view, "_receiveSetButtons", receive);
+		Set(view, "_resetSetButtons", reset);
+		UIButton wait = Child(receive, "_waitButton").AddComponent<UIButton>();
+		wait.onClick.Add(new EventDelegate(controller, "OnWaitButtonClick"));
+		Set(view, "_waitButton", wait);
+		Child(receive, "ReceiveButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnReciveButtonClick"));
+		Child(reset, "PayButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnPayButtonClick"));
+		Child(reset, "ResetButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnResetButtonClick"));
 	}
 
 	static GameObject Child(GameObject parent, string name)
