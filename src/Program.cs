@@ -57,6 +57,7 @@ public static class Program
 		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
 		BuildDailyBonusScreen(Child(root, "DailyBonusScreen"));
+		BuildMessageCenterScreen(Child(root, "MessageCenterScreen"), Child(root, "MessagePopup"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -183,6 +184,45 @@ public static class Program
 		Child(receive, "ReceiveButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnReciveButtonClick"));
 		Child(reset, "PayButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnPayButtonClick"));
 		Child(reset, "ResetButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnResetButtonClick"));
+	}
+
+	// The message centre: a grid of message bars (tap the bar to open, its checkbox to tick, its trash button), wired to the
+	// top bar; the admin message popup's inputs show in its labels.
+	static void BuildMessageCenterScreen(GameObject screen, GameObject popup)
+	{
+		MessageCenterScreenView view = screen.GetComponent<MessageCenterScreenView>();
+		GameObject topBar = screen.transform.parent.FindChild("TopBar").gameObject;
+		Set(screen.GetComponent<MessageCenterScreenController>(), "_topBar", topBar.GetComponent<TopBarController>());
+		GameObject countSprite = Child(topBar, "_messageCountSprite");
+		Set(topBar.GetComponent<TopBarView>(), "_messageCountSprite", countSprite.AddComponent<UISprite>());
+		Set(topBar.GetComponent<TopBarView>(), "_messageCountLabel", Child(countSprite, "_messageCountLabel").AddComponent<UILabel>());
+		GameObject grid = Child(screen, "myGrid");
+		view.myGrid = grid.AddComponent<MyGrid>();
+		UIScrollView scroll = grid.AddComponent<UIScrollView>();
+		scroll.horizontalScrollBar = scroll.verticalScrollBar = Child(screen, "ScrollBar").AddComponent<UIProgressBar>();
+		Set(view, "_scrollView", scroll);
+		for (int i = 0; i < 10; i++)
+		{
+			GameObject bar = Child(grid, "Message" + i);
+			bar.AddComponent<UISprite>();
+			MessageBar mb = bar.AddComponent<MessageBar>();
+			mb.objectToAnchor = Child(Child(bar, "MessageExtend_Sprite"), "SteelBarBottom_Sprite").transform;
+			Set(mb, "_tween", bar.AddComponent<TweenPosition>());
+			bar.AddComponent<UIButton>().onClick.Add(new EventDelegate(mb, "OnMessageClick"));
+			Child(bar, "TrashButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(view, "OnTrashButtonClick"));
+		}
+		MessageCenterScreenController controller = screen.GetComponent<MessageCenterScreenController>();
+		UIButton clearAll = Child(screen, "_clearAll").AddComponent<UIButton>();
+		clearAll.onClick.Add(new EventDelegate(controller, "OnClearAllClick"));
+		Set(view, "_clearAll", clearAll);
+		Child(screen, "BackButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnBackClick"));
+		MessagePopupController admin = popup.GetComponent<MessagePopupController>();
+		admin.playerIDLabelInput = Child(popup, "playerIDLabelInput").AddComponent<UIInput>();
+		admin.titleLabelInput = Child(popup, "titleLabelInput").AddComponent<UIInput>();
+		admin.messageLabelInput = Child(popup, "messageLabelInput").AddComponent<UIInput>();
+		admin.playerIDLabelInput.label = admin.playerIDLabel = Child(admin.playerIDLabelInput.gameObject, "playerIDLabel").AddComponent<UILabel>();
+		admin.titleLabelInput.label = admin.titleLabel = Child(admin.titleLabelInput.gameObject, "titleLabel").AddComponent<UILabel>();
+		admin.messageLabelInput.label = admin.messageLabel = Child(admin.messageLabelInput.gameObject, "messageLabel").AddComponent<UILabel>();
 	}
 
 	static GameObject Child(GameObject parent, string name)

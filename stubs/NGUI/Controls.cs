@@ -78,6 +78,8 @@ public class UIToggle : MonoBehaviour
 {
 	public bool value { get; set; }
 
+	void OnClick() { value = !value; }
+
 	protected internal override string Describe(out string text) { text = value ? "on" : "off"; return "toggle"; }
 }
 
@@ -85,7 +87,10 @@ public class UIInput : MonoBehaviour
 {
 	string mValue = "";
 
-	public string value { get { return mValue; } set { mValue = value ?? ""; } }
+	// The label that shows the value (the scene wires it).
+	[System.NonSerialized] public UILabel label;
+
+	public string value { get { return mValue; } set { mValue = value ?? ""; if (label != null) label.text = mValue; } }
 
 	protected internal override string Describe(out string text) { text = mValue; return "input"; }
 	protected internal override bool ConsoleType(string text) { value = text; return true; }
