@@ -1,0 +1,81 @@
+using Xunit;
+
+public class MessageTests
+{
+	const string Daily = "Root/DailyBonusScreen/";
+	const string Center = "Root/MessageCenterScreen/myGrid/";
+	const string Count = "label Root/TopBar/_messageCountSprite/_messageCountLabel: ";
+
+	[Fact]
+	public void ClaimingTheFirstDailyBonusAddsItsCash()
+	{
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("Bonus");
+			string screen = game.ShowUntil("button " + Daily + "_receiveSetButtons/ReceiveButton");
+			Assert.Contains("label " + Daily + "Day1/_cashLabel: 100", screen);
+			Assert.DoesNotContain(Daily + "_resetSetButtons", screen);
+			game.Type("tap " + Daily + "_receiveSetButtons/ReceiveButton OnClick");
+			screen = game.ShowUntil("label Root/TopBar/_baseCashLabel: 1100");
+			Assert.DoesNotContain(Daily, screen);
+		}
+	}
+
+	[Fact]
+	public void WaitingClosesTheDailyBonusUnclaimed()
+	{
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("Later");
+			game.ShowUntil("button " + Daily + "_receiveSetButtons/_waitButton");
+			game.Type("tap " + Daily + "_receiveSetButtons/_waitButton OnClick");
+			string screen = game.Show();
+			Assert.DoesNotContain(Daily, screen);
+			Assert.Contains("label Root/TopBar/_baseCashLabel: 1000", screen);
+		}
+	}
+
+	[Fact]
+	public void TrashingAndClearingMessagesLowersTheCount()
+	{
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("Reader");
+			game.Type("tap Root/MessagePopup OnGetLoggedPlayerIdClick");
+			foreach (string title in new[] { "First", "Second" })
+			{
+				game.Type("type Root/MessagePopup/titleLabelInput " + title);
+				game.Type("type Root/MessagePopup/messageLabelInput About " + title);
+				game.Type("tap Root/MessagePopup OnOkButtonClick");
+				game.Type("wait 1");
+			}
+			game.Type("tap Root/AdminScreen RefreshMessagesCenter");
+			game.ShowUntil(Count + "2");
+			game.Type("tap Root/TopBar OnEnvelopeClick");
+			string screen = game.ShowUntil("label " + Center + "Message1/_messageLabel: About Second");
+			Assert.Contains("label " + Center + "Message0/_titleLabel: First", screen);
+
+			game.Type("tap " + Center + "Message0/TrashButton OnClick");
+			screen = game.ShowUntil(Count + "1");
+			Assert.DoesNotContain(Center + "Message0", screen);
+
+			game.Type("tap " + Center + "Message1/_checkbox OnClick");
+			game.Type("tap Root/MessageCenterScreen/_clearAll OnClick");
+			screen = game.ShowUntil("button Root/MessageCenterScreen/_clearAll: disabled");
+			Assert.DoesNotContain(Count, screen);
+			Assert.DoesNotContain(Center + "Message1", screen);
+		}
+	}
+
+	[Fact]
+	public void TrainerMetaScreenIsRefusedInTheFirstLeague()
+	{
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("Rookie");
+			game.Type("tap Root GoToTrainerMetaScreen");
+			string screen = game.ShowUntil("label Root/InfoPopupScreen/_infoTitle: MET_TEXT_NO_TRAINER_TAB");
+			Assert.DoesNotContain("Root/TrainerMetaScreen/", screen);
+		}
+	}
+}
