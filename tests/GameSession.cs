@@ -36,6 +36,13 @@ public sealed class GameSession : IDisposable
 			throw new Exception("server stand-in did not start");
 	}
 
+	/// <summary>Types a line into the server stand-in's console (e.g. `days 2`).</summary>
+	public void ServerCommand(string line)
+	{
+		_server.StandardInput.WriteLine(line);
+		_server.StandardInput.Flush();
+	}
+
 	public void StopServer()
 	{
 		Kill(_server);

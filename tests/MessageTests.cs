@@ -36,6 +36,28 @@ public class MessageTests
 	}
 
 	[Fact]
+	public void ABrokenStreakIsRestoredForItsPremiumCost()
+	{
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("Streak");
+			game.ShowUntil("button " + Daily + "_receiveSetButtons/ReceiveButton");
+			game.Type("tap " + Daily + "_receiveSetButtons/ReceiveButton OnClick");
+			game.ShowUntil("label Root/TopBar/_baseCashLabel: 1100");
+			game.ServerCommand("days 2");
+			game.Restart();
+			string screen = game.ShowUntil("button " + Daily + "_resetSetButtons/PayButton");
+			Assert.Contains("label " + Daily + "_costLabel: 4", screen);
+			Assert.DoesNotContain(Daily + "_receiveSetButtons", screen);
+			game.Type("tap " + Daily + "_resetSetButtons/PayButton OnClick");
+			game.ShowUntil("button " + Daily + "_receiveSetButtons/ReceiveButton");
+			game.Type("tap " + Daily + "_receiveSetButtons/ReceiveButton OnClick");
+			screen = game.ShowUntil("label Root/TopBar/_baseCashLabel: 1300");
+			Assert.Contains("label Root/TopBar/_premiumCashLabel: 16", screen);
+		}
+	}
+
+	[Fact]
 	public void TrashingAndClearingMessagesLowersTheCount()
 	{
 		using (var game = new GameSession())

@@ -51,6 +51,8 @@ namespace GameServer
 		private readonly Dictionary<string, DateTime> timers = new Dictionary<string, DateTime>();
 		private readonly Dictionary<int, DateTime> regenerated = new Dictionary<int, DateTime>();
 		private int lastPlayerId, lastFighterId, lastFightId, lastMessageId, lastBot;
+		public int Days;
+		private DateTime Today { get { return DateTime.UtcNow.Date.AddDays(Days); } }
 
 		public Game(string dataFile)
 		{
@@ -407,8 +409,8 @@ namespace GameServer
 		{
 			PlayerData player = a.Player;
 			// A day after a claim the next day is offered; later the streak is broken at the last day claimed (status -day).
-			if (Obj.I(player, "dailyRewardStatus") == 0 && a.ClaimedOn < DateTime.UtcNow.Date)
-				Obj.Set(player, "dailyRewardStatus", a.ClaimedOn < DateTime.UtcNow.Date.AddDays(-1) ? -a.LastDay : a.LastDay % 7 + 1);
+			if (Obj.I(player, "dailyRewardStatus") == 0 && a.ClaimedOn < Today)
+				Obj.Set(player, "dailyRewardStatus", a.ClaimedOn < Today.AddDays(-1) ? -a.LastDay : a.LastDay % 7 + 1);
 			foreach (FighterData f in player.Fighters) Tick(f);
 			Rank();
 			r.PutClass("gameData", gameData);
@@ -833,7 +835,7 @@ namespace GameServer
 			if (item != null) Obj.Add(item, "count", 1);
 			Obj.Set(player, "dailyRewardStatus", 0);
 			a.LastDay = day;
-			a.ClaimedOn = DateTime.UtcNow.Date;
+			a.ClaimedOn = Today;
 		}
 
 		// Pays daily reward n's cost (premium cash) to offer day n again.

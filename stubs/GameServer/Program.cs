@@ -26,6 +26,13 @@ namespace GameServer
 			listener.Start();
 			Console.Out.WriteLine("listening on 127.0.0.1:" + port);
 			Console.Out.Flush();
+			// Typed `days N` moves the server's calendar N days on (the daily bonus streak runs by days).
+			new Thread(() =>
+			{
+				string command;
+				while ((command = Console.In.ReadLine()) != null)
+					if (command.StartsWith("days ")) lock (Lock) game.Days += int.Parse(command.Substring(5));
+			}) { IsBackground = true }.Start();
 			while (true)
 			{
 				TcpClient client = listener.AcceptTcpClient();
