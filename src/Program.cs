@@ -7,6 +7,11 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
+		if (args.Length == 1)
+		{
+			BuildConnectorScript();
+			return;
+		}
 		GameObject root = new GameObject("Root");
 		GameObject gina = new GameObject("Gina(Singleton)");
 		gina.tag = "Gina";
@@ -54,10 +59,15 @@ public static class Program
 		Child(root, "MessagePopup").AddComponent<MessagePopupController>();
 		Child(root, "DailyMessagePopup").AddComponent<DailyMessagePopupController>();
 
+		BuildSettingsScreen(Child(root, "SettingsScreen"));
+		BuildLostConnectionPopup(Child(root, "TopBar"));
+		BuildAdminScreen(Child(root, "AdminScreen"));
+		BuildMessagePopup(Child(root, "MessagePopup"), Child(root, "AdminScreen"));
+		BuildDailyMessagePopup(Child(root, "DailyMessagePopup"), Child(root, "AdminScreen"));
 		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
 		BuildDailyBonusScreen(Child(root, "DailyBonusScreen"));
-		BuildMessageCenterScreen(Child(root, "MessageCenterScreen"), Child(root, "MessagePopup"));
+		BuildMessageCenterScreen(Child(root, "MessageCenterScreen"));
 		BuildStartScreen(Child(root, "StartScreen"));
 		BuildHomeScreen(Child(root, "HomeScreen"));
 		BuildFighterStatisticScreen(Child(root, "FighterStatisticScreen"));
@@ -67,6 +77,78 @@ public static class Program
 				Child(step.gameObject, "Panel").AddComponent<UIPanel>();
 		Player.LoadScene(root, gina);
 		Player.Run();
+	}
+
+	// The settings screen: volume sliders wired to the controller with their value, the short-log switch pointing at it.
+	static void BuildSettingsScreen(GameObject screen)
+	{
+		SettingsScreenController controller = screen.GetComponent<SettingsScreenController>();
+		foreach (string slider in new[] { "_SfxVolume", "_MusicVolume" })
+		{
+			UISlider s = Child(screen, slider).AddComponent<UISlider>();
+			EventDelegate onChange = new EventDelegate(controller, slider == "_SfxVolume" ? "SetSFXVolume" : "SetMusicVolume");
+			onChange.parameters[0] = new EventDelegate.Parameter(s, "value");
+			s.onChange.Add(onChange);
+			Set(controller, slider, s);
+		}
+		SwitchButtonScript sw = Child(screen, "switchScript").AddComponent<SwitchButtonScript>();
+		sw.controller = controller;
+		screen.GetComponent<SettingsScreenView>().switchScript = sw;
+	}
+
+	// The top bar's lost-connection popup: hidden until the connection is lost, with its message.
+	static void BuildLostConnectionPopup(GameObject topBar)
+	{
+		GameObject popup = Child(topBar, "_lostConnectionPopup");
+		Child(popup, "Label").AddComponent<UILabel>().text = "Met_Text_Connection_Lost";
+		popup.SetActive(false);
+		Set(topBar.GetComponent<TopBarView>(), "_lostConnectionPopup", popup);
+	}
+
+	// The load test scene (one argument): only the ConnectorScript object, which connects, logs in and sends its requests.
+	static void BuildConnectorScript()
+	{
+		GameObject go = new GameObject("ConnectorScript");
+		go.AddComponent<ConnectorScript>();
+		Player.LoadScene(go);
+		Player.Run();
+	}
+
+	// The admin screen: the bot level is typed into an input whose label the controller reads.
+	static void BuildAdminScreen(GameObject screen)
+	{
+		screen.GetComponent<AdminScreenController>().lvlLabel = InputLabel(screen, "lvlLabel");
+	}
+
+	// The admin message popup: player id, title and message typed into inputs whose labels the controller reads.
+	static void BuildMessagePopup(GameObject popup, GameObject adminTool)
+	{
+		MessagePopupController c = popup.GetComponent<MessagePopupController>();
+		c.playerIDLabel = InputLabel(popup, "playerIDLabel");
+		c.titleLabel = InputLabel(popup, "titleLabel");
+		c.messageLabel = InputLabel(popup, "messageLabel");
+		c.playerIDLabelInput = c.playerIDLabel.transform.parent.GetComponent<UIInput>();
+		c.titleLabelInput = c.titleLabel.transform.parent.GetComponent<UIInput>();
+		c.messageLabelInput = c.messageLabel.transform.parent.GetComponent<UIInput>();
+		c.AdminTool = adminTool;
+	}
+
+	// The admin daily message popup: LCD, title and message typed into inputs whose labels the controller reads.
+	static void BuildDailyMessagePopup(GameObject popup, GameObject adminPanel)
+	{
+		DailyMessagePopupController c = popup.GetComponent<DailyMessagePopupController>();
+		c.lcdLabel = InputLabel(popup, "lcdLabel");
+		c.titleLabel = InputLabel(popup, "titleLabel");
+		c.messageLabel = InputLabel(popup, "messageLabel");
+		c.adminPanel = adminPanel;
+	}
+
+	// An NGUI input NAMEInput whose child label NAME shows what is typed.
+	static UILabel InputLabel(GameObject parent, string name)
+	{
+		UIInput input = Child(parent, name + "Input").AddComponent<UIInput>();
+		input.label = Child(input.gameObject, name).AddComponent<UILabel>();
+		return input.label;
 	}
 
 	// The transition panel: its tweens are the default merchandise's (LorsaRen) tweens, as Gina.SetMerchandise switches to them.
@@ -196,8 +278,8 @@ public static class Program
 	}
 
 	// The message centre: a grid of message bars (tap the bar to open, its checkbox to tick, its trash button), wired to the
-	// top bar; the admin message popup's inputs show in its labels.
-	static void BuildMessageCenterScreen(GameObject screen, GameObject popup)
+	// top bar and its message count.
+	static void BuildMessageCenterScreen(GameObject screen)
 	{
 		MessageCenterScreenView view = screen.GetComponent<MessageCenterScreenView>();
 		GameObject topBar = screen.transform.parent.FindChild("TopBar").gameObject;
@@ -225,13 +307,6 @@ public static class Program
 		clearAll.onClick.Add(new EventDelegate(controller, "OnClearAllClick"));
 		Set(view, "_clearAll", clearAll);
 		Child(screen, "BackButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnBackClick"));
-		MessagePopupController admin = popup.GetComponent<MessagePopupController>();
-		admin.playerIDLabelInput = Child(popup, "playerIDLabelInput").AddComponent<UIInput>();
-		admin.titleLabelInput = Child(popup, "titleLabelInput").AddComponent<UIInput>();
-		admin.messageLabelInput = Child(popup, "messageLabelInput").AddComponent<UIInput>();
-		admin.playerIDLabelInput.label = admin.playerIDLabel = Child(admin.playerIDLabelInput.gameObject, "playerIDLabel").AddComponent<UILabel>();
-		admin.titleLabelInput.label = admin.titleLabel = Child(admin.titleLabelInput.gameObject, "titleLabel").AddComponent<UILabel>();
-		admin.messageLabelInput.label = admin.messageLabel = Child(admin.messageLabelInput.gameObject, "messageLabel").AddComponent<UILabel>();
 	}
 
 	// The home screen: the legal/illegal ranked lists with their rank bars and switch tweens, and the buttons to fight,

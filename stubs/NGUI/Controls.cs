@@ -87,7 +87,7 @@ public class UIInput : MonoBehaviour
 {
 	string mValue = "";
 
-	// The label that shows the value (the scene wires it).
+	// The label showing the value (left unfilled by the scene fill: only the start sets it, where the code reads the label).
 	[System.NonSerialized] public UILabel label;
 
 	public string value { get { return mValue; } set { mValue = value ?? ""; if (label != null) label.text = mValue; } }
@@ -136,7 +136,11 @@ public class UIProgressBar : MonoBehaviour
 	}
 }
 
-public class UISlider : UIProgressBar { }
+public class UISlider : UIProgressBar
+{
+	// The console's `type` on a slider: the thumb dragged to that value.
+	protected internal override bool ConsoleType(string text) { value = float.Parse(text, CultureInfo.InvariantCulture); return true; }
+}
 
 public class UIScrollView : MonoBehaviour
 {
