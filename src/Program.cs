@@ -66,6 +66,8 @@ public static class Program
 		BuildDailyMessagePopup(Child(root, "DailyMessagePopup"), Child(root, "AdminScreen"));
 		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
+		BuildDailyBonusScreen(Child(root, "DailyBonusScreen"));
+		BuildMessageCenterScreen(Child(root, "MessageCenterScreen"));
 		BuildStartScreen(Child(root, "StartScreen"));
 		BuildHomeScreen(Child(root, "HomeScreen"));
 		BuildFighterStatisticScreen(Child(root, "FighterStatisticScreen"));
@@ -249,6 +251,64 @@ public static class Program
 
 		Set(view, "_transparentBackground", button(screen, "_transparentBackground", new MonoBehaviour[] { view }, new[] { "OnCancelSexChooseClick" }).gameObject);
 		Set(view, "_createFighterButton", button(screen, "_createFighterButton", new MonoBehaviour[] { controller }, new[] { "OnCreateFighterClick" }));
+	}
+
+	// The daily bonus screen: one item per day of GameData.DailyRewards (7), the claim/wait and pay/reset button sets.
+	static void BuildDailyBonusScreen(GameObject screen)
+	{
+		DailyBonusScreenController controller = screen.GetComponent<DailyBonusScreenController>();
+		var items = new System.Collections.Generic.List<DailyBonusItem>();
+		for (int i = 1; i <= 7; i++)
+		{
+			GameObject item = Child(screen, "Day" + i);
+			DailyBonusItem bonus = item.AddComponent<DailyBonusItem>();
+			Set(bonus, "_rewardSprite", Child(item, "_rewardSprite").AddComponent<UISprite>().gameObject);
+			Set(bonus, "_cashSprite", Child(item, "_cashSprite").AddComponent<UISprite>().gameObject);
+			items.Add(bonus);
+		}
+		DailyBonusScreenView view = screen.GetComponent<DailyBonusScreenView>();
+		Set(view, "_items", items);
+		GameObject receive = Child(screen, "_receiveSetButtons"), reset = Child(screen, "_resetSetButtons");
+		Set(view, "_receiveSetButtons", receive);
+		Set(view, "_resetSetButtons", reset);
+		UIButton wait = Child(receive, "_waitButton").AddComponent<UIButton>();
+		wait.onClick.Add(new EventDelegate(controller, "OnWaitButtonClick"));
+		Set(view, "_waitButton", wait);
+		Child(receive, "ReceiveButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnReciveButtonClick"));
+		Child(reset, "PayButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnPayButtonClick"));
+		Child(reset, "ResetButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnResetButtonClick"));
+	}
+
+	// The message centre: a grid of message bars (tap the bar to open, its checkbox to tick, its trash button), wired to the
+	// top bar and its message count.
+	static void BuildMessageCenterScreen(GameObject screen)
+	{
+		MessageCenterScreenView view = screen.GetComponent<MessageCenterScreenView>();
+		GameObject topBar = screen.transform.parent.FindChild("TopBar").gameObject;
+		Set(screen.GetComponent<MessageCenterScreenController>(), "_topBar", topBar.GetComponent<TopBarController>());
+		GameObject countSprite = Child(topBar, "_messageCountSprite");
+		Set(topBar.GetComponent<TopBarView>(), "_messageCountSprite", countSprite.AddComponent<UISprite>());
+		Set(topBar.GetComponent<TopBarView>(), "_messageCountLabel", Child(countSprite, "_messageCountLabel").AddComponent<UILabel>());
+		GameObject grid = Child(screen, "myGrid");
+		view.myGrid = grid.AddComponent<MyGrid>();
+		UIScrollView scroll = grid.AddComponent<UIScrollView>();
+		scroll.horizontalScrollBar = scroll.verticalScrollBar = Child(screen, "ScrollBar").AddComponent<UIProgressBar>();
+		Set(view, "_scrollView", scroll);
+		for (int i = 0; i < 10; i++)
+		{
+			GameObject bar = Child(grid, "Message" + i);
+			bar.AddComponent<UISprite>();
+			MessageBar mb = bar.AddComponent<MessageBar>();
+			mb.objectToAnchor = Child(Child(bar, "MessageExtend_Sprite"), "SteelBarBottom_Sprite").transform;
+			Set(mb, "_tween", bar.AddComponent<TweenPosition>());
+			bar.AddComponent<UIButton>().onClick.Add(new EventDelegate(mb, "OnMessageClick"));
+			Child(bar, "TrashButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(view, "OnTrashButtonClick"));
+		}
+		MessageCenterScreenController controller = screen.GetComponent<MessageCenterScreenController>();
+		UIButton clearAll = Child(screen, "_clearAll").AddComponent<UIButton>();
+		clearAll.onClick.Add(new EventDelegate(controller, "OnClearAllClick"));
+		Set(view, "_clearAll", clearAll);
+		Child(screen, "BackButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnBackClick"));
 	}
 
 	// The home screen: the legal/illegal ranked lists with their rank bars and switch tweens, and the buttons to fight,

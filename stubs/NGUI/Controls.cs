@@ -78,6 +78,8 @@ public class UIToggle : MonoBehaviour
 {
 	public bool value { get; set; }
 
+	void OnClick() { value = !value; }
+
 	protected internal override string Describe(out string text) { text = value ? "on" : "off"; return "toggle"; }
 }
 
