@@ -56,6 +56,7 @@ public static class Program
 
 		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
+		BuildMatchOpponentScreen(Child(root, "MatchOpponentScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -156,6 +157,77 @@ public static class Program
 
 		Set(view, "_transparentBackground", button(screen, "_transparentBackground", new MonoBehaviour[] { view }, new[] { "OnCancelSexChooseClick" }).gameObject);
 		Set(view, "_createFighterButton", button(screen, "_createFighterButton", new MonoBehaviour[] { controller }, new[] { "OnCreateFighterClick" }));
+	}
+
+	// The match opponent screen: the tutorial fight maker, the three tabs (ranked, illegal, duel; buttons wired to ActivateTab)
+	// with their scroll panels and grids, the lock icons of the tab bar, the opponent bar prefab, and the buttons of the illegal
+	// fight bar and the challenge bar wired to the handlers the scene's buttons call.
+	static void BuildMatchOpponentScreen(GameObject screen)
+	{
+		MatchOpponentScreenController controller = screen.GetComponent<MatchOpponentScreenController>();
+		MatchOpponentScreenView view = screen.GetComponent<MatchOpponentScreenView>();
+		screen.AddComponent<FakeFightPreparationController>();
+		Func<GameObject, string, MonoBehaviour, string, UIButton> button = (parent, name, target, method) =>
+		{
+			GameObject go = Child(parent, name);
+			if (go.GetComponent<UISprite>() == null) go.AddComponent<UISprite>();
+			UIButton b = go.AddComponent<UIButton>();
+			b.onClick.Add(new EventDelegate(target, method));
+			return b;
+		};
+		string[] tabNames = { "_rankFightTab", "_illegalRankTab", "_duelTab" };
+		for (int i = 0; i < tabNames.Length; i++)
+		{
+			UIButton b = button(screen, tabNames[i], view, "ActivateTab");
+			Tab tab = b.gameObject.AddComponent<Tab>();
+			b.onClick[0].parameters[0] = new EventDelegate.Parameter(tab);
+			Set(tab, "_spriteToActivate", Child(tab.gameObject, "_spriteToActivate").AddComponent<UISprite>());
+			GameObject panel = Child(tab.gameObject, "Panel");
+			tab.panelToActivate = panel.AddComponent<UIPanel>();
+			panel.AddComponent<UIScrollView>().verticalScrollBar = Child(tab.gameObject, "ScrollBar").AddComponent<UIProgressBar>();
+			Child(panel, "Grid").AddComponent<MyGrid>();
+			tab._tabObjects.Add(panel);
+			Set(view, tabNames[i], tab);
+			view._tabs[i] = tab;
+		}
+		GameObject stats = Child(screen, "_mainStatPanel");
+		stats.AddComponent<UIScrollView>();
+		Set(view, "_mainStatPanel", stats.AddComponent<MainStatPanel>());
+		GameObject tabBar = Child(screen, "_tabulatorsBarController");
+		var locks = new System.Collections.Generic.List<UISprite>();
+		foreach (string name in new[] { "RankLock", "IllegalLock", "DuelLock" })
+			locks.Add(Child(tabBar, name).AddComponent<UISprite>());
+		Set(tabBar.AddComponent<TabulatorsBarController>(), "TabLockedIcons", locks);
+
+		GameObject bar = new GameObject("OpponentBar");
+		bar.AddComponent<UISprite>();
+		bar.AddComponent<TweenWidth>();
+		bar.AddComponent<BoxCollider>();
+		UIButton main = bar.AddComponent<UIButton>();
+		OpponentSelectionBar opponent = bar.AddComponent<OpponentSelectionBar>();
+		Set(opponent, "_mainButton", main);
+		Set(opponent, "_cashSprite", Child(bar, "_cashSprite").AddComponent<UISprite>());
+		Set(opponent, "_opponentHeadSprite", Child(bar, "_opponentHeadSprite").AddComponent<UISprite>());
+		Set(opponent, "_infoButton", Child(bar, "_infoButton").AddComponent<UIButton>());
+		Player.MakePrefab(bar);
+		view._selectEnemyPrefab = bar;
+
+		SetUpIllegalFightBar illegal = Child(screen, "_illegalFightBar").AddComponent<SetUpIllegalFightBar>();
+		illegal._controller = controller;
+		Set(controller, "_illegalFightBar", illegal);
+		GameObject challenge = Child(screen, "_setChallengeBar");
+		SetChallengeBar c = challenge.AddComponent<SetChallengeBar>();
+		Set(view, "_setChallengeBar", c);
+		Set(c, "_setChallengeButton", button(challenge, "_setChallengeButton", c, "OnSetButtonClick"));
+		Set(c, "_cancelChallengeButton", button(challenge, "_cancelChallengeButton", controller, "OnCancelChallengeButtonClick"));
+		Set(c, "_abortChallengeButton", button(challenge, "_abortChallengeButton", c, "OnAbortButtonClick"));
+		UIButton accept = button(challenge, "_acceptChallengeButton", c, "OnAcceptButtonClick");
+		accept.onClick.Add(new EventDelegate(controller, "OnConfirmClick"));
+		Set(c, "_acceptChallengeButton", accept);
+		Set(c, "_leftArrowButton", button(challenge, "_leftArrowButton", c, "OnLeftArrowButtonClick"));
+		Set(c, "_rightArrowButton", button(challenge, "_rightArrowButton", c, "OnRightArrowButtonClick"));
+		button(challenge, "CashTypeButton", c, "ChangeCashType");
+		Set(view, "_fightButton", button(screen, "_fightButton", controller, "OnFightButtonClick"));
 	}
 
 	static GameObject Child(GameObject parent, string name)
