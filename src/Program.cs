@@ -57,6 +57,8 @@ public static class Program
 		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
 		BuildMatchOpponentScreen(Child(root, "MatchOpponentScreen"));
+		BuildFightScreen(Child(root, "FightScreen"));
+		BuildFightSummaryScreen(Child(root, "FightSummaryScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -228,6 +230,63 @@ public static class Program
 		Set(c, "_rightArrowButton", button(challenge, "_rightArrowButton", c, "OnRightArrowButtonClick"));
 		button(challenge, "CashTypeButton", c, "ChangeCashType");
 		Set(view, "_fightButton", button(screen, "_fightButton", controller, "OnFightButtonClick"));
+	}
+
+	// The fight screen: the log text lists on their labels, the pre-fight card (on this screen's view, avatars with their
+	// tweens), the fight animation panel's two text tweeners, the countdown speed, and the summary (skip) button.
+	static void BuildFightScreen(GameObject screen)
+	{
+		FightScreenView view = screen.GetComponent<FightScreenView>();
+		foreach (string name in new[] { "_textList", "_shortTextList" })
+		{
+			GameObject list = Child(screen, name);
+			list.AddComponent<UILabel>();
+			Set(view, name, list.AddComponent<UITextList>());
+		}
+		GameObject info = Child(screen, "_preFightScreenFighterInfo");
+		PreFightScreenFighterInfo card = info.AddComponent<PreFightScreenFighterInfo>();
+		Set(card, "_fightScreenView", view);
+		foreach (string name in new[] { "_playerAvatarTexture", "_opponentAvatarTexture" })
+		{
+			GameObject avatar = Child(info, name);
+			avatar.AddComponent<TweenPosition>();
+			Set(card, name, avatar.AddComponent<UITexture>());
+		}
+		Set(view, "_preFightScreenFighterInfo", card);
+		GameObject animation = Child(screen, "_fightAnimationPanel");
+		GameObject alpha = Child(animation, "WinnerText");
+		alpha.AddComponent<UILabel>();
+		Set(animation.AddComponent<FightAnimationPanel>(), "_textTweeners", new System.Collections.Generic.List<UITweener> {
+			Child(animation, "FightText").AddComponent<TweenScale>(), alpha.AddComponent<TweenAlpha>() });
+		Set(view, "_fightAnimationPanel", animation.GetComponent<FightAnimationPanel>());
+		GameObject skip = Child(screen, "_summaryButton");
+		skip.AddComponent<UISprite>();
+		UIButton summary = skip.AddComponent<UIButton>();
+		summary.onClick.Add(new EventDelegate(view, "SetFinished"));
+		Set(view, "_summaryButton", summary);
+		Set(view, "_countdownSpeed", 1);
+	}
+
+	// The fight summary: the XP, rank point and money labels are the animated summary's animated labels; OK closes it.
+	static void BuildFightSummaryScreen(GameObject screen)
+	{
+		FightSummaryScreenView view = screen.GetComponent<FightSummaryScreenView>();
+		AnimatedFightSummary summary = Child(screen, "_animatedFightSummary").AddComponent<AnimatedFightSummary>();
+		Set(view, "_animatedFightSummary", summary);
+		string[] labels = { "_xpGainedLabel", "_rankingPointsLabel", "_moneyGainedLabel" };
+		string[] animated = { "_xpGainedAnimatedLabel", "_rankingPointsAnimatedLabel", "_moneyGainedAnimatedLabel" };
+		for (int i = 0; i < labels.Length; i++)
+		{
+			GameObject label = Child(screen, labels[i]);
+			Set(view, labels[i], label.AddComponent<UILabel>());
+			label.AddComponent<TweenScale>();
+			Set(summary, animated[i], label.AddComponent<AnimatedLabel>());
+		}
+		GameObject ok = Child(screen, "_okButton");
+		ok.AddComponent<UISprite>();
+		UIButton button = ok.AddComponent<UIButton>();
+		button.onClick.Add(new EventDelegate(screen.GetComponent<FightSummaryScreenController>(), "OnCloseButtonClick"));
+		Set(view, "_okButton", button);
 	}
 
 	static GameObject Child(GameObject parent, string name)

@@ -203,9 +203,17 @@ public class UITextList : MonoBehaviour
 	{
 		mLines.Add(text);
 		while (paragraphHistory > 0 && mLines.Count > paragraphHistory) mLines.RemoveAt(0);
+		Rebuild();
 	}
 
-	public void Clear() { mLines.Clear(); }
+	public void Clear() { mLines.Clear(); Rebuild(); }
+
+	// NGUI's text list writes its paragraphs into its label (textLabel, the label on the same object).
+	void Rebuild()
+	{
+		UILabel label = GetComponent<UILabel>();
+		if (label != null) label.text = string.Join("\n", mLines);
+	}
 }
 
 public class UIPlaySound : MonoBehaviour

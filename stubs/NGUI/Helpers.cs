@@ -307,8 +307,23 @@ public static class NGUITools
 // Texts by key: dictionary[key] holds one text per language, in the order of dictionary["KEY"] (the language names).
 public static class Localization
 {
-	static Dictionary<string, string[]> mDictionary = new Dictionary<string, string[]>();
+	static Dictionary<string, string[]> mDictionary = Load();
 	static string mLanguage = "";
+
+	// NGUI loads its texts from the game's "Localization" CSV asset (KEY,language... then key,text... lines); here the file
+	// of that name beside the program, when there is one (one language: a text is the rest of its line).
+	static Dictionary<string, string[]> Load()
+	{
+		Dictionary<string, string[]> texts = new Dictionary<string, string[]>();
+		string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Localization.csv");
+		if (!System.IO.File.Exists(file)) return texts;
+		foreach (string line in System.IO.File.ReadAllLines(file))
+		{
+			int comma = line.IndexOf(',');
+			if (comma > 0) texts[line.Substring(0, comma)] = new[] { line.Substring(comma + 1) };
+		}
+		return texts;
+	}
 
 	public static Dictionary<string, string[]> dictionary { get { return mDictionary; } }
 
