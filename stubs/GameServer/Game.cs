@@ -68,9 +68,18 @@ namespace GameServer
 			foreach (object gym in Data("gyms")) items.Add(Obj.Clone(gym));
 			combos = (ArrayList)Obj.FromJson(config.GetProperty("combos"), typeof(ArrayList));
 			foreach (JsonElement b in config.GetProperty("bots").EnumerateArray())
-				AddBot(b.GetProperty("name").GetString(), b.GetProperty("level").GetInt32(), b.GetProperty("avatarId").GetInt32(),
+			{
+				PlayerData bot = AddBot(b.GetProperty("name").GetString(), b.GetProperty("level").GetInt32(), b.GetProperty("avatarId").GetInt32(),
 					b.GetProperty("templateId").GetInt32(), b.GetProperty("weightClassId").GetInt32(), b.GetProperty("rankPoints").GetInt32(),
 					b.GetProperty("baseAdPrice").GetInt32());
+				// a bot with a password is a player's account too (a seasoned player: its tutorial mask as given)
+				JsonElement password;
+				if (!b.TryGetProperty("password", out password)) continue;
+				accounts[Obj.Get(bot, "login") as string] = new Account { Login = Obj.Get(bot, "login") as string, Password = password.GetString(), Player = bot };
+				Obj.Set(bot, "tutorial", b.GetProperty("tutorial").GetInt32());
+				JsonElement health;
+				if (b.TryGetProperty("health", out health)) ((FighterData)bot.Fighters[0]).Health = health.GetInt32();
+			}
 		}
 
 		private IList Data(string field) { return Obj.L(gameData, field); }
@@ -262,7 +271,7 @@ namespace GameServer
 			return f;
 		}
 
-		private void AddBot(string name, int level, int avatarId, int templateId, int weightClassId, int rankPoints, int baseAdPrice)
+		private PlayerData AddBot(string name, int level, int avatarId, int templateId, int weightClassId, int rankPoints, int baseAdPrice)
 		{
 			PlayerData bot = NewPlayer(name);
 			FighterData f = NewFighter(bot, avatarId, templateId, weightClassId, name);
@@ -278,6 +287,7 @@ namespace GameServer
 			f.IllegalLeagueId = League(rankPoints, Data("illegalLeagues").Count);
 			f.AllowIllegal = 1;
 			f.BaseAdPrice = baseAdPrice;
+			return bot;
 		}
 
 		private FighterData Own(PlayerData player, int fighterId)

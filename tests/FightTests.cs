@@ -1,0 +1,127 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class FightTests
+{
+	const string Match = "Root/MatchOpponentScreen/";
+
+	// Signs in with one of the server stand-in's seasoned accounts (gamedata.json bots with a password) and opens the
+	// match opponent screen.
+	static void SignInAndFindOpponents(GameSession game, string login, string password)
+	{
+		game.ShowUntil("button Root/StartScreen/_loginButton");
+		game.Type("tap Root/StartScreen OnLoginClick");
+		game.ShowUntil("input Root/AccountPopup/_loginLoginInput");
+		game.Type("type Root/AccountPopup/_loginLoginInput " + login);
+		game.Type("type Root/AccountPopup/_loginPasswordInput " + password);
+		game.Type("tap Root/AccountPopup OnSignInOkClick");
+		game.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: " + login);
+		game.Type("tap Root/HomeScreen OnRankFightButtonClick");
+		game.ShowUntil("label " + Match + "_rankFightTab/Panel/Grid/1/_opponentNameLabel: Rocky Bot");
+	}
+
+	static string FightFirstOpponent(GameSession game)
+	{
+		game.Type("tap " + Match + "_rankFightTab/Panel/Grid/1 OnClick");
+		game.Type("tap " + Match + "_fightButton OnClick");
+		game.ShowUntil("button Root/FightScreen/_summaryButton\n".Replace("\n", System.Environment.NewLine), 30);
+		game.Type("tap Root/FightScreen/_summaryButton OnClick");
+		game.ShowUntil("button Root/FightSummaryScreen/_okButton");
+		return game.ShowUntil(" FIGHT_TEXT_WIN ");
+	}
+
+	[Fact]
+	public void RealFightShowsLogSummaryAndLeaguePromotion()
+	{
+		using (var game = new GameSession())
+		{
+			SignInAndFindOpponents(game, "Veteran", "veteran");
+			string screen = FightFirstOpponent(game);
+			Assert.Contains("label Root/FightScreen/_textList: [FF0000]MET_TEXT_FIGHT[FFFFFF]", screen);
+			Assert.Contains("FIGHT_TEXT_YOU_RECEIVED", screen);
+			Assert.Contains("[00FF00]Veteran FIGHT_TEXT_WIN FIGHT_TEXT_KO", screen);
+			// the server's FightData: winner exp 100, rank points 30, cash prize 200
+			Assert.Contains("label Root/FightSummaryScreen/_xpGainedLabel: +100", game.ShowUntil("_xpGainedLabel: +100"));
+			screen = game.ShowUntil("_moneyGainedLabel: +200");
+			Assert.Contains("label Root/FightSummaryScreen/_rankingPointsLabel: +30", screen);
+			game.Type("tap Root/FightSummaryScreen/_okButton OnClick");
+			screen = game.ShowUntil("label Root/LeagueChangePopup/_popupTitleLabel: MET_TEXT_PROMOTION");
+			Assert.DoesNotContain("Root/LevelUpPopup/", screen);
+			game.Type("tap Root/LeagueChangePopup OnOKClick");
+			screen = game.ShowUntil("button " + Match + "_fightButton");
+			Assert.DoesNotContain("Root/LeagueChangePopup/", screen);
+		}
+	}
+
+	[Fact]
+	public void FirstFightIsATutorialWinThatLevelsUp()
+	{
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("Rookie");
+			game.Type("tap Root/HomeScreen OnRankFightButtonClick");
+			game.ShowUntil("label " + Match + "_rankFightTab/Panel/Grid/1/_opponentNameLabel: Rocky Bot");
+			string screen = FightFirstOpponent(game);
+			Assert.Contains("[00FF00]Rookie FIGHT_TEXT_WIN", screen);
+			// FakeFightPreparationController: a win worth 101..119 exp, 30 rank points and 180..203 cash
+			screen = game.ShowUntil("_rankingPointsLabel: +30");
+			Assert.Matches(new Regex(@"_xpGainedLabel: \+1(0[1-9]|1\d) "), screen);
+			game.Type("tap Root/FightSummaryScreen/_okButton OnClick");
+			screen = game.ShowUntil("label Root/LevelUpPopup/_levelLabel: Met_Text_Success MET_TEXT_ADVANCED_TO_LEVEL2");
+			Assert.Matches(new Regex(@"_baseCashLabel: 1(1[89]\d|20[0-3])\r?\n"), screen);
+		}
+	}
+
+	[Fact]
+	public void TooLittleHealthLocksTheFightAndShowsItsMessage()
+	{
+		using (var game = new GameSession())
+		{
+			SignInAndFindOpponents(game, "Bruised", "bruised");
+			game.Type("tap " + Match + "_rankFightTab/Panel/Grid/1 OnClick");
+			string screen = game.ShowUntil("label Root/InfoPopupScreen/_infoMessage");
+			Assert.Contains("button " + Match + "_fightButton: disabled", screen);
+			Assert.Contains("hpBar/_label: 30/", screen);
+		}
+	}
+
+	[Fact]
+	public void LockedTabsShowTheirMessage()
+	{
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("Rookie");
+			game.Type("tap Root/HomeScreen OnRankFightButtonClick");
+			game.ShowUntil("label " + Match + "_rankFightTab/Panel/Grid/1/_opponentNameLabel: Rocky Bot");
+			game.Type("tap " + Match + "_duelTab OnClick");
+			string screen = game.ShowUntil("label Root/InfoPopupScreen/_infoMessage: INF_Description_No_Duel");
+			Assert.DoesNotContain(Match + "_duelTab/Panel/", screen);
+			game.Type("tap " + Match + "_illegalRankTab OnClick");
+			game.ShowUntil("label Root/InfoPopupScreen/_infoMessage: INF_Description_No_Illegal");
+		}
+	}
+
+	[Fact]
+	public void IllegalFightsAndDuelAdAreSetAndCancelled()
+	{
+		using (var game = new GameSession())
+		{
+			SignInAndFindOpponents(game, "Veteran", "veteran");
+			game.Type("tap " + Match + "_illegalFightBar/_cancelChallengeButton OnClick");
+			game.ShowUntil("label " + Match + "_illegalFightBar/_challengeLabel: Met_Text_Illegal_Fight_Set");
+			game.Type("tap " + Match + "_illegalRankTab OnClick");
+			game.ShowUntil("label " + Match + "_illegalRankTab/Panel/Grid/1/_opponentNameLabel: Rocky Bot");
+
+			// level 12: base cash price range 400..1190 (SetChallengeBar), set at its minimum
+			const string bar = Match + "_setChallengeBar/";
+			game.Type("tap " + bar + "CashTypeButton OnClick");
+			game.Type("tap " + bar + "CashTypeButton OnClick");
+			game.Type("tap " + bar + "_setChallengeButton OnClick");
+			game.Type("tap " + bar + "_acceptChallengeButton OnClick");
+			string screen = game.ShowUntil("label Root/TopBar/_baseCashLabel: 600");
+			Assert.Contains("label " + bar + "_priceSetLabel: 400", screen);
+			game.Type("tap " + bar + "_cancelChallengeButton OnClick");
+			game.ShowUntil("label Root/TopBar/_baseCashLabel: 1000");
+		}
+	}
+}
