@@ -73,6 +73,9 @@ public static class Program
 		BuildFighterStatisticScreen(Child(root, "FighterStatisticScreen"));
 		BuildTrainingScreen(Child(root, "TrainingScreen"), Child(root, "TrainingSummaryScreen"), Child(root, "TrainingInfoPopup"));
 		BuildLevelUpPopup(Child(root, "LevelUpPopup"), Child(root, "FighterStatisticScreen"));
+		BuildMatchOpponentScreen(Child(root, "MatchOpponentScreen"));
+		BuildFightScreen(Child(root, "FightScreen"));
+		BuildFightSummaryScreen(Child(root, "FightSummaryScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -584,6 +587,134 @@ public static class Program
 		}
 		view._okButton = Child(statistics, "_okButton").AddComponent<UIButton>();
 		view._okButton.onClick.Add(new EventDelegate(statistics.GetComponent<FighterStatisticScreenController>(), "OnOKClick"));
+	}
+
+	// The match opponent screen: the tutorial fight maker, the three tabs (ranked, illegal, duel; buttons wired to ActivateTab)
+	// with their scroll panels and grids, the lock icons of the tab bar, the opponent bar prefab, and the buttons of the illegal
+	// fight bar and the challenge bar wired to the handlers the scene's buttons call.
+	static void BuildMatchOpponentScreen(GameObject screen)
+	{
+		MatchOpponentScreenController controller = screen.GetComponent<MatchOpponentScreenController>();
+		MatchOpponentScreenView view = screen.GetComponent<MatchOpponentScreenView>();
+		screen.AddComponent<FakeFightPreparationController>();
+		Func<GameObject, string, MonoBehaviour, string, UIButton> button = (parent, name, target, method) =>
+		{
+			GameObject go = Child(parent, name);
+			if (go.GetComponent<UISprite>() == null) go.AddComponent<UISprite>();
+			UIButton b = go.AddComponent<UIButton>();
+			b.onClick.Add(new EventDelegate(target, method));
+			return b;
+		};
+		string[] tabNames = { "_rankFightTab", "_illegalRankTab", "_duelTab" };
+		for (int i = 0; i < tabNames.Length; i++)
+		{
+			UIButton b = button(screen, tabNames[i], view, "ActivateTab");
+			Tab tab = b.gameObject.AddComponent<Tab>();
+			b.onClick[0].parameters[0] = new EventDelegate.Parameter(tab);
+			Set(tab, "_spriteToActivate", Child(tab.gameObject, "_spriteToActivate").AddComponent<UISprite>());
+			GameObject panel = Child(tab.gameObject, "Panel");
+			tab.panelToActivate = panel.AddComponent<UIPanel>();
+			panel.AddComponent<UIScrollView>().verticalScrollBar = Child(tab.gameObject, "ScrollBar").AddComponent<UIProgressBar>();
+			Child(panel, "Grid").AddComponent<MyGrid>();
+			tab._tabObjects.Add(panel);
+			Set(view, tabNames[i], tab);
+			view._tabs[i] = tab;
+		}
+		GameObject stats = Child(screen, "_mainStatPanel");
+		stats.AddComponent<UIScrollView>();
+		Set(view, "_mainStatPanel", stats.AddComponent<MainStatPanel>());
+		GameObject tabBar = Child(screen, "_tabulatorsBarController");
+		var locks = new System.Collections.Generic.List<UISprite>();
+		foreach (string name in new[] { "RankLock", "IllegalLock", "DuelLock" })
+			locks.Add(Child(tabBar, name).AddComponent<UISprite>());
+		Set(tabBar.AddComponent<TabulatorsBarController>(), "TabLockedIcons", locks);
+
+		GameObject bar = new GameObject("OpponentBar");
+		bar.AddComponent<UISprite>();
+		bar.AddComponent<TweenWidth>();
+		bar.AddComponent<BoxCollider>();
+		UIButton main = bar.AddComponent<UIButton>();
+		OpponentSelectionBar opponent = bar.AddComponent<OpponentSelectionBar>();
+		Set(opponent, "_mainButton", main);
+		Set(opponent, "_cashSprite", Child(bar, "_cashSprite").AddComponent<UISprite>());
+		Set(opponent, "_opponentHeadSprite", Child(bar, "_opponentHeadSprite").AddComponent<UISprite>());
+		Set(opponent, "_infoButton", Child(bar, "_infoButton").AddComponent<UIButton>());
+		Player.MakePrefab(bar);
+		view._selectEnemyPrefab = bar;
+
+		SetUpIllegalFightBar illegal = Child(screen, "_illegalFightBar").AddComponent<SetUpIllegalFightBar>();
+		illegal._controller = controller;
+		Set(controller, "_illegalFightBar", illegal);
+		GameObject challenge = Child(screen, "_setChallengeBar");
+		SetChallengeBar c = challenge.AddComponent<SetChallengeBar>();
+		Set(view, "_setChallengeBar", c);
+		Set(c, "_setChallengeButton", button(challenge, "_setChallengeButton", c, "OnSetButtonClick"));
+		Set(c, "_cancelChallengeButton", button(challenge, "_cancelChallengeButton", controller, "OnCancelChallengeButtonClick"));
+		Set(c, "_abortChallengeButton", button(challenge, "_abortChallengeButton", c, "OnAbortButtonClick"));
+		UIButton accept = button(challenge, "_acceptChallengeButton", c, "OnAcceptButtonClick");
+		accept.onClick.Add(new EventDelegate(controller, "OnConfirmClick"));
+		Set(c, "_acceptChallengeButton", accept);
+		Set(c, "_leftArrowButton", button(challenge, "_leftArrowButton", c, "OnLeftArrowButtonClick"));
+		Set(c, "_rightArrowButton", button(challenge, "_rightArrowButton", c, "OnRightArrowButtonClick"));
+		button(challenge, "CashTypeButton", c, "ChangeCashType");
+		Set(view, "_fightButton", button(screen, "_fightButton", controller, "OnFightButtonClick"));
+	}
+
+	// The fight screen: the log text lists on their labels, the pre-fight card (on this screen's view, avatars with their
+	// tweens), the fight animation panel's two text tweeners, the countdown speed, and the summary (skip) button.
+	static void BuildFightScreen(GameObject screen)
+	{
+		FightScreenView view = screen.GetComponent<FightScreenView>();
+		foreach (string name in new[] { "_textList", "_shortTextList" })
+		{
+			GameObject list = Child(screen, name);
+			list.AddComponent<UILabel>();
+			Set(view, name, list.AddComponent<UITextList>());
+		}
+		GameObject info = Child(screen, "_preFightScreenFighterInfo");
+		PreFightScreenFighterInfo card = info.AddComponent<PreFightScreenFighterInfo>();
+		Set(card, "_fightScreenView", view);
+		foreach (string name in new[] { "_playerAvatarTexture", "_opponentAvatarTexture" })
+		{
+			GameObject avatar = Child(info, name);
+			avatar.AddComponent<TweenPosition>();
+			Set(card, name, avatar.AddComponent<UITexture>());
+		}
+		Set(view, "_preFightScreenFighterInfo", card);
+		GameObject animation = Child(screen, "_fightAnimationPanel");
+		GameObject alpha = Child(animation, "WinnerText");
+		alpha.AddComponent<UILabel>();
+		Set(animation.AddComponent<FightAnimationPanel>(), "_textTweeners", new System.Collections.Generic.List<UITweener> {
+			Child(animation, "FightText").AddComponent<TweenScale>(), alpha.AddComponent<TweenAlpha>() });
+		Set(view, "_fightAnimationPanel", animation.GetComponent<FightAnimationPanel>());
+		GameObject skip = Child(screen, "_summaryButton");
+		skip.AddComponent<UISprite>();
+		UIButton summary = skip.AddComponent<UIButton>();
+		summary.onClick.Add(new EventDelegate(view, "SetFinished"));
+		Set(view, "_summaryButton", summary);
+		Set(view, "_countdownSpeed", 1);
+	}
+
+	// The fight summary: the XP, rank point and money labels are the animated summary's animated labels; OK closes it.
+	static void BuildFightSummaryScreen(GameObject screen)
+	{
+		FightSummaryScreenView view = screen.GetComponent<FightSummaryScreenView>();
+		AnimatedFightSummary summary = Child(screen, "_animatedFightSummary").AddComponent<AnimatedFightSummary>();
+		Set(view, "_animatedFightSummary", summary);
+		string[] labels = { "_xpGainedLabel", "_rankingPointsLabel", "_moneyGainedLabel" };
+		string[] animated = { "_xpGainedAnimatedLabel", "_rankingPointsAnimatedLabel", "_moneyGainedAnimatedLabel" };
+		for (int i = 0; i < labels.Length; i++)
+		{
+			GameObject label = Child(screen, labels[i]);
+			Set(view, labels[i], label.AddComponent<UILabel>());
+			label.AddComponent<TweenScale>();
+			Set(summary, animated[i], label.AddComponent<AnimatedLabel>());
+		}
+		GameObject ok = Child(screen, "_okButton");
+		ok.AddComponent<UISprite>();
+		UIButton button = ok.AddComponent<UIButton>();
+		button.onClick.Add(new EventDelegate(screen.GetComponent<FightSummaryScreenController>(), "OnCloseButtonClick"));
+		Set(view, "_okButton", button);
 	}
 
 	static GameObject Child(GameObject parent, string name)
