@@ -67,9 +67,16 @@ public static class Program
 		BuildDailyMessagePopup(Child(root, "DailyMessagePopup"), Child(root, "AdminScreen"));
 		BuildTransitionPanelScreen(Child(root, "TransitionPanelScreen"));
 		BuildCreateFighterScreen(Child(root, "CreateFighterScreen"));
+		BuildDailyBonusScreen(Child(root, "DailyBonusScreen"));
+		BuildMessageCenterScreen(Child(root, "MessageCenterScreen"));
 		BuildStartScreen(Child(root, "StartScreen"));
 		BuildHomeScreen(Child(root, "HomeScreen"));
 		BuildFighterStatisticScreen(Child(root, "FighterStatisticScreen"));
+		BuildTrainingScreen(Child(root, "TrainingScreen"), Child(root, "TrainingSummaryScreen"), Child(root, "TrainingInfoPopup"));
+		BuildLevelUpPopup(Child(root, "LevelUpPopup"), Child(root, "FighterStatisticScreen"));
+		BuildMatchOpponentScreen(Child(root, "MatchOpponentScreen"));
+		BuildFightScreen(Child(root, "FightScreen"));
+		BuildFightSummaryScreen(Child(root, "FightSummaryScreen"));
 		BuildShopScreen(Child(root, "ShopScreen"));
 		BuildMoneyShopScreen(Child(root, "MoneyShopScreen"));
 		BuildInventoryScreen(Child(root, "InventoryScreen"));
@@ -255,6 +262,64 @@ public static class Program
 		Set(view, "_createFighterButton", button(screen, "_createFighterButton", new MonoBehaviour[] { controller }, new[] { "OnCreateFighterClick" }));
 	}
 
+	// The daily bonus screen: one item per day of GameData.DailyRewards (7), the claim/wait and pay/reset button sets.
+	static void BuildDailyBonusScreen(GameObject screen)
+	{
+		DailyBonusScreenController controller = screen.GetComponent<DailyBonusScreenController>();
+		var items = new System.Collections.Generic.List<DailyBonusItem>();
+		for (int i = 1; i <= 7; i++)
+		{
+			GameObject item = Child(screen, "Day" + i);
+			DailyBonusItem bonus = item.AddComponent<DailyBonusItem>();
+			Set(bonus, "_rewardSprite", Child(item, "_rewardSprite").AddComponent<UISprite>().gameObject);
+			Set(bonus, "_cashSprite", Child(item, "_cashSprite").AddComponent<UISprite>().gameObject);
+			items.Add(bonus);
+		}
+		DailyBonusScreenView view = screen.GetComponent<DailyBonusScreenView>();
+		Set(view, "_items", items);
+		GameObject receive = Child(screen, "_receiveSetButtons"), reset = Child(screen, "_resetSetButtons");
+		Set(view, "_receiveSetButtons", receive);
+		Set(view, "_resetSetButtons", reset);
+		UIButton wait = Child(receive, "_waitButton").AddComponent<UIButton>();
+		wait.onClick.Add(new EventDelegate(controller, "OnWaitButtonClick"));
+		Set(view, "_waitButton", wait);
+		Child(receive, "ReceiveButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnReciveButtonClick"));
+		Child(reset, "PayButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnPayButtonClick"));
+		Child(reset, "ResetButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnResetButtonClick"));
+	}
+
+	// The message centre: a grid of message bars (tap the bar to open, its checkbox to tick, its trash button), wired to the
+	// top bar and its message count.
+	static void BuildMessageCenterScreen(GameObject screen)
+	{
+		MessageCenterScreenView view = screen.GetComponent<MessageCenterScreenView>();
+		GameObject topBar = screen.transform.parent.FindChild("TopBar").gameObject;
+		Set(screen.GetComponent<MessageCenterScreenController>(), "_topBar", topBar.GetComponent<TopBarController>());
+		GameObject countSprite = Child(topBar, "_messageCountSprite");
+		Set(topBar.GetComponent<TopBarView>(), "_messageCountSprite", countSprite.AddComponent<UISprite>());
+		Set(topBar.GetComponent<TopBarView>(), "_messageCountLabel", Child(countSprite, "_messageCountLabel").AddComponent<UILabel>());
+		GameObject grid = Child(screen, "myGrid");
+		view.myGrid = grid.AddComponent<MyGrid>();
+		UIScrollView scroll = grid.AddComponent<UIScrollView>();
+		scroll.horizontalScrollBar = scroll.verticalScrollBar = Child(screen, "ScrollBar").AddComponent<UIProgressBar>();
+		Set(view, "_scrollView", scroll);
+		for (int i = 0; i < 10; i++)
+		{
+			GameObject bar = Child(grid, "Message" + i);
+			bar.AddComponent<UISprite>();
+			MessageBar mb = bar.AddComponent<MessageBar>();
+			mb.objectToAnchor = Child(Child(bar, "MessageExtend_Sprite"), "SteelBarBottom_Sprite").transform;
+			Set(mb, "_tween", bar.AddComponent<TweenPosition>());
+			bar.AddComponent<UIButton>().onClick.Add(new EventDelegate(mb, "OnMessageClick"));
+			Child(bar, "TrashButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(view, "OnTrashButtonClick"));
+		}
+		MessageCenterScreenController controller = screen.GetComponent<MessageCenterScreenController>();
+		UIButton clearAll = Child(screen, "_clearAll").AddComponent<UIButton>();
+		clearAll.onClick.Add(new EventDelegate(controller, "OnClearAllClick"));
+		Set(view, "_clearAll", clearAll);
+		Child(screen, "BackButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnBackClick"));
+	}
+
 	// The home screen: the legal/illegal ranked lists with their rank bars and switch tweens, and the buttons to fight,
 	// train and see the statistics.
 	static void BuildHomeScreen(GameObject screen)
@@ -368,6 +433,294 @@ public static class Program
 		view._tabs = tabs;
 		Set(tabBar, "TabLines", lines);
 		Set(tabBar, "TabLockedIcons", locks);
+	}
+
+	// The training screen: five tabs (strength, agility, cardio, speed, skills) whose panels hold the training hexes the view
+	// instantiates from its prefab, five slots to drop them on, the combo book, the stat change bars and the buttons; the
+	// training summary's slots, stat labels and a link back to the training screen; the training info popup's stat labels.
+	static void BuildTrainingScreen(GameObject screen, GameObject summary, GameObject info)
+	{
+		TrainingScreenController controller = screen.GetComponent<TrainingScreenController>();
+		TrainingScreenView view = screen.GetComponent<TrainingScreenView>();
+		Func<GameObject, string, UIButton> button = (parent, name) =>
+		{
+			GameObject go = Child(parent, name);
+			go.AddComponent<UISprite>();
+			return go.AddComponent<UIButton>();
+		};
+		Func<GameObject, string, bool, ActiveTrainingField> field = (parent, name, draggable) =>
+		{
+			GameObject go = Child(parent, name);
+			Set(go.AddComponent<TrainingDragDrop>(), "_activeTrainingField", draggable);
+			UISprite[] levels = new UISprite[3];
+			for (int i = 0; i < levels.Length; i++)
+				levels[i] = Child(Child(go, "Intensification" + (i + 1)), "Sprite").AddComponent<UISprite>();
+			go.AddComponent<BoxCollider>();
+			ActiveTrainingField f = go.AddComponent<ActiveTrainingField>();
+			Set(f, "_widget", go.AddComponent<UIWidget>());
+			Set(f, "_dragDrop", go.GetComponent<TrainingDragDrop>());
+			Set(f, "_intensification", levels);
+			return f;
+		};
+
+		var tabs = new System.Collections.Generic.List<Tab>();
+		foreach (string name in new[] { "StrengthTab", "AgilityTab", "CardioTab", "SpeedTab", "SkillsTab" })
+		{
+			GameObject tab = Child(Child(screen, "Tabs"), name);
+			tab.AddComponent<UIWidget>();
+			GameObject panel = Child(tab, "Trainings");
+			panel.AddComponent<UIGrid>();
+			panel.AddComponent<UIScrollView>();
+			tabs.Add(tab.AddComponent<Tab>());
+			tabs[tabs.Count - 1].panelToActivate = panel.AddComponent<UIPanel>();
+		}
+		Set(view, "_tabs", tabs);
+
+		GameObject hex = new GameObject("TrainingHex");
+		hex.AddComponent<UIWidget>();
+		UIButton hexButton = hex.AddComponent<UIButton>();
+		TrainingHex th = hex.AddComponent<TrainingHex>();
+		UISprite icon = Child(hex, "_trainingIcon").AddComponent<UISprite>();
+		Set(th, "_trainingIcon", icon);
+		Set(th, "_button", hexButton);
+		Set(th, "_trainingDragDrop", hex.AddComponent<TrainingDragDrop>());
+		Set(hex.GetComponent<TrainingDragDrop>(), "_icon", icon);
+		Player.MakePrefab(hex);
+		Set(view, "_trainingHexPrefab", hex);
+
+		var slots = new System.Collections.Generic.List<ActiveTrainingField>();
+		for (int i = 0; i < 5; i++)
+			slots.Add(field(Child(screen, "Slots"), "Slot" + i, true));
+		Set(view, "_activeTrainingFields", slots);
+		UIButton train = button(screen, "_trainButton");
+		train.onClick.Add(new EventDelegate(controller, "OnTrainButtonClick"));
+		Set(view, "_trainButton", train);
+
+		GameObject comboList = Child(screen, "_comboList");
+		ComboList list = comboList.AddComponent<ComboList>();
+		ComboBookElement[] elements = new ComboBookElement[4];
+		for (int i = 0; i < elements.Length; i++)
+		{
+			GameObject element = Child(comboList, "Combo" + i);
+			elements[i] = element.AddComponent<ComboBookElement>();
+			var fields = new System.Collections.Generic.List<ActiveTrainingField>();
+			for (int j = 0; j < 5; j++)
+				fields.Add(field(element, "Slot" + j, false));
+			Set(elements[i], "_trainingFields", fields);
+			EventDelegate setCombo = new EventDelegate(view, "SetCombo");
+			setCombo.parameters[0].obj = elements[i];
+			setCombo.parameters[0].field = "combo";
+			UIButton set = button(element, "_setButton");
+			set.onClick.Add(setCombo);
+			Set(elements[i], "_setButton", set);
+		}
+		Set(list, "_comboElements", elements);
+		Set(view, "_comboList", list);
+		UIButton comboListButton = button(screen, "_comboListButton");
+		comboListButton.onClick.Add(new EventDelegate(list, "ShowAndHide"));
+		Set(view, "_comboListButton", comboListButton);
+
+		GameObject statChange = Child(screen, "_statChangeScroll");
+		var bars = new System.Collections.Generic.List<TrainingScreenStatChange>();
+		foreach (com.gardedex.mma.shared.data.FighterData.Attribute a in Enum.GetValues(typeof(com.gardedex.mma.shared.data.FighterData.Attribute)))
+		{
+			TrainingScreenStatChange bar = Child(statChange, a.ToString()).AddComponent<TrainingScreenStatChange>();
+			bar.statName = a;
+			bars.Add(bar);
+		}
+		Set(statChange.AddComponent<StatChangeScroll>(), "_statChange", bars);
+		Set(view, "_statChangeScroll", statChange.GetComponent<StatChangeScroll>());
+		GameObject stats = Child(screen, "_mainStatPanel");
+		stats.AddComponent<UIScrollView>();
+		Set(view, "_mainStatPanel", stats.AddComponent<MainStatPanel>());
+
+		TrainingSummaryScreenView summaryView = summary.GetComponent<TrainingSummaryScreenView>();
+		Set(summaryView, "_trainingScreenView", view);
+		summaryView._trainingFields = new System.Collections.Generic.List<ActiveTrainingField>();
+		summaryView._changeStatIcons = new System.Collections.Generic.List<UISprite>();
+		summaryView._changeStatLabels = new System.Collections.Generic.List<UILabel>();
+		for (int i = 0; i < 5; i++)
+			summaryView._trainingFields.Add(field(Child(summary, "Slots"), "Slot" + i, false));
+		for (int i = 0; i < 9; i++)
+		{
+			GameObject stat = Child(Child(summary, "Stats"), "Stat" + i);
+			summaryView._changeStatIcons.Add(Child(stat, "Icon").AddComponent<UISprite>());
+			summaryView._changeStatLabels.Add(Child(stat, "Value").AddComponent<UILabel>());
+		}
+		Child(summary, "_comboLabel").AddComponent<TweenScale>();
+		Set(summaryView, "_comboLabel", Child(summary, "_comboLabel").AddComponent<UILabel>());
+		button(summary, "OKButton").onClick.Add(new EventDelegate(summary.GetComponent<TrainingSummaryScreenController>(), "OnOKButtonClick"));
+
+		var infoIcons = new System.Collections.Generic.List<UISprite>();
+		var infoLabels = new System.Collections.Generic.List<UILabel>();
+		for (int i = 0; i < 7; i++)
+		{
+			GameObject stat = Child(Child(info, "Stats"), "Stat" + i);
+			infoIcons.Add(Child(stat, "Icon").AddComponent<UISprite>());
+			infoLabels.Add(Child(stat, "Value").AddComponent<UILabel>());
+		}
+		TrainingInfoPopupView infoView = info.GetComponent<TrainingInfoPopupView>();
+		Set(infoView, "_statIcons", infoIcons);
+		Set(infoView, "_statLabels", infoLabels);
+		Set(infoView, "_fighterStatisticScreenView", screen.transform.parent.FindChild("FighterStatisticScreen").GetComponent<FighterStatisticScreenView>());
+		button(info, "CloseButton").onClick.Add(new EventDelegate(info.GetComponent<TrainingInfoPopupController>(), "OnClosePopupButtonClick"));
+	}
+
+	// The level-up popup's OK/abort buttons and the statistics screen's level point controls it leads to: each +/- button
+	// runs its MainStatChangeControl and the view's OnChangeStatClick; OK sends the points.
+	static void BuildLevelUpPopup(GameObject popup, GameObject statistics)
+	{
+		LevelUpPopupController controller = popup.GetComponent<LevelUpPopupController>();
+		foreach (string method in new[] { "OnOKClick", "OnAbortClick" })
+		{
+			GameObject go = Child(popup, method.Substring(2, method.Length - 7) + "Button");
+			go.AddComponent<UISprite>();
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, method));
+		}
+		FighterStatisticScreenView view = statistics.GetComponent<FighterStatisticScreenView>();
+		foreach (string name in new[] { "_hpChange", "_energyChange", "_timeChange" })
+		{
+			GameObject go = Child(statistics, name);
+			MainStatChangeControl control = go.AddComponent<MainStatChangeControl>();
+			Set(view, name, control);
+			foreach (string button in new[] { "_increaseButton", "_decreaseButton" })
+			{
+				UIButton b = Child(go, button).AddComponent<UIButton>();
+				b.onClick.Add(new EventDelegate(control, "OnChangePointsValueClick"));
+				b.onClick.Add(new EventDelegate(view, "OnChangeStatClick"));
+				Set(control, button, b);
+			}
+		}
+		view._okButton = Child(statistics, "_okButton").AddComponent<UIButton>();
+		view._okButton.onClick.Add(new EventDelegate(statistics.GetComponent<FighterStatisticScreenController>(), "OnOKClick"));
+	}
+
+	// The match opponent screen: the tutorial fight maker, the three tabs (ranked, illegal, duel; buttons wired to ActivateTab)
+	// with their scroll panels and grids, the lock icons of the tab bar, the opponent bar prefab, and the buttons of the illegal
+	// fight bar and the challenge bar wired to the handlers the scene's buttons call.
+	static void BuildMatchOpponentScreen(GameObject screen)
+	{
+		MatchOpponentScreenController controller = screen.GetComponent<MatchOpponentScreenController>();
+		MatchOpponentScreenView view = screen.GetComponent<MatchOpponentScreenView>();
+		screen.AddComponent<FakeFightPreparationController>();
+		Func<GameObject, string, MonoBehaviour, string, UIButton> button = (parent, name, target, method) =>
+		{
+			GameObject go = Child(parent, name);
+			if (go.GetComponent<UISprite>() == null) go.AddComponent<UISprite>();
+			UIButton b = go.AddComponent<UIButton>();
+			b.onClick.Add(new EventDelegate(target, method));
+			return b;
+		};
+		string[] tabNames = { "_rankFightTab", "_illegalRankTab", "_duelTab" };
+		for (int i = 0; i < tabNames.Length; i++)
+		{
+			UIButton b = button(screen, tabNames[i], view, "ActivateTab");
+			Tab tab = b.gameObject.AddComponent<Tab>();
+			b.onClick[0].parameters[0] = new EventDelegate.Parameter(tab);
+			Set(tab, "_spriteToActivate", Child(tab.gameObject, "_spriteToActivate").AddComponent<UISprite>());
+			GameObject panel = Child(tab.gameObject, "Panel");
+			tab.panelToActivate = panel.AddComponent<UIPanel>();
+			panel.AddComponent<UIScrollView>().verticalScrollBar = Child(tab.gameObject, "ScrollBar").AddComponent<UIProgressBar>();
+			Child(panel, "Grid").AddComponent<MyGrid>();
+			tab._tabObjects.Add(panel);
+			Set(view, tabNames[i], tab);
+			view._tabs[i] = tab;
+		}
+		GameObject stats = Child(screen, "_mainStatPanel");
+		stats.AddComponent<UIScrollView>();
+		Set(view, "_mainStatPanel", stats.AddComponent<MainStatPanel>());
+		GameObject tabBar = Child(screen, "_tabulatorsBarController");
+		var locks = new System.Collections.Generic.List<UISprite>();
+		foreach (string name in new[] { "RankLock", "IllegalLock", "DuelLock" })
+			locks.Add(Child(tabBar, name).AddComponent<UISprite>());
+		Set(tabBar.AddComponent<TabulatorsBarController>(), "TabLockedIcons", locks);
+
+		GameObject bar = new GameObject("OpponentBar");
+		bar.AddComponent<UISprite>();
+		bar.AddComponent<TweenWidth>();
+		bar.AddComponent<BoxCollider>();
+		UIButton main = bar.AddComponent<UIButton>();
+		OpponentSelectionBar opponent = bar.AddComponent<OpponentSelectionBar>();
+		Set(opponent, "_mainButton", main);
+		Set(opponent, "_cashSprite", Child(bar, "_cashSprite").AddComponent<UISprite>());
+		Set(opponent, "_opponentHeadSprite", Child(bar, "_opponentHeadSprite").AddComponent<UISprite>());
+		Set(opponent, "_infoButton", Child(bar, "_infoButton").AddComponent<UIButton>());
+		Player.MakePrefab(bar);
+		view._selectEnemyPrefab = bar;
+
+		SetUpIllegalFightBar illegal = Child(screen, "_illegalFightBar").AddComponent<SetUpIllegalFightBar>();
+		illegal._controller = controller;
+		Set(controller, "_illegalFightBar", illegal);
+		GameObject challenge = Child(screen, "_setChallengeBar");
+		SetChallengeBar c = challenge.AddComponent<SetChallengeBar>();
+		Set(view, "_setChallengeBar", c);
+		Set(c, "_setChallengeButton", button(challenge, "_setChallengeButton", c, "OnSetButtonClick"));
+		Set(c, "_cancelChallengeButton", button(challenge, "_cancelChallengeButton", controller, "OnCancelChallengeButtonClick"));
+		Set(c, "_abortChallengeButton", button(challenge, "_abortChallengeButton", c, "OnAbortButtonClick"));
+		UIButton accept = button(challenge, "_acceptChallengeButton", c, "OnAcceptButtonClick");
+		accept.onClick.Add(new EventDelegate(controller, "OnConfirmClick"));
+		Set(c, "_acceptChallengeButton", accept);
+		Set(c, "_leftArrowButton", button(challenge, "_leftArrowButton", c, "OnLeftArrowButtonClick"));
+		Set(c, "_rightArrowButton", button(challenge, "_rightArrowButton", c, "OnRightArrowButtonClick"));
+		button(challenge, "CashTypeButton", c, "ChangeCashType");
+		Set(view, "_fightButton", button(screen, "_fightButton", controller, "OnFightButtonClick"));
+	}
+
+	// The fight screen: the log text lists on their labels, the pre-fight card (on this screen's view, avatars with their
+	// tweens), the fight animation panel's two text tweeners, the countdown speed, and the summary (skip) button.
+	static void BuildFightScreen(GameObject screen)
+	{
+		FightScreenView view = screen.GetComponent<FightScreenView>();
+		foreach (string name in new[] { "_textList", "_shortTextList" })
+		{
+			GameObject list = Child(screen, name);
+			list.AddComponent<UILabel>();
+			Set(view, name, list.AddComponent<UITextList>());
+		}
+		GameObject info = Child(screen, "_preFightScreenFighterInfo");
+		PreFightScreenFighterInfo card = info.AddComponent<PreFightScreenFighterInfo>();
+		Set(card, "_fightScreenView", view);
+		foreach (string name in new[] { "_playerAvatarTexture", "_opponentAvatarTexture" })
+		{
+			GameObject avatar = Child(info, name);
+			avatar.AddComponent<TweenPosition>();
+			Set(card, name, avatar.AddComponent<UITexture>());
+		}
+		Set(view, "_preFightScreenFighterInfo", card);
+		GameObject animation = Child(screen, "_fightAnimationPanel");
+		GameObject alpha = Child(animation, "WinnerText");
+		alpha.AddComponent<UILabel>();
+		Set(animation.AddComponent<FightAnimationPanel>(), "_textTweeners", new System.Collections.Generic.List<UITweener> {
+			Child(animation, "FightText").AddComponent<TweenScale>(), alpha.AddComponent<TweenAlpha>() });
+		Set(view, "_fightAnimationPanel", animation.GetComponent<FightAnimationPanel>());
+		GameObject skip = Child(screen, "_summaryButton");
+		skip.AddComponent<UISprite>();
+		UIButton summary = skip.AddComponent<UIButton>();
+		summary.onClick.Add(new EventDelegate(view, "SetFinished"));
+		Set(view, "_summaryButton", summary);
+		Set(view, "_countdownSpeed", 1);
+	}
+
+	// The fight summary: the XP, rank point and money labels are the animated summary's animated labels; OK closes it.
+	static void BuildFightSummaryScreen(GameObject screen)
+	{
+		FightSummaryScreenView view = screen.GetComponent<FightSummaryScreenView>();
+		AnimatedFightSummary summary = Child(screen, "_animatedFightSummary").AddComponent<AnimatedFightSummary>();
+		Set(view, "_animatedFightSummary", summary);
+		string[] labels = { "_xpGainedLabel", "_rankingPointsLabel", "_moneyGainedLabel" };
+		string[] animated = { "_xpGainedAnimatedLabel", "_rankingPointsAnimatedLabel", "_moneyGainedAnimatedLabel" };
+		for (int i = 0; i < labels.Length; i++)
+		{
+			GameObject label = Child(screen, labels[i]);
+			Set(view, labels[i], label.AddComponent<UILabel>());
+			label.AddComponent<TweenScale>();
+			Set(summary, animated[i], label.AddComponent<AnimatedLabel>());
+		}
+		GameObject ok = Child(screen, "_okButton");
+		ok.AddComponent<UISprite>();
+		UIButton button = ok.AddComponent<UIButton>();
+		button.onClick.Add(new EventDelegate(screen.GetComponent<FightSummaryScreenController>(), "OnCloseButtonClick"));
+		Set(view, "_okButton", button);
 	}
 
 	// The shop: the supplements, boosters and league items tabs with their item bars, the description icons, the buy button

@@ -79,13 +79,13 @@ public class FighterTests
 		using (var game = new GameSession())
 		{
 			game.CreateGuestWithFighter("Iron Mike");
-			Assert.DoesNotContain("label Root/TopBar/_messageCountLabel: 1", game.Show());
+			Assert.DoesNotContain("label Root/TopBar/_messageCountSprite/_messageCountLabel: 1", game.Show());
 			// the admin popup sends a text message to the logged player; only the next Idle brings it to the client
 			game.Type("tap Root/MessagePopup OnGetLoggedPlayerIdClick");
 			game.Type("type Root/MessagePopup/titleLabelInput Hello");
 			game.Type("type Root/MessagePopup/messageLabelInput Welcome");
 			game.Type("tap Root/MessagePopup OnOkButtonClick");
-			game.ShowUntil("label Root/TopBar/_messageCountLabel: 1", 25);
+			game.ShowUntil("label Root/TopBar/_messageCountSprite/_messageCountLabel: 1", 25);
 		}
 	}
 }

@@ -51,6 +51,8 @@ namespace GameServer
 		private readonly Dictionary<string, DateTime> timers = new Dictionary<string, DateTime>();
 		private readonly Dictionary<int, DateTime> regenerated = new Dictionary<int, DateTime>();
 		private int lastPlayerId, lastFighterId, lastFightId, lastMessageId, lastBot;
+		public int Days;
+		private DateTime Today { get { return DateTime.UtcNow.Date.AddDays(Days); } }
 
 		public Game(string dataFile)
 		{
@@ -73,9 +75,18 @@ namespace GameServer
 			foreach (object gym in Data("gyms")) items.Add(Obj.Clone(gym));
 			combos = (ArrayList)Obj.FromJson(config.GetProperty("combos"), typeof(ArrayList));
 			foreach (JsonElement b in config.GetProperty("bots").EnumerateArray())
-				AddBot(b.GetProperty("name").GetString(), b.GetProperty("level").GetInt32(), b.GetProperty("avatarId").GetInt32(),
+			{
+				PlayerData bot = AddBot(b.GetProperty("name").GetString(), b.GetProperty("level").GetInt32(), b.GetProperty("avatarId").GetInt32(),
 					b.GetProperty("templateId").GetInt32(), b.GetProperty("weightClassId").GetInt32(), b.GetProperty("rankPoints").GetInt32(),
 					b.GetProperty("baseAdPrice").GetInt32());
+				// a bot with a password is a player's account too (a seasoned player: its tutorial mask as given)
+				JsonElement password;
+				if (!b.TryGetProperty("password", out password)) continue;
+				accounts[Obj.Get(bot, "login") as string] = new Account { Login = Obj.Get(bot, "login") as string, Password = password.GetString(), Player = bot };
+				Obj.Set(bot, "tutorial", b.GetProperty("tutorial").GetInt32());
+				JsonElement health;
+				if (b.TryGetProperty("health", out health)) ((FighterData)bot.Fighters[0]).Health = health.GetInt32();
+			}
 			foreach (JsonElement a in config.GetProperty("accounts").EnumerateArray())
 			{
 				string login = a.GetProperty("login").GetString();
@@ -272,7 +283,7 @@ namespace GameServer
 			return f;
 		}
 
-		private void AddBot(string name, int level, int avatarId, int templateId, int weightClassId, int rankPoints, int baseAdPrice)
+		private PlayerData AddBot(string name, int level, int avatarId, int templateId, int weightClassId, int rankPoints, int baseAdPrice)
 		{
 			PlayerData bot = NewPlayer(name);
 			FighterData f = NewFighter(bot, avatarId, templateId, weightClassId, name);
@@ -288,6 +299,7 @@ namespace GameServer
 			f.IllegalLeagueId = League(rankPoints, Data("illegalLeagues").Count);
 			f.AllowIllegal = 1;
 			f.BaseAdPrice = baseAdPrice;
+			return bot;
 		}
 
 		private FighterData Own(PlayerData player, int fighterId)
@@ -412,8 +424,8 @@ namespace GameServer
 		{
 			PlayerData player = a.Player;
 			// A day after a claim the next day is offered; later the streak is broken at the last day claimed (status -day).
-			if (Obj.I(player, "dailyRewardStatus") == 0 && a.ClaimedOn < DateTime.UtcNow.Date)
-				Obj.Set(player, "dailyRewardStatus", a.ClaimedOn < DateTime.UtcNow.Date.AddDays(-1) ? -a.LastDay : a.LastDay % 7 + 1);
+			if (Obj.I(player, "dailyRewardStatus") == 0 && a.ClaimedOn < Today)
+				Obj.Set(player, "dailyRewardStatus", a.ClaimedOn < Today.AddDays(-1) ? -a.LastDay : a.LastDay % 7 + 1);
 			foreach (FighterData f in player.Fighters) Tick(f);
 			Rank();
 			r.PutClass("gameData", gameData);
@@ -838,7 +850,7 @@ namespace GameServer
 			if (item != null) Obj.Add(item, "count", 1);
 			Obj.Set(player, "dailyRewardStatus", 0);
 			a.LastDay = day;
-			a.ClaimedOn = DateTime.UtcNow.Date;
+			a.ClaimedOn = Today;
 		}
 
 		// Pays daily reward n's cost (premium cash) to offer day n again.
