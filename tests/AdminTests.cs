@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class AdminTests
@@ -18,6 +19,68 @@ public class AdminTests
 			game.Type("type Root/MessagePopup/titleLabelInput Hello");
 			game.Type("tap Root/MessagePopup OnOkButtonClick");
 			game.ShowUntil("label Root/ErrorScreen/_errorMessage: Message NOT Send: No such player");
+		}
+	}
+
+	[Fact]
+	public void MessageFromTheAdminPopupReachesThatPlayersMessageCentre()
+	{
+		using (var receiver = new GameSession())
+		using (var admin = new GameSession(startServer: false))
+		{
+			receiver.CreateGuestWithFighter("Receiver");
+			receiver.Type("tap Root/MessagePopup OnGetLoggedPlayerIdClick");
+			string id = Regex.Match(receiver.Show(), @"playerIDLabel: (\d+)").Groups[1].Value;
+
+			admin.CreateGuestWithFighter("Admin");
+			admin.Type("type Root/MessagePopup/playerIDLabelInput " + id);
+			admin.Type("type Root/MessagePopup/titleLabelInput Rematch");
+			admin.Type("type Root/MessagePopup/messageLabelInput See you in the cage");
+			admin.Type("tap Root/MessagePopup OnOkButtonClick");
+			admin.ShowUntil("label Root/ErrorScreen/_errorMessage: Message Send: ");
+			Assert.DoesNotContain("_messageCountLabel", admin.Show());
+
+			receiver.Type("tap Root/AdminScreen RefreshMessagesCenter");
+			receiver.ShowUntil("label Root/TopBar/_messageCountSprite/_messageCountLabel: 1");
+			receiver.Type("tap Root/TopBar OnEnvelopeClick");
+			string screen = receiver.ShowUntil("label Root/MessageCenterScreen/myGrid/Message0/_titleLabel: Rematch");
+			Assert.Contains("label Root/MessageCenterScreen/myGrid/Message0/_messageLabel: See you in the cage", screen);
+		}
+	}
+
+	[Fact]
+	public void DailyMessageAndAddedTrainingsShowAtTheNextLogin()
+	{
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("Admin");
+			game.Type("tap Root/AdminScreen AddTrainersAndTrainings");
+			game.ShowUntil("label Root/ErrorScreen/_errorMessage: Bots Generated");
+			game.Type("tap Root/ErrorScreen OkClick");
+			game.Type("type Root/DailyMessagePopup/lcdLabelInput Cage night on Friday");
+			game.Type("type Root/DailyMessagePopup/titleLabelInput Big news");
+			game.Type("type Root/DailyMessagePopup/messageLabelInput New gloves in the shop");
+			game.Type("tap Root/DailyMessagePopup OnOkButtonClick");
+			game.ShowUntil("label Root/ErrorScreen/_errorMessage: Message Send: ");
+			game.Type("tap Root/ErrorScreen OkClick");
+			Assert.DoesNotContain("Root/ErrorScreen/_errorMessage", game.Show());
+			// the server re-ranks every fighter (as each Idle does too) and answers OK
+			game.Type("tap Root/DailyMessagePopup FillWinLostRatio");
+			game.ShowUntil("label Root/ErrorScreen/_errorMessage: Message Send: ");
+			// the texts already loaded stay until the next login brings the new game data
+			Assert.Contains("label Root/TopBar/_LCDMonitor: Weekend tournament: double rank points!", game.Show());
+
+			game.Restart();
+			string screen = game.ShowUntil("label Root/InfoPopupScreen/_infoTitle: Big news");
+			Assert.Contains("label Root/TopBar/_LCDMonitor: Cage night on Friday", screen);
+			Assert.Contains("label Root/InfoPopupScreen/_infoMessage: New gloves in the shop", screen);
+			Assert.Contains("label Root/HomeScreen/_rankedList/_topRankList/RankBar1/_nameLabel: Goliath Bot", screen);
+			// every training, not only the first gym's, is the fighter's now
+			game.Type("tap Root/InfoPopupScreen CloseClick");
+			game.Type("tap Root/TopBar OnTrainButtonClick");
+			screen = game.ShowUntil("button Root/TrainingScreen/Tabs/SkillsTab/Trainings/Bag work");
+			Assert.Contains("button Root/TrainingScreen/Tabs/AgilityTab/Trainings/Agility ladder", screen);
+			Assert.Contains("button Root/TrainingScreen/Tabs/SkillsTab/Trainings/Ground and pound", screen);
 		}
 	}
 

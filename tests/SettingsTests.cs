@@ -42,6 +42,41 @@ public class SettingsTests
 	}
 
 	[Fact]
+	public void BackKeyClosesThePopupLeavesShopAndFightForHome()
+	{
+		using (var game = new GameSession())
+		{
+			const string Home = "label Root/HomeScreen/_fighterInfo/_fighterNameLabel: Veteran";
+			game.ShowUntil("button Root/StartScreen/_loginButton");
+			game.Type("tap Root/StartScreen OnLoginClick");
+			game.ShowUntil("input Root/AccountPopup/_loginLoginInput");
+			game.Type("type Root/AccountPopup/_loginLoginInput Veteran");
+			game.Type("type Root/AccountPopup/_loginPasswordInput veteran");
+			game.Type("tap Root/AccountPopup OnSignInOkClick");
+			game.ShowUntil("label Root/InfoPopupScreen/_infoTitle: Daily news");
+			game.Type("key Escape");
+			game.Type("wait 0.5");
+			string screen = game.Show();
+			Assert.DoesNotContain("Root/InfoPopupScreen/", screen);
+			Assert.Contains(Home, screen);
+
+			game.Type("tap Root/TopBar OnShopButtonClick");
+			game.ShowUntil("button Root/ShopScreen/SupplementsTab");
+			game.Type("key Escape");
+			game.Type("wait 1");
+			Assert.DoesNotContain("Root/ShopScreen/", game.ShowUntil(Home));
+
+			game.Type("tap Root/HomeScreen OnRankFightButtonClick");
+			game.ShowUntil("button Root/MatchOpponentScreen/_rankFightTab/Panel/Grid/1");
+			game.Type("tap Root/MatchOpponentScreen/_rankFightTab/Panel/Grid/1 OnClick");
+			game.Type("tap Root/MatchOpponentScreen/_fightButton OnClick");
+			game.ShowUntil("label Root/FightScreen/_attackedName: Rocky Bot");
+			game.Type("key Escape");
+			Assert.DoesNotContain("Root/FightScreen/", game.ShowUntil(Home));
+		}
+	}
+
+	[Fact]
 	public void LostConnectionPopupShowsWhileTheServerIsDown()
 	{
 		using (var game = new GameSession())
