@@ -82,6 +82,7 @@ public static class Program
 		BuildInventoryScreen(Child(root, "InventoryScreen"));
 		BuildBoostersScreen(Child(root, "BoostersScreen"));
 		BuildGymUpgradePanel(Child(root, "FighterStatisticScreen"));
+		BuildTutorialSteps(Child(root, "CreateFighterScreen"), Child(root, "HomeScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -881,6 +882,44 @@ public static class Program
 		UITexture texture = Child(screen, "_gymBackground").AddComponent<UITexture>();
 		texture.mainTexture = (Texture)Resources.Load("Graphics/Gyms/Gym_1");
 		return texture;
+	}
+
+	// The tutorial steps of the create-fighter wizard and the home screen: each step's panel holds its label (the text's key
+	// serialized on the step) and its finishing buttons; the wizard's steps end on the page's own buttons, the home screen's
+	// on their OK or skip button with the step's mask flag and reward, then the home screen checks for its next step.
+	static void BuildTutorialSteps(GameObject createFighter, GameObject home)
+	{
+		HomeScreenView homeView = home.GetComponent<HomeScreenView>();
+		Func<GameObject, MonoBehaviour, string, string, TutorialStep> step = (screen, view, field, key) =>
+		{
+			TutorialStep s = Child(screen, field).AddComponent<TutorialStep>();
+			GameObject panel = Child(s.gameObject, "Panel");
+			panel.AddComponent<UIPanel>();
+			s.tutorialLabel = Child(panel, "tutorialLabel").AddComponent<UILabel>();
+			Set(s, "lockitLabelKey", key);
+			Set(s, "_reward", new TutorialStep.Reward());
+			s.buttonsToFinish = new List<UIButton>();
+			Set(view, field, s);
+			return s;
+		};
+		CreateFighterScreenView wizard = createFighter.GetComponent<CreateFighterScreenView>();
+		step(createFighter, wizard, "_chooseSexTutorial", "MET_TEXT_TUT_CHOOSE_SEX").buttonsToFinish.AddRange(new[] {
+			Child(createFighter, "Page1/MaleButton").GetComponent<UIButton>(), Child(createFighter, "Page1/FemaleButton").GetComponent<UIButton>() });
+		step(createFighter, wizard, "_chooseTypeTutorial", "MET_TEXT_TUT_CHOOSE_TYPE").buttonsToFinish.Add(Child(createFighter, "Page2/NextButton").GetComponent<UIButton>());
+		step(createFighter, wizard, "_weightClassTutorial", "MET_TEXT_TUT_WEIGHT_CLASS").buttonsToFinish.Add(Child(createFighter, "Page3/NextButton").GetComponent<UIButton>());
+		foreach (var t in new[] { Tuple.Create("_trainTutorialStep", Tutorial.Tutorials.Train, 50, TutorialStep.Currency.CC),
+			Tuple.Create("_fightTutorialStep", Tutorial.Tutorials.Fight, 5, TutorialStep.Currency.PP) })
+		{
+			TutorialStep s = step(home, homeView, t.Item1, "MET_TEXT_TUT_" + t.Item2.ToString().ToUpper());
+			s._TutorialName = t.Item2;
+			Set(s, "_reward", new TutorialStep.Reward { _amount = t.Item3, _currency = t.Item4 });
+			GameObject panel = Child(s.gameObject, "Panel");
+			s.buttonsToFinish.Add(Child(panel, "OkButton").AddComponent<UIButton>());
+			Child(panel, "SkipButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(s, "SkipAndCloseTutorial"));
+			NextTutorialAction next = new NextTutorialAction();
+			next.Set(homeView, "CheckTutorials");
+			s.NextStepAction = new List<NextTutorialAction> { next };
+		}
 	}
 
 	static GameObject Child(GameObject parent, string name)
