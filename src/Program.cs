@@ -88,6 +88,8 @@ public static class Program
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
 				Child(step.gameObject, "Panel").AddComponent<UIPanel>();
 		Player.LoadScene(root, gina);
+		UnityEngine.Object.Destroy(root.GetComponent<MainScene>().ActualTutorial.gameObject); // set by a playing step, none in the scene
+		root.GetComponent<MainScene>().ActualTutorial = null;
 		Player.Run();
 	}
 
