@@ -910,7 +910,9 @@ public static class Program
 		step(createFighter, wizard, "_chooseTypeTutorial", "MET_TEXT_TUT_CHOOSE_TYPE").buttonsToFinish.Add(Child(createFighter, "Page2/NextButton").GetComponent<UIButton>());
 		step(createFighter, wizard, "_weightClassTutorial", "MET_TEXT_TUT_WEIGHT_CLASS").buttonsToFinish.Add(Child(createFighter, "Page3/NextButton").GetComponent<UIButton>());
 		foreach (var t in new[] { Tuple.Create("_trainTutorialStep", Tutorial.Tutorials.Train, 50, TutorialStep.Currency.CC),
-			Tuple.Create("_fightTutorialStep", Tutorial.Tutorials.Fight, 5, TutorialStep.Currency.PP) })
+			Tuple.Create("_fightTutorialStep", Tutorial.Tutorials.Fight, 5, TutorialStep.Currency.PP),
+			Tuple.Create("_inventoryTutorialStep", Tutorial.Tutorials.Inventory, 50, TutorialStep.Currency.CC),
+			Tuple.Create("_STTSTutorialStep", Tutorial.Tutorials.Trainers, 5, TutorialStep.Currency.PP) })
 		{
 			TutorialStep s = step(home, homeView, t.Item1, "MET_TEXT_TUT_" + t.Item2.ToString().ToUpper());
 			s._TutorialName = t.Item2;
