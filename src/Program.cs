@@ -86,7 +86,13 @@ public static class Program
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
-				Child(step.gameObject, "Panel").AddComponent<UIPanel>();
+			{
+				GameObject panel = Child(step.gameObject, "Panel");
+				panel.AddComponent<UIPanel>();
+				step.tutorialLabel.transform.parent = panel.transform;
+				Set(step, "lockitLabelKey", "MET_TEXT_TUT_" + (step.transform.parent.name + step.name).ToUpper());
+				step.buttonsToFinish.Add(Child(panel, "OkButton").AddComponent<UIButton>());
+			}
 		Player.LoadScene(root, gina);
 		UnityEngine.Object.Destroy(root.GetComponent<MainScene>().ActualTutorial.gameObject); // set by a playing step, none in the scene
 		root.GetComponent<MainScene>().ActualTutorial = null;
