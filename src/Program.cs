@@ -82,6 +82,7 @@ public static class Program
 		BuildInventoryScreen(Child(root, "InventoryScreen"));
 		BuildBoostersScreen(Child(root, "BoostersScreen"));
 		BuildGymUpgradePanel(Child(root, "FighterStatisticScreen"));
+		BuildGroupPanel(Child(root, "FighterStatisticScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -778,6 +779,17 @@ public static class Program
 		Set(gym, "_Tranings", trainings);
 		Set(gym, "_unlockGymButton", Button(gym.gameObject, "_unlockGymButton", gym, "OnUnlockButtonClick"));
 		Child(screen, "GymTab").GetComponent<UIButton>().onClick.Add(new EventDelegate(screen.GetComponent<FighterStatisticScreenView>(), "UpdateGymPanel"));
+	}
+
+	// The statistics screen's group panel: the buy-slot object with its buy button; the group tab's button also updates the panel.
+	static void BuildGroupPanel(GameObject screen)
+	{
+		GroupPanel group = Child(screen, "_groupPanel").GetComponent<GroupPanel>();
+		GameObject buy = Child(group.gameObject, "_buyNewSlotObject");
+		Button(buy, "BuyButton", group, "OnBuyNewFighterSlotButtonClick");
+		Set(group, "_buyNewSlotObject", buy);
+		Set(Child(group.gameObject, "_scaleScroll").GetComponent<ScrollViewScaleCenteredChild>(), "_ballController", Child(group.gameObject, "Balls").AddComponent<BallLabelController>());
+		Child(screen, "GroupTab").GetComponent<UIButton>().onClick.Add(new EventDelegate(screen.GetComponent<FighterStatisticScreenView>(), "UpdateGroupPanel"));
 	}
 
 	// The bank: five credit packs and five premium packs, each a BankItem with its buy button.

@@ -86,6 +86,8 @@ namespace GameServer
 				Obj.Set(bot, "tutorial", b.GetProperty("tutorial").GetInt32());
 				JsonElement health;
 				if (b.TryGetProperty("health", out health)) ((FighterData)bot.Fighters[0]).Health = health.GetInt32();
+				JsonElement premium;
+				if (b.TryGetProperty("premiumCash", out premium)) Obj.Set(bot, "premiumCash", premium.GetInt32());
 			}
 			foreach (JsonElement a in config.GetProperty("accounts").EnumerateArray())
 			{
