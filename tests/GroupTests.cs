@@ -1,0 +1,80 @@
+using Xunit;
+
+public class GroupTests
+{
+	const string Group = "Root/FighterStatisticScreen/_groupPanel/";
+	const string Scroll = "tap " + Group + "_scaleScroll ";
+
+	// Captain (the server stand-in's level-14 account with 80 premium cash): the group tab opens on its one fighter.
+	static void SignInAndOpenGroup(GameSession game)
+	{
+		game.ShowUntil("button Root/StartScreen/_loginButton");
+		game.Type("tap Root/StartScreen OnLoginClick");
+		game.ShowUntil("input Root/AccountPopup/_loginLoginInput");
+		game.Type("type Root/AccountPopup/_loginLoginInput Captain");
+		game.Type("type Root/AccountPopup/_loginPasswordInput captain");
+		game.Type("tap Root/AccountPopup OnSignInOkClick");
+		game.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: Captain");
+		game.Type("tap Root/HomeScreen/StatisticButton OnClick");
+		game.ShowUntil("label Root/FighterStatisticScreen/_fighterNameLabel: Captain");
+		game.Type("tap Root/FighterStatisticScreen/GroupTab OnClick");
+		game.ShowUntil("label " + Group + "_fighterInfo/_fighterNameLabel: Captain");
+		game.Type("wait 1");
+	}
+
+	[Fact]
+	public void BoughtSlotTakesASecondFighterAndTheCentredAvatarSelects()
+	{
+		using (var game = new GameSession())
+		{
+			SignInAndOpenGroup(game);
+			// the locked slot after the fighter: slot 2 for 50 premium cash, bought with the player's 80
+			game.Type(Scroll + "CenterOnNext");
+			game.ShowUntil("label " + Group + "_cashReqLabel: 50");
+			game.Type("tap " + Group + "_buyNewSlotObject/BuyButton OnClick");
+			// the panel is rebuilt and centred on the selected fighter again; the bought slot follows it, free
+			game.ShowUntil("label Root/TopBar/_premiumCashLabel: 30");
+			game.Type("wait 1");
+			game.Type(Scroll + "CenterOnNext");
+			game.ShowUntil("button " + Group + "_createNewFighterButton");
+			// the next locked slot costs 100: too little premium cash opens the bank hint instead of buying
+			game.Type(Scroll + "CenterOnNext");
+			game.ShowUntil("label " + Group + "_cashReqLabel: 100");
+			game.Type("tap " + Group + "_buyNewSlotObject/BuyButton OnClick");
+			string screen = game.ShowUntil("label Root/InfoPopupScreen/_infoTitle: INF_Title_No_Currency");
+			Assert.Contains("label Root/TopBar/_premiumCashLabel: 30", screen);
+			game.Type("tap Root/InfoPopupScreen CloseClick");
+			game.Type(Scroll + "CenterOnBefore");
+			game.ShowUntil("button " + Group + "_createNewFighterButton");
+
+			const string wizard = "Root/CreateFighterScreen/";
+			game.Type("tap " + Group + "_createNewFighterButton OnClick");
+			game.ShowUntil("button " + wizard + "Page1/FemaleButton");
+			game.Type("tap " + wizard + "Page1/FemaleButton OnClick");
+			game.Type("tap " + wizard + "_page1NextButton OnClick");
+			game.ShowUntil("button " + wizard + "Page2/NextButton");
+			game.Type("wait 1");
+			game.Type("tap " + wizard + "Page2/NextButton OnClick");
+			game.ShowUntil("button " + wizard + "Page3/NextButton");
+			game.Type("wait 1");
+			game.Type("tap " + wizard + "Page3/NextButton OnClick");
+			game.ShowUntil("input " + wizard + "_fighterName");
+			game.Type("wait 1");
+			game.Type("type " + wizard + "_fighterName Rookie Two");
+			game.Type("tap " + wizard + "_createFighterButton OnClick");
+			game.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: Rookie Two");
+
+			// both fighters in the group: centred on the new one, the one before it is Captain, who becomes the selected fighter
+			game.Type("tap Root/HomeScreen/StatisticButton OnClick");
+			game.ShowUntil("label Root/FighterStatisticScreen/_fighterNameLabel: Rookie Two");
+			game.Type("tap Root/FighterStatisticScreen/GroupTab OnClick");
+			game.ShowUntil("label " + Group + "_fighterInfo/_fighterNameLabel: Rookie Two");
+			game.Type(Scroll + "CenterOnBefore");
+			screen = game.ShowUntil("label " + Group + "_fighterInfo/_fighterNameLabel: Captain");
+			Assert.Contains("label Root/TopBar/_FighterNameLabel: Captain", screen);
+			game.Type("tap Root/FighterStatisticScreen OnHomeClick");
+			screen = game.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: Captain");
+			Assert.Contains("label Root/HomeScreen/_fighterInfo/_fighterLevelInfoLabel: Lvl: 14", screen);
+		}
+	}
+}
