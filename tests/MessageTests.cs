@@ -58,6 +58,85 @@ public class MessageTests
 	}
 
 	[Fact]
+	public void ResettingABrokenStreakClaimsDayOneAgain()
+	{
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("Restart");
+			game.ShowUntil("button " + Daily + "_receiveSetButtons/ReceiveButton");
+			game.Type("tap " + Daily + "_receiveSetButtons/ReceiveButton OnClick");
+			game.ShowUntil("label Root/TopBar/_baseCashLabel: 1100");
+			game.ServerCommand("days 2");
+			game.Restart();
+			game.ShowUntil("button " + Daily + "_resetSetButtons/ResetButton");
+			game.Type("tap " + Daily + "_resetSetButtons/ResetButton OnClick");
+			string screen = game.ShowUntil("button " + Daily + "_receiveSetButtons/ReceiveButton");
+			Assert.DoesNotContain(Daily + "_resetSetButtons", screen);
+			game.Type("tap " + Daily + "_receiveSetButtons/ReceiveButton OnClick");
+			screen = game.ShowUntil("label Root/TopBar/_baseCashLabel: 1200");
+			Assert.Contains("label Root/TopBar/_premiumCashLabel: 20", screen);
+			Assert.DoesNotContain(Daily, screen);
+		}
+	}
+
+	[Fact]
+	public void AFightMessageReplaysTheFight()
+	{
+		using (var game = new GameSession())
+		{
+			const string match = "Root/MatchOpponentScreen/";
+			game.ShowUntil("button Root/StartScreen/_loginButton");
+			game.Type("tap Root/StartScreen OnLoginClick");
+			game.Type("type Root/AccountPopup/_loginLoginInput Veteran");
+			game.Type("type Root/AccountPopup/_loginPasswordInput veteran");
+			game.Type("tap Root/AccountPopup OnSignInOkClick");
+			game.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: Veteran");
+			game.Type("tap Root/HomeScreen OnRankFightButtonClick");
+			game.ShowUntil("label " + match + "_rankFightTab/Panel/Grid/1/_opponentNameLabel: Rocky Bot");
+			game.Type("tap " + match + "_rankFightTab/Panel/Grid/1 OnClick");
+			game.Type("tap " + match + "_fightButton OnClick");
+			game.ShowUntil("button Root/FightScreen/_summaryButton" + System.Environment.NewLine, 30);
+			game.Type("tap Root/FightScreen/_summaryButton OnClick");
+			game.ShowUntil("button Root/FightSummaryScreen/_okButton");
+			game.Type("tap Root/AdminScreen RefreshMessagesCenter");
+			game.ShowUntil(Count + "2");
+			game.Type("tap Root/TopBar OnEnvelopeClick");
+			game.ShowUntil("label " + Center + "Message0/_messageLabel: Veteran vs Rocky Bot");
+			game.Type("tap " + Center + "Message0 OnClick");
+			string screen = game.ShowUntil("button Root/FightScreen/_summaryButton: disabled");
+			Assert.DoesNotContain("Root/MessageCenterScreen/", screen);
+			Assert.DoesNotContain(" FIGHT_TEXT_WIN ", screen);
+			game.ShowUntil("button Root/FightScreen/_summaryButton" + System.Environment.NewLine, 30);
+			game.Type("tap Root/FightScreen/_summaryButton OnClick");
+			screen = game.ShowUntil("[00FF00]Veteran FIGHT_TEXT_WIN FIGHT_TEXT_KO");
+			Assert.Contains("FIGHT_TEXT_ROUND 3", screen);
+			Assert.Contains("label Root/FightScreen/_preFightScreenFighterInfo/_opponentNameLabel: Rocky Bot", screen);
+		}
+	}
+
+	[Fact]
+	public void ALevelUpMessageOpensTheStatistics()
+	{
+		using (var game = new GameSession())
+		{
+			game.CreateGuestWithFighter("Riser");
+			game.Type("tap Root/HomeScreen OnRankFightButtonClick");
+			game.ShowUntil("label Root/MatchOpponentScreen/_rankFightTab/Panel/Grid/1/_opponentNameLabel: Rocky Bot");
+			game.Type("tap Root/MatchOpponentScreen/_rankFightTab/Panel/Grid/1 OnClick");
+			game.Type("tap Root/MatchOpponentScreen/_fightButton OnClick");
+			game.ShowUntil("button Root/FightScreen/_summaryButton" + System.Environment.NewLine, 30);
+			game.Type("tap Root/AdminScreen RefreshMessagesCenter");
+			game.ShowUntil(Count + "1");
+			game.Type("tap Root/TopBar OnEnvelopeClick");
+			game.ShowUntil("label " + Center + "Message0/_titleLabel: MET_TEXT_LEVEL_UP");
+			game.Type("tap " + Center + "Message0 OnClick");
+			string screen = game.ShowUntil("label Root/FighterStatisticScreen/_fighterLevelLabel: MET_TEXT_LEVEL: 2 ");
+			Assert.DoesNotContain("Root/MessageCenterScreen/", screen);
+			Assert.Contains("label Root/FighterStatisticScreen/_fighterNameLabel: Riser", screen);
+		}
+	}
+
+	[Fact]
 	public void TrashingAndClearingMessagesLowersTheCount()
 	{
 		using (var game = new GameSession())

@@ -595,9 +595,12 @@ namespace GameServer
 				FakeFightData fake = (FakeFightData)p.GetClass("fakeFight");
 				FighterData me = Own(player, fake.AttackerId);
 				me.Health = Math.Max(0, me.Health - fake.DmgReceived);
+				int level = me.Level;
 				GainExp(me, fake.ExpGained);
 				me.LegalRankPoints = Math.Max(0, me.LegalRankPoints + fake.RankGained);
 				Pay(player, -fake.CashGained, 0);
+				// a level-up leaves its message, as a real fight's does (a client-made fight has no fight data)
+				if (me.Level != level) AddMessage(player, new LevelUpMessageData());
 				r.PutClass("fighterData", me);
 				return;
 			}
@@ -842,7 +845,9 @@ namespace GameServer
 		private void ClaimDailyReward(Account a, int day)
 		{
 			PlayerData player = a.Player;
-			if (day <= 0 || day != Obj.I(player, "dailyRewardStatus")) throw new Refused("No daily reward to claim");
+			int status = Obj.I(player, "dailyRewardStatus");
+			// a broken streak (status -n) may be restarted at day 1 (the client's reset) instead of restored
+			if (day <= 0 || (day != status && !(day == 1 && status < 0))) throw new Refused("No daily reward to claim");
 			object reward = Find(Data("dailyRewards"), "id", day);
 			if (reward == null) throw new Refused("No daily reward " + day);
 			Pay(player, -Obj.I(reward, "baseCash"), -Obj.I(reward, "premiumCash"));
