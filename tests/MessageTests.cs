@@ -98,6 +98,9 @@ public class MessageTests
 			game.ShowUntil("button Root/FightScreen/_summaryButton" + System.Environment.NewLine, 30);
 			game.Type("tap Root/FightScreen/_summaryButton OnClick");
 			game.ShowUntil("button Root/FightSummaryScreen/_okButton");
+			game.Type("tap Root/FightSummaryScreen/_okButton OnClick");
+			game.ShowUntil("label Root/LeagueChangePopup/_popupTitleLabel: MET_TEXT_PROMOTION");
+			game.Type("tap Root/LeagueChangePopup OnOKClick");
 			game.Type("tap Root/AdminScreen RefreshMessagesCenter");
 			game.ShowUntil(Count + "2");
 			game.Type("tap Root/TopBar OnEnvelopeClick");
@@ -105,12 +108,14 @@ public class MessageTests
 			game.Type("tap " + Center + "Message0 OnClick");
 			string screen = game.ShowUntil("button Root/FightScreen/_summaryButton: disabled");
 			Assert.DoesNotContain("Root/MessageCenterScreen/", screen);
-			Assert.DoesNotContain(" FIGHT_TEXT_WIN ", screen);
+			Assert.DoesNotContain("FIGHT_TEXT_WIN", screen);
 			game.ShowUntil("button Root/FightScreen/_summaryButton" + System.Environment.NewLine, 30);
 			game.Type("tap Root/FightScreen/_summaryButton OnClick");
 			screen = game.ShowUntil("[00FF00]Veteran FIGHT_TEXT_WIN FIGHT_TEXT_KO");
 			Assert.Contains("FIGHT_TEXT_ROUND 3", screen);
 			Assert.Contains("label Root/FightScreen/_preFightScreenFighterInfo/_opponentNameLabel: Rocky Bot", screen);
+			// the replayed fight's summary follows: the server's FightData, winner exp 100
+			game.ShowUntil("label Root/FightSummaryScreen/_xpGainedLabel: +100");
 		}
 	}
 
