@@ -82,6 +82,7 @@ public static class Program
 		BuildInventoryScreen(Child(root, "InventoryScreen"));
 		BuildBoostersScreen(Child(root, "BoostersScreen"));
 		BuildGymUpgradePanel(Child(root, "FighterStatisticScreen"));
+		BuildTrainerMetaScreen(Child(root, "TrainerMetaScreen"));
 		Player.FillScene(root, gina);
 		foreach (TutorialStep step in root.GetComponentsInChildren<TutorialStep>(true))
 			if (step.GetComponentsInChildren<UIPanel>(true).Length == 0)
@@ -448,20 +449,7 @@ public static class Program
 			go.AddComponent<UISprite>();
 			return go.AddComponent<UIButton>();
 		};
-		Func<GameObject, string, bool, ActiveTrainingField> field = (parent, name, draggable) =>
-		{
-			GameObject go = Child(parent, name);
-			Set(go.AddComponent<TrainingDragDrop>(), "_activeTrainingField", draggable);
-			UISprite[] levels = new UISprite[3];
-			for (int i = 0; i < levels.Length; i++)
-				levels[i] = Child(Child(go, "Intensification" + (i + 1)), "Sprite").AddComponent<UISprite>();
-			go.AddComponent<BoxCollider>();
-			ActiveTrainingField f = go.AddComponent<ActiveTrainingField>();
-			Set(f, "_widget", go.AddComponent<UIWidget>());
-			Set(f, "_dragDrop", go.GetComponent<TrainingDragDrop>());
-			Set(f, "_intensification", levels);
-			return f;
-		};
+		Func<GameObject, string, bool, ActiveTrainingField> field = TrainingField;
 
 		var tabs = new System.Collections.Generic.List<Tab>();
 		foreach (string name in new[] { "StrengthTab", "AgilityTab", "CardioTab", "SpeedTab", "SkillsTab" })
@@ -476,17 +464,7 @@ public static class Program
 		}
 		Set(view, "_tabs", tabs);
 
-		GameObject hex = new GameObject("TrainingHex");
-		hex.AddComponent<UIWidget>();
-		UIButton hexButton = hex.AddComponent<UIButton>();
-		TrainingHex th = hex.AddComponent<TrainingHex>();
-		UISprite icon = Child(hex, "_trainingIcon").AddComponent<UISprite>();
-		Set(th, "_trainingIcon", icon);
-		Set(th, "_button", hexButton);
-		Set(th, "_trainingDragDrop", hex.AddComponent<TrainingDragDrop>());
-		Set(hex.GetComponent<TrainingDragDrop>(), "_icon", icon);
-		Player.MakePrefab(hex);
-		Set(view, "_trainingHexPrefab", hex);
+		Set(view, "_trainingHexPrefab", TrainingHexPrefab());
 
 		var slots = new System.Collections.Generic.List<ActiveTrainingField>();
 		for (int i = 0; i < 5; i++)
@@ -515,6 +493,8 @@ public static class Program
 			Set(elements[i], "_setButton", set);
 		}
 		Set(list, "_comboElements", elements);
+		Set(list, "_leftArrow", Button(comboList, "_leftArrow", list, "OnLeftArrowButtonClick"));
+		Set(list, "_rightArrow", Button(comboList, "_rightArrow", list, "OnRightArrowButtonClick"));
 		Set(view, "_comboList", list);
 		UIButton comboListButton = button(screen, "_comboListButton");
 		comboListButton.onClick.Add(new EventDelegate(list, "ShowAndHide"));
@@ -564,6 +544,143 @@ public static class Program
 		Set(infoView, "_statLabels", infoLabels);
 		Set(infoView, "_fighterStatisticScreenView", screen.transform.parent.FindChild("FighterStatisticScreen").GetComponent<FighterStatisticScreenView>());
 		button(info, "CloseButton").onClick.Add(new EventDelegate(info.GetComponent<TrainingInfoPopupController>(), "OnClosePopupButtonClick"));
+	}
+
+	// The trainer meta screen: the summary panel (style button, three coach slots each selecting itself and opening the coach
+	// panel, trainings button, total cost, accept/cancel), the style and coach panels with their centred scrolls (a child per
+	// style/coach, named by the panel) and accept/cancel buttons, the training panel with its slots, hex prefab, info popup and
+	// done button, the confirmation popup.
+	static void BuildTrainerMetaScreen(GameObject screen)
+	{
+		TrainerMetaScreenController controller = screen.GetComponent<TrainerMetaScreenController>();
+		TrainerMetaScreenView view = screen.GetComponent<TrainerMetaScreenView>();
+		controller.warningPopup = WarningPanel(screen, "warningPopup");
+		Func<GameObject, string, ScrollViewScaleCenteredChild> scroll = (parent, name) =>
+		{
+			GameObject go = Child(parent, name);
+			go.AddComponent<UIPanel>();
+			go.AddComponent<UICenterOnChild>();
+			ScrollViewScaleCenteredChild s = go.AddComponent<ScrollViewScaleCenteredChild>();
+			for (int i = 0; i < 4; i++)
+			{
+				GameObject it = Child(go, "Item" + i);
+				it.transform.localPosition = new Vector3(i * 200f, 0f, 0f);
+				it.AddComponent<TweenScale>();
+				Set(it.AddComponent<StyleSelection>(), "_texture", Child(it, "Texture").AddComponent<UITexture>());
+			}
+			Set(s, "_ballController", Child(parent, name + "Balls").AddComponent<BallLabelController>());
+			return s;
+		};
+
+		GameObject summary = Child(screen, "_summaryPanel");
+		Set(view, "_summaryPanel", summary);
+		Button(summary, "StyleButton", view, "ActivateStylePanel");
+		List<TrainerSlot> slots = new List<TrainerSlot>();
+		for (int i = 0; i < 3; i++)
+		{
+			UIButton b = Button(summary, "CoachSlot" + i, view, "SelectSlot");
+			TrainerSlot slot = b.gameObject.AddComponent<TrainerSlot>();
+			b.onClick[0].parameters[0] = new EventDelegate.Parameter(slot, null);
+			b.onClick.Add(new EventDelegate(view, "ActivateCoachPanel"));
+			slots.Add(slot);
+		}
+		Set(view, "coachesSlots", slots);
+		Set(view, "TraingsButton", Button(summary, "TraingsButton", view, "ActivateTrainingPanel"));
+		GameObject cost = Child(summary, "totalCostToHide");
+		Set(view, "totalCostToHide", cost);
+		Set(view, "totalCostLabels", new List<UILabel> { Child(cost, "TotalCost").AddComponent<UILabel>() });
+		Set(view, "selectedStyleTexture", Child(summary, "selectedStyleTexture").AddComponent<UITexture>());
+		Set(view, "selectedSlotNameLabel", Child(summary, "selectedSlotNameLabel").AddComponent<UILabel>());
+		Button(summary, "AcceptButton", controller, "ShowConfirmationPopup");
+		Button(summary, "CancelButton", controller, "CancelbuttonClick");
+
+		view.StylePanel = Child(screen, "StylePanel").AddComponent<StyleSelectionPanel>();
+		ScrollViewScaleCenteredChild styles = scroll(view.StylePanel.gameObject, "Styles");
+		Set(view.StylePanel, "_scaleCenteredChild", styles);
+		Set(view, "_changeStyleScrollController", styles);
+		UIButton acceptStyle = Button(view.StylePanel.gameObject, "_acceptButton", view, "AcceptStyle");
+		acceptStyle.onClick.Add(new EventDelegate(view, "ActivateSummaryPanel"));
+		Set(view.StylePanel, "_acceptButton", acceptStyle);
+		Set(view, "CancelStyleButton", Button(view.StylePanel.gameObject, "CancelStyleButton", view, "ActivateSummaryPanel"));
+
+		view.CoachPanel = Child(screen, "CoachPanel").AddComponent<CoachSelectionPanel>();
+		ScrollViewScaleCenteredChild coaches = scroll(view.CoachPanel.gameObject, "Coaches");
+		Set(view.CoachPanel, "_scaleCenteredChild", coaches);
+		Set(view, "_changeCoachScrollController", coaches);
+		UIButton acceptCoach = Button(view.CoachPanel.gameObject, "_acceptButton", view, "AddCoach");
+		acceptCoach.onClick.Add(new EventDelegate(view, "ActivateSummaryPanel"));
+		Set(view.CoachPanel, "_acceptButton", acceptCoach);
+		Set(view, "CancelCoachButton", Button(view.CoachPanel.gameObject, "CancelCoachButton", view, "ActivateSummaryPanel"));
+		List<GameObject> coachTrainings = new List<GameObject>();
+		for (int i = 0; i < 2; i++)
+		{
+			UIButton b = Button(view.CoachPanel.gameObject, "Training" + i, view.CoachPanel, "ShowTrainingInfo");
+			b.onClick[0].parameters[0] = new EventDelegate.Parameter(b.gameObject);
+			coachTrainings.Add(b.gameObject);
+		}
+		Set(view.CoachPanel, "_coachTranings", coachTrainings);
+
+		view.TraningPanel = Child(screen, "TraningPanel").AddComponent<TrainingSelectionPanel>();
+		GameObject panel = view.TraningPanel.gameObject;
+		GameObject active = Child(panel, "Slots");
+		List<ActiveTrainingField> fields = new List<ActiveTrainingField>();
+		for (int i = 0; i < 4; i++)
+			fields.Add(TrainingField(active, "Slot" + i, true));
+		Set(view.TraningPanel, "_trainingsSlots", fields);
+		Set(view.TraningPanel, "_activeTrainingsContainer", active);
+		GameObject available = Child(panel, "Trainings");
+		available.AddComponent<UIGrid>();
+		available.AddComponent<UIScrollView>();
+		Set(view.TraningPanel, "_availableTrainingsContainer", available);
+		Set(view.TraningPanel, "_trainingHexPrefab", TrainingHexPrefab());
+		Set(view.TraningPanel, "_view", view);
+		GameObject categories = Child(panel, "Categories");
+		categories.AddComponent<UICenterOnChild>();
+		Set(view.TraningPanel, "_scaleCenteredChild", categories.AddComponent<ScrollViewScaleCenteredChild>());
+		TrainingInfoSmallPopup popup = Child(panel, "_popupScript").AddComponent<TrainingInfoSmallPopup>();
+		foreach (string stat in new[] { "STR", "AGL", "CAR", "SPE", "GR", "SDA", "SDD", "GGA", "GGD" })
+		{
+			GameObject go = Child(popup.gameObject, stat);
+			go.AddComponent<UISprite>();
+			Child(go, "Value").AddComponent<UILabel>();
+			Set(popup, stat, go);
+		}
+		Button(popup.gameObject, "OKButton", popup, "OnOKClick");
+		Set(view.TraningPanel, "_popupScript", popup);
+		Button(panel, "DoneButton", view, "ActivateSummaryPanel");
+	}
+
+	// A training slot (the training screen's, the combo book's, the trainer meta screen's): its drag-drop, intensification
+	// sprites, collider and widget.
+	static ActiveTrainingField TrainingField(GameObject parent, string name, bool draggable)
+	{
+		GameObject go = Child(parent, name);
+		Set(go.AddComponent<TrainingDragDrop>(), "_activeTrainingField", draggable);
+		UISprite[] levels = new UISprite[3];
+		for (int i = 0; i < levels.Length; i++)
+			levels[i] = Child(Child(go, "Intensification" + (i + 1)), "Sprite").AddComponent<UISprite>();
+		go.AddComponent<BoxCollider>();
+		ActiveTrainingField f = go.AddComponent<ActiveTrainingField>();
+		Set(f, "_widget", go.AddComponent<UIWidget>());
+		Set(f, "_dragDrop", go.GetComponent<TrainingDragDrop>());
+		Set(f, "_intensification", levels);
+		return f;
+	}
+
+	// The training hex prefab: its button, icon and drag-drop.
+	static GameObject TrainingHexPrefab()
+	{
+		GameObject hex = new GameObject("TrainingHex");
+		hex.AddComponent<UIWidget>();
+		UIButton hexButton = hex.AddComponent<UIButton>();
+		TrainingHex th = hex.AddComponent<TrainingHex>();
+		UISprite icon = Child(hex, "_trainingIcon").AddComponent<UISprite>();
+		Set(th, "_trainingIcon", icon);
+		Set(th, "_button", hexButton);
+		Set(th, "_trainingDragDrop", hex.AddComponent<TrainingDragDrop>());
+		Set(hex.GetComponent<TrainingDragDrop>(), "_icon", icon);
+		Player.MakePrefab(hex);
+		return hex;
 	}
 
 	// The level-up popup's OK/abort buttons and the statistics screen's level point controls it leads to: each +/- button

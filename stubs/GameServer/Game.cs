@@ -86,6 +86,10 @@ namespace GameServer
 				Obj.Set(bot, "tutorial", b.GetProperty("tutorial").GetInt32());
 				JsonElement health;
 				if (b.TryGetProperty("health", out health)) ((FighterData)bot.Fighters[0]).Health = health.GetInt32();
+				JsonElement extra;
+				if (b.TryGetProperty("baseCash", out extra)) Obj.Set(bot, "baseCash", extra.GetInt32());
+				if (b.TryGetProperty("combos", out extra))
+					foreach (JsonElement c in extra.EnumerateArray()) bot.CombosCollection.Combos.Add(Obj.Clone(Find(combos, "comboId", c.GetInt32())));
 			}
 			foreach (JsonElement a in config.GetProperty("accounts").EnumerateArray())
 			{
@@ -275,7 +279,8 @@ namespace GameServer
 			f.LegalWinLossRecord = new FighterWinLossRecordData();
 			f.IllegalWinLossRecord = new FighterWinLossRecordData();
 			f.Trainings = new ArrayList();
-			f.Trainers = new ArrayList();
+			// one coach slot, empty (coach id 0), as the client itself keeps an emptied slot
+			f.Trainers = new ArrayList { new CoachData() };
 			f.trainingsArray = new ArrayList();
 			player.Fighters.Add(f);
 			fighters[f.FighterId] = f;
@@ -768,7 +773,7 @@ namespace GameServer
 			if (trainerIds.Length > 0)
 			{
 				f.Trainers = new ArrayList();
-				foreach (int id in trainerIds) f.Trainers.Add(Obj.Clone(Obj.Ref(typeof(CoachData), id)));
+				foreach (int id in trainerIds) f.Trainers.Add(id == 0 ? new CoachData() : Obj.Clone(Obj.Ref(typeof(CoachData), id)));
 			}
 			if (trainingIds.Length > 0) f.Trainings = new ArrayList(trainingIds);
 			return f;

@@ -442,6 +442,7 @@ public class MainScene : ApplicationController
 			if(_gina.selectedFighter.StyleId == -1 && _gina.selectedFighter.LegalLeagueId > 1)
 			{	
 				_gina.UpdateTrainingCollection(false);
+				GoToTrainerMetaScreen();
 			}
 			else
 			{
