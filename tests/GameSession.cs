@@ -134,6 +134,19 @@ public sealed class GameSession : IDisposable
 		ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: ");
 	}
 
+	/// <summary>Signs in through the account popup with one of the server stand-in's seeded accounts (gamedata.json bots
+	/// with a password) until the top bar names its fighter.</summary>
+	public void SignIn(string login, string password)
+	{
+		ShowUntil("button Root/StartScreen/_loginButton");
+		Type("tap Root/StartScreen OnLoginClick");
+		ShowUntil("input Root/AccountPopup/_loginLoginInput");
+		Type("type Root/AccountPopup/_loginLoginInput " + login);
+		Type("type Root/AccountPopup/_loginPasswordInput " + password);
+		Type("tap Root/AccountPopup OnSignInOkClick");
+		ShowUntil("label Root/TopBar/_FighterNameLabel: " + login);
+	}
+
 	public void Quit()
 	{
 		if (_game == null) return;

@@ -69,6 +69,31 @@ public class TrainingTests
 	}
 
 	[Fact]
+	public void TrainingInfoPopupOpensAndClosesAndTheComboBookPages()
+	{
+		using (var game = new GameSession())
+		{
+			// Coached (seeded) knows five combos; its fighter has no coach chosen yet
+			game.SignIn("Coached", "coached");
+			game.Type("tap Root/TopBar OnTrainButtonClick");
+			game.ShowUntil("button " + BagWork);
+			game.Type("tap " + BagWork + " OnClick");
+			string screen = game.ShowUntil("label Root/TrainingInfoPopup/_trainingNameLabel: TRA_NAME_3");
+			Assert.Contains("label Root/TrainingInfoPopup/Stats/Stat0/Value: + 50", screen);
+			Assert.Contains("label " + T + "_comboList/Combo3/_nameLabel: Clinch combo", screen);
+			game.Type("tap Root/TrainingInfoPopup/CloseButton OnClick");
+			game.Type("tap " + T + "_comboList/_rightArrow OnClick");
+			screen = game.ShowUntil("label " + T + "_comboList/Combo0/_nameLabel: Pro combo");
+			Assert.DoesNotContain("Root/TrainingInfoPopup/", screen);
+			Assert.DoesNotContain(T + "_comboList/Combo1/", screen);
+			Assert.DoesNotContain(T + "_comboList/_rightArrow", screen);
+			game.Type("tap " + T + "_comboList/_leftArrow OnClick");
+			screen = game.ShowUntil("label " + T + "_comboList/Combo0/_nameLabel: Boxer's combo");
+			Assert.DoesNotContain(T + "_comboList/_leftArrow", screen);
+		}
+	}
+
+	[Fact]
 	public void LevelUpThenSpendLevelPoints()
 	{
 		using (var game = StartTraining())
