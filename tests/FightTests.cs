@@ -7,20 +7,15 @@ public class FightTests
 
 	// Signs in with one of the server stand-in's seasoned accounts (gamedata.json bots with a password) and opens the
 	// match opponent screen.
-	static void SignInAndFindOpponents(GameSession game, string login, string password)
+	internal static void SignInAndFindOpponents(GameSession game, string login, string password)
 	{
-		game.ShowUntil("button Root/StartScreen/_loginButton");
-		game.Type("tap Root/StartScreen OnLoginClick");
-		game.ShowUntil("input Root/AccountPopup/_loginLoginInput");
-		game.Type("type Root/AccountPopup/_loginLoginInput " + login);
-		game.Type("type Root/AccountPopup/_loginPasswordInput " + password);
-		game.Type("tap Root/AccountPopup OnSignInOkClick");
+		game.SignIn(login, password);
 		game.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: " + login);
 		game.Type("tap Root/HomeScreen OnRankFightButtonClick");
 		game.ShowUntil("label " + Match + "_rankFightTab/Panel/Grid/1/_opponentNameLabel: Rocky Bot");
 	}
 
-	static string FightFirstOpponent(GameSession game)
+	internal static string FightFirstOpponent(GameSession game)
 	{
 		game.Type("tap " + Match + "_rankFightTab/Panel/Grid/1 OnClick");
 		game.Type("tap " + Match + "_fightButton OnClick");

@@ -8,12 +8,7 @@ public class GroupTests
 	// Captain (the server stand-in's level-14 account with 80 premium cash): the group tab opens on its one fighter.
 	static void SignInAndOpenGroup(GameSession game)
 	{
-		game.ShowUntil("button Root/StartScreen/_loginButton");
-		game.Type("tap Root/StartScreen OnLoginClick");
-		game.ShowUntil("input Root/AccountPopup/_loginLoginInput");
-		game.Type("type Root/AccountPopup/_loginLoginInput Captain");
-		game.Type("type Root/AccountPopup/_loginPasswordInput captain");
-		game.Type("tap Root/AccountPopup OnSignInOkClick");
+		game.SignIn("Captain", "captain");
 		game.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: Captain");
 		game.Type("tap Root/HomeScreen/StatisticButton OnClick");
 		game.ShowUntil("label Root/FighterStatisticScreen/_fighterNameLabel: Captain");

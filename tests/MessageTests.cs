@@ -84,20 +84,8 @@ public class MessageTests
 	{
 		using (var game = new GameSession())
 		{
-			const string match = "Root/MatchOpponentScreen/";
-			game.ShowUntil("button Root/StartScreen/_loginButton");
-			game.Type("tap Root/StartScreen OnLoginClick");
-			game.Type("type Root/AccountPopup/_loginLoginInput Veteran");
-			game.Type("type Root/AccountPopup/_loginPasswordInput veteran");
-			game.Type("tap Root/AccountPopup OnSignInOkClick");
-			game.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: Veteran");
-			game.Type("tap Root/HomeScreen OnRankFightButtonClick");
-			game.ShowUntil("label " + match + "_rankFightTab/Panel/Grid/1/_opponentNameLabel: Rocky Bot");
-			game.Type("tap " + match + "_rankFightTab/Panel/Grid/1 OnClick");
-			game.Type("tap " + match + "_fightButton OnClick");
-			game.ShowUntil("button Root/FightScreen/_summaryButton" + System.Environment.NewLine, 30);
-			game.Type("tap Root/FightScreen/_summaryButton OnClick");
-			game.ShowUntil("button Root/FightSummaryScreen/_okButton");
+			FightTests.SignInAndFindOpponents(game, "Veteran", "veteran");
+			FightTests.FightFirstOpponent(game);
 			game.Type("tap Root/FightSummaryScreen/_okButton OnClick");
 			game.ShowUntil("label Root/LeagueChangePopup/_popupTitleLabel: MET_TEXT_PROMOTION");
 			game.Type("tap Root/LeagueChangePopup OnOKClick");

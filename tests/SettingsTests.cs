@@ -47,12 +47,7 @@ public class SettingsTests
 		using (var game = new GameSession())
 		{
 			const string Home = "label Root/HomeScreen/_fighterInfo/_fighterNameLabel: Veteran";
-			game.ShowUntil("button Root/StartScreen/_loginButton");
-			game.Type("tap Root/StartScreen OnLoginClick");
-			game.ShowUntil("input Root/AccountPopup/_loginLoginInput");
-			game.Type("type Root/AccountPopup/_loginLoginInput Veteran");
-			game.Type("type Root/AccountPopup/_loginPasswordInput veteran");
-			game.Type("tap Root/AccountPopup OnSignInOkClick");
+			game.SignIn("Veteran", "veteran");
 			game.ShowUntil("label Root/InfoPopupScreen/_infoTitle: Daily news");
 			game.Type("key Escape");
 			game.Type("wait 0.5");

@@ -619,7 +619,7 @@ namespace GameServer
 		}
 
 		// The fighter with the higher attribute sum wins (equal sums: draw). Three rounds of one hit each way,
-		// damage 10 * own sum / both sums; the winner's last hit is a KO.
+		// damage 10 * own sum / both sums; the winner's hit ends the fight with a KO.
 		private FightData Fight(FighterData a, FighterData b, int league)
 		{
 			PlayerData pa = owners[a.FighterId], pb = owners[b.FighterId];
@@ -649,7 +649,7 @@ namespace GameServer
 				RoundData round = new RoundData();
 				round.Index = i;
 				ArrayList hits = new ArrayList();
-				foreach (FighterData attacker in new[] { a, b })
+				foreach (FighterData attacker in i == 2 && winnerId == a.FighterId ? new[] { b, a } : new[] { a, b })
 				{
 					FighterData defender = attacker == a ? b : a;
 					HitData hit = new HitData();
