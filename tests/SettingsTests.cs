@@ -1,11 +1,12 @@
 using System.Diagnostics;
+using System.IO;
 using System.Threading;
 using Xunit;
 
 public class SettingsTests
 {
 	[Fact]
-	public void VolumesAreKeptAndReadBackAtTheNextStart()
+	public void VolumesAndShortLogAreKeptAndReadBackAtTheNextStart()
 	{
 		using (var game = new GameSession(startServer: false))
 		{
@@ -14,6 +15,7 @@ public class SettingsTests
 			game.Type("type Root/SettingsScreen/_SfxVolume 0.3");
 			game.Type("type Root/SettingsScreen/_MusicVolume 0.6");
 			game.Type("tap Root/SettingsScreen NextLanguage");
+			game.Type("tap Root/SettingsScreen/switchScript/button OnPress");
 			game.Type("tap Root/SettingsScreen CloseSettings");
 			string screen = game.ShowUntil("label Root/ErrorScreen/_errorMessage: MET_TEXT_CHANGE_LANGUAGE_INFO");
 			Assert.DoesNotContain("Root/SettingsScreen/", screen);
@@ -24,6 +26,12 @@ public class SettingsTests
 			screen = game.ShowUntil("bar Root/SettingsScreen/_SfxVolume");
 			Assert.Contains("bar Root/SettingsScreen/_SfxVolume: 0.30", screen);
 			Assert.Contains("bar Root/SettingsScreen/_MusicVolume: 0.60", screen);
+			// the short fight log switch was read back on: one more press turns it off
+			Assert.Contains("\"IS_SHORT_LOG\": 1", File.ReadAllText(game.PrefsFile));
+			game.Type("tap Root/SettingsScreen/switchScript/button OnPress");
+			game.Type("wait 0.5");
+			game.Show();
+			Assert.Contains("\"IS_SHORT_LOG\": 0", File.ReadAllText(game.PrefsFile));
 		}
 	}
 

@@ -351,6 +351,7 @@ namespace UnityEngine
 			foreach (Behaviour b in list)
 				if (b.onEnabled && b.started && !b.destroyed) Call(b, "LateUpdate");
 			RunCoroutines(true);
+			if (pressed != null) { GameObject released = pressed; pressed = null; if (released) Send(released, "OnPress", true, false); }
 			while (destroyQueue.Count > 0)
 			{
 				Object[] batch = destroyQueue.ToArray();
@@ -437,8 +438,12 @@ namespace UnityEngine
 			string method = sp < 0 ? "" : rest.Substring(sp + 1).Trim();
 			GameObject go = GameObject.Find(path);
 			if (go == null) Out("! not found " + path);
+			// a press (OnPress) lasts one frame: the finger is lifted after the next frame's updates
+			else if (method == "OnPress" && Send(go, method, true, true)) pressed = go;
 			else if (method.Length == 0 || !Send(go, method, false, null)) Out("! no " + method + " on " + path);
 		}
+
+		static GameObject pressed;
 
 		static void TypeText(string rest)
 		{
