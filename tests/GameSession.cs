@@ -114,9 +114,15 @@ public sealed class GameSession : IDisposable
 	/// weight class, <paramref name="name"/>) until the home screen shows the fighter.</summary>
 	public void CreateGuestWithFighter(string name)
 	{
-		const string screen = "Root/CreateFighterScreen/";
 		ShowUntil("button Root/StartScreen/_createUserButton");
 		Type("tap Root/StartScreen CreateGuestAccount");
+		CreateFighter(name);
+	}
+
+	/// <summary>Walks the open create-fighter wizard as <see cref="CreateGuestWithFighter"/> does.</summary>
+	public void CreateFighter(string name)
+	{
+		const string screen = "Root/CreateFighterScreen/";
 		ShowUntil("button " + screen + "Page1/MaleButton");
 		Type("tap " + screen + "Page1/MaleButton OnClick");
 		Type("tap " + screen + "_page1NextButton OnClick");

@@ -42,21 +42,8 @@ public class GroupTests
 			game.Type(Scroll + "CenterOnBefore");
 			game.ShowUntil("button " + Group + "_createNewFighterButton");
 
-			const string wizard = "Root/CreateFighterScreen/";
 			game.Type("tap " + Group + "_createNewFighterButton OnClick");
-			game.ShowUntil("button " + wizard + "Page1/FemaleButton");
-			game.Type("tap " + wizard + "Page1/FemaleButton OnClick");
-			game.Type("tap " + wizard + "_page1NextButton OnClick");
-			game.ShowUntil("button " + wizard + "Page2/NextButton");
-			game.Type("wait 1");
-			game.Type("tap " + wizard + "Page2/NextButton OnClick");
-			game.ShowUntil("button " + wizard + "Page3/NextButton");
-			game.Type("wait 1");
-			game.Type("tap " + wizard + "Page3/NextButton OnClick");
-			game.ShowUntil("input " + wizard + "_fighterName");
-			game.Type("wait 1");
-			game.Type("type " + wizard + "_fighterName Rookie Two");
-			game.Type("tap " + wizard + "_createFighterButton OnClick");
+			game.CreateFighter("Rookie Two");
 			game.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: Rookie Two");
 
 			// both fighters in the group: centred on the new one, the one before it is Captain, who becomes the selected fighter

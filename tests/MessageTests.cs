@@ -35,17 +35,23 @@ public class MessageTests
 		}
 	}
 
+	// A new player claims day 1, then two days pass on the server and the game starts again: the streak is broken.
+	static void BreakTheStreak(GameSession game, string name)
+	{
+		game.CreateGuestWithFighter(name);
+		game.ShowUntil("button " + Daily + "_receiveSetButtons/ReceiveButton");
+		game.Type("tap " + Daily + "_receiveSetButtons/ReceiveButton OnClick");
+		game.ShowUntil("label Root/TopBar/_baseCashLabel: 1100");
+		game.ServerCommand("days 2");
+		game.Restart();
+	}
+
 	[Fact]
 	public void ABrokenStreakIsRestoredForItsPremiumCost()
 	{
 		using (var game = new GameSession())
 		{
-			game.CreateGuestWithFighter("Streak");
-			game.ShowUntil("button " + Daily + "_receiveSetButtons/ReceiveButton");
-			game.Type("tap " + Daily + "_receiveSetButtons/ReceiveButton OnClick");
-			game.ShowUntil("label Root/TopBar/_baseCashLabel: 1100");
-			game.ServerCommand("days 2");
-			game.Restart();
+			BreakTheStreak(game, "Streak");
 			string screen = game.ShowUntil("button " + Daily + "_resetSetButtons/PayButton");
 			Assert.Contains("label " + Daily + "_costLabel: 4", screen);
 			Assert.DoesNotContain(Daily + "_receiveSetButtons", screen);
@@ -62,12 +68,7 @@ public class MessageTests
 	{
 		using (var game = new GameSession())
 		{
-			game.CreateGuestWithFighter("Restart");
-			game.ShowUntil("button " + Daily + "_receiveSetButtons/ReceiveButton");
-			game.Type("tap " + Daily + "_receiveSetButtons/ReceiveButton OnClick");
-			game.ShowUntil("label Root/TopBar/_baseCashLabel: 1100");
-			game.ServerCommand("days 2");
-			game.Restart();
+			BreakTheStreak(game, "Restart");
 			game.ShowUntil("button " + Daily + "_resetSetButtons/ResetButton");
 			game.Type("tap " + Daily + "_resetSetButtons/ResetButton OnClick");
 			string screen = game.ShowUntil("button " + Daily + "_receiveSetButtons/ReceiveButton");
