@@ -202,27 +202,6 @@ public static class Program
 				b.onClick.Add(new EventDelegate(targets[i], methods[i]));
 			return b;
 		};
-		Func<GameObject, string, string, int, ScrollViewScaleCenteredChild> scroll = (parent, name, item, count) =>
-		{
-			GameObject go = Child(parent, name);
-			go.AddComponent<UIPanel>();
-			go.AddComponent<UICenterOnChild>();
-			ScrollViewScaleCenteredChild s = go.AddComponent<ScrollViewScaleCenteredChild>();
-			for (int i = 0; i < count; i++)
-			{
-				GameObject it = Child(go, item + i);
-				it.transform.localPosition = new Vector3(i * 200f, 0f, 0f);
-				it.AddComponent<TweenScale>();
-				GameObject content = Child(it, "Content");
-				if (item == "Avatar")
-					Set(it.AddComponent<AvatarSelection>(), "_texture", content.AddComponent<UITexture>());
-				else
-					content.AddComponent<UILabel>();
-			}
-			Set(s, "_ballController", Child(parent, name + "Balls").AddComponent<BallLabelController>());
-			return s;
-		};
-
 		GameObject[] pages = new GameObject[4];
 		for (int i = 0; i < pages.Length; i++)
 			pages[i] = Child(screen, "Page" + (i + 1));
@@ -238,7 +217,8 @@ public static class Program
 		foreach (string name in new[] { "EktomorphTab", "EndomorphTab", "MezomorphTab" })
 		{
 			Tab tab = button(pages[1], name, new MonoBehaviour[] { view }, new[] { "OnTemplateTabClick" }).gameObject.AddComponent<Tab>();
-			ScrollViewScaleCenteredChild s = scroll(tab.gameObject, "Avatars", "Avatar", 4);
+			ScrollViewScaleCenteredChild s = CenteredScroll(tab.gameObject, "Avatars", "Avatar", 4,
+				it => Set(it.AddComponent<AvatarSelection>(), "_texture", Child(it, "Content").AddComponent<UITexture>()));
 			tab.panelToActivate = s.GetComponent<UIPanel>();
 			Set(tab, "_spriteToActivate", Child(tab.gameObject, "_spriteToActivate").AddComponent<UISprite>());
 			tabs.Add(tab);
@@ -262,7 +242,7 @@ public static class Program
 		Set(view, "_Page2Stats", stats.GetComponent<StatListController>());
 		button(pages[1], "NextButton", new MonoBehaviour[] { controller }, new[] { "GoToPage3" });
 
-		ScrollViewScaleCenteredChild weightScroll = scroll(pages[2], "WeightClasses", "WeightClass", 3);
+		ScrollViewScaleCenteredChild weightScroll = CenteredScroll(pages[2], "WeightClasses", "WeightClass", 3, it => Child(it, "Content").AddComponent<UILabel>());
 		Set(view, "_weightClassScaleCenteredChild", weightScroll);
 		com.gardedex.mma.shared.model.WeightClassSelectionController weights = Child(pages[2], "WeightClassSelection").AddComponent<com.gardedex.mma.shared.model.WeightClassSelectionController>();
 		Set(weights, "_weightClassScroll", weightScroll);
@@ -397,16 +377,7 @@ public static class Program
 		Set(group, "_ms", root.GetComponent<MainScene>());
 		Set(group, "_fighterStatView", view);
 		Set(group, "_topBarController", Child(root, "TopBar").GetComponent<TopBarController>());
-		GameObject slots = Child(group.gameObject, "_scaleScroll");
-		slots.AddComponent<UIPanel>();
-		slots.AddComponent<UICenterOnChild>();
-		ScrollViewScaleCenteredChild scroll = slots.AddComponent<ScrollViewScaleCenteredChild>();
-		for (int i = 0; i < 3; i++)
-		{
-			GameObject slot = Child(slots, "Slot" + i);
-			slot.AddComponent<TweenScale>();
-			Child(slot, "Texture").AddComponent<UITexture>();
-		}
+		ScrollViewScaleCenteredChild scroll = CenteredScroll(group.gameObject, "_scaleScroll", "Slot", 3, it => Child(it, "Texture").AddComponent<UITexture>());
 		Set(group, "_scaleScroll", scroll);
 		Set(view, "_groupScrollController", scroll);
 		Set(screen.GetComponent<FighterStatisticScreenTutorial>(), "_scaleCentered", scroll);
@@ -565,22 +536,8 @@ public static class Program
 		TrainerMetaScreenController controller = screen.GetComponent<TrainerMetaScreenController>();
 		TrainerMetaScreenView view = screen.GetComponent<TrainerMetaScreenView>();
 		controller.warningPopup = WarningPanel(screen, "warningPopup");
-		Func<GameObject, string, ScrollViewScaleCenteredChild> scroll = (parent, name) =>
-		{
-			GameObject go = Child(parent, name);
-			go.AddComponent<UIPanel>();
-			go.AddComponent<UICenterOnChild>();
-			ScrollViewScaleCenteredChild s = go.AddComponent<ScrollViewScaleCenteredChild>();
-			for (int i = 0; i < 4; i++)
-			{
-				GameObject it = Child(go, "Item" + i);
-				it.transform.localPosition = new Vector3(i * 200f, 0f, 0f);
-				it.AddComponent<TweenScale>();
-				Set(it.AddComponent<StyleSelection>(), "_texture", Child(it, "Texture").AddComponent<UITexture>());
-			}
-			Set(s, "_ballController", Child(parent, name + "Balls").AddComponent<BallLabelController>());
-			return s;
-		};
+		Func<GameObject, string, ScrollViewScaleCenteredChild> scroll = (parent, name) => CenteredScroll(parent, name, "Item", 4,
+			it => Set(it.AddComponent<StyleSelection>(), "_texture", Child(it, "Texture").AddComponent<UITexture>()));
 
 		GameObject summary = Child(screen, "_summaryPanel");
 		Set(view, "_summaryPanel", summary);
@@ -914,7 +871,6 @@ public static class Program
 		GameObject buy = Child(group.gameObject, "_buyNewSlotObject");
 		Button(buy, "BuyButton", group, "OnBuyNewFighterSlotButtonClick");
 		Set(group, "_buyNewSlotObject", buy);
-		Set(Child(group.gameObject, "_scaleScroll").GetComponent<ScrollViewScaleCenteredChild>(), "_ballController", Child(group.gameObject, "Balls").AddComponent<BallLabelController>());
 		Child(screen, "GroupTab").GetComponent<UIButton>().onClick.Add(new EventDelegate(screen.GetComponent<FighterStatisticScreenView>(), "UpdateGroupPanel"));
 	}
 
@@ -1059,6 +1015,25 @@ public static class Program
 			next.Set(homeView, "CheckTutorials");
 			s.NextStepAction = new List<NextTutorialAction> { next };
 		}
+	}
+
+	// A centred scroll (panel, centring, scaling) of COUNT items side by side, each with its scale tween and what FILL adds,
+	// and its ball labels beside it.
+	static ScrollViewScaleCenteredChild CenteredScroll(GameObject parent, string name, string item, int count, Action<GameObject> fill)
+	{
+		GameObject go = Child(parent, name);
+		go.AddComponent<UIPanel>();
+		go.AddComponent<UICenterOnChild>();
+		ScrollViewScaleCenteredChild s = go.AddComponent<ScrollViewScaleCenteredChild>();
+		for (int i = 0; i < count; i++)
+		{
+			GameObject it = Child(go, item + i);
+			it.transform.localPosition = new Vector3(i * 200f, 0f, 0f);
+			it.AddComponent<TweenScale>();
+			fill(it);
+		}
+		Set(s, "_ballController", Child(parent, name + "Balls").AddComponent<BallLabelController>());
+		return s;
 	}
 
 	static GameObject Child(GameObject parent, string name)
