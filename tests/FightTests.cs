@@ -11,14 +11,25 @@ public class FightTests
 	{
 		game.SignIn(login, password);
 		game.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: " + login);
+		FindOpponents(game);
+	}
+
+	// From the home screen: the rank fight list, Rocky Bot first.
+	internal static void FindOpponents(GameSession game)
+	{
 		game.Type("tap Root/HomeScreen OnRankFightButtonClick");
 		game.ShowUntil("label " + Match + "_rankFightTab/Panel/Grid/1/_opponentNameLabel: Rocky Bot");
 	}
 
-	internal static string FightFirstOpponent(GameSession game)
+	internal static void StartFightWithFirstOpponent(GameSession game)
 	{
 		game.Type("tap " + Match + "_rankFightTab/Panel/Grid/1 OnClick");
 		game.Type("tap " + Match + "_fightButton OnClick");
+	}
+
+	internal static string FightFirstOpponent(GameSession game)
+	{
+		StartFightWithFirstOpponent(game);
 		game.ShowUntil("button Root/FightScreen/_summaryButton\n".Replace("\n", System.Environment.NewLine), 30);
 		game.Type("tap Root/FightScreen/_summaryButton OnClick");
 		game.ShowUntil("button Root/FightSummaryScreen/_okButton");
@@ -54,8 +65,7 @@ public class FightTests
 		using (var game = new GameSession())
 		{
 			game.CreateGuestWithFighter("Rookie");
-			game.Type("tap Root/HomeScreen OnRankFightButtonClick");
-			game.ShowUntil("label " + Match + "_rankFightTab/Panel/Grid/1/_opponentNameLabel: Rocky Bot");
+			FindOpponents(game);
 			string screen = FightFirstOpponent(game);
 			Assert.Contains("[00FF00]Rookie FIGHT_TEXT_WIN", screen);
 			// FakeFightPreparationController: a win worth 101..119 exp, 30 rank points and 180..203 cash
@@ -86,8 +96,7 @@ public class FightTests
 		using (var game = new GameSession())
 		{
 			game.CreateGuestWithFighter("Rookie");
-			game.Type("tap Root/HomeScreen OnRankFightButtonClick");
-			game.ShowUntil("label " + Match + "_rankFightTab/Panel/Grid/1/_opponentNameLabel: Rocky Bot");
+			FindOpponents(game);
 			game.Type("tap " + Match + "_duelTab OnClick");
 			string screen = game.ShowUntil("label Root/InfoPopupScreen/_infoMessage: INF_Description_No_Duel");
 			Assert.DoesNotContain(Match + "_duelTab/Panel/", screen);

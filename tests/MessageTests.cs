@@ -114,10 +114,8 @@ public class MessageTests
 		using (var game = new GameSession())
 		{
 			game.CreateGuestWithFighter("Riser");
-			game.Type("tap Root/HomeScreen OnRankFightButtonClick");
-			game.ShowUntil("label Root/MatchOpponentScreen/_rankFightTab/Panel/Grid/1/_opponentNameLabel: Rocky Bot");
-			game.Type("tap Root/MatchOpponentScreen/_rankFightTab/Panel/Grid/1 OnClick");
-			game.Type("tap Root/MatchOpponentScreen/_fightButton OnClick");
+			FightTests.FindOpponents(game);
+			FightTests.StartFightWithFirstOpponent(game);
 			game.ShowUntil("button Root/FightScreen/_summaryButton" + System.Environment.NewLine, 30);
 			game.Type("tap Root/AdminScreen RefreshMessagesCenter");
 			game.ShowUntil(Count + "1");

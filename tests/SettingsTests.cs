@@ -69,10 +69,8 @@ public class SettingsTests
 			game.Type("wait 1");
 			Assert.DoesNotContain("Root/ShopScreen/", game.ShowUntil(Home));
 
-			game.Type("tap Root/HomeScreen OnRankFightButtonClick");
-			game.ShowUntil("button Root/MatchOpponentScreen/_rankFightTab/Panel/Grid/1");
-			game.Type("tap Root/MatchOpponentScreen/_rankFightTab/Panel/Grid/1 OnClick");
-			game.Type("tap Root/MatchOpponentScreen/_fightButton OnClick");
+			FightTests.FindOpponents(game);
+			FightTests.StartFightWithFirstOpponent(game);
 			game.ShowUntil("label Root/FightScreen/_attackedName: Rocky Bot");
 			game.Type("key Escape");
 			Assert.DoesNotContain("Root/FightScreen/", game.ShowUntil(Home));
