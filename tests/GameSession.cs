@@ -98,15 +98,26 @@ public sealed class GameSession : IDisposable
 	/// <summary>Shows until the screen holds <paramref name="text"/>, or fails after the timeout.</summary>
 	public string ShowUntil(string text, double seconds = 20)
 	{
+		return ShowUntil(text, true, seconds);
+	}
+
+	/// <summary>Shows until the screen no longer holds <paramref name="text"/> (e.g. a screen that a transition closes).</summary>
+	public string ShowUntilGone(string text, double seconds = 20)
+	{
+		return ShowUntil(text, false, seconds);
+	}
+
+	string ShowUntil(string text, bool shown, double seconds)
+	{
 		var until = DateTime.UtcNow.AddSeconds(seconds);
 		string screen = Show();
-		while (!screen.Contains(text) && DateTime.UtcNow < until)
+		while (screen.Contains(text) != shown && DateTime.UtcNow < until)
 		{
 			Thread.Sleep(250);
 			screen = Show();
 		}
-		if (!screen.Contains(text))
-			throw new Exception("screen never showed \"" + text + "\":\n" + screen);
+		if (screen.Contains(text) != shown)
+			throw new Exception("screen " + (shown ? "never showed" : "still shows") + " \"" + text + "\":\n" + screen);
 		return screen;
 	}
 

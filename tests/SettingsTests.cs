@@ -66,8 +66,8 @@ public class SettingsTests
 			game.Type("tap Root/TopBar OnShopButtonClick");
 			game.ShowUntil("button Root/ShopScreen/SupplementsTab");
 			game.Type("key Escape");
-			game.Type("wait 1");
-			Assert.DoesNotContain("Root/ShopScreen/", game.ShowUntil(Home));
+			// the shop is the actual view, so home comes back through the transition, which closes the shop
+			Assert.Contains(Home, game.ShowUntilGone("Root/ShopScreen/"));
 
 			FightTests.FindOpponents(game);
 			FightTests.StartFightWithFirstOpponent(game);
