@@ -731,6 +731,16 @@ public static class Program
 		Set(opponent, "_infoButton", Child(bar, "_infoButton").AddComponent<UIButton>());
 		Player.MakePrefab(bar);
 		view._selectEnemyPrefab = bar;
+		// the scene holds 30 inactive bars under each tab's grid (ranked, illegal, duel), which every visit reuses
+		view.OpponentsBars = new List<OpponentSelectionBar>();
+		List<OpponentSelectionBar>[] bars = { view.OpponentsBars, view.ChallengeOpponentsBars, view.DuelOpponentsBars };
+		for (int i = 0; i < bars.Length; i++)
+			for (int j = 0; j < 30; j++)
+			{
+				GameObject go = NGUITools.AddChild(Child(view._tabs[i].panelToActivate.gameObject, "Grid"), bar);
+				go.SetActive(false);
+				bars[i].Add(go.GetComponent<OpponentSelectionBar>());
+			}
 
 		SetUpIllegalFightBar illegal = Child(screen, "_illegalFightBar").AddComponent<SetUpIllegalFightBar>();
 		illegal._controller = controller;

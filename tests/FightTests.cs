@@ -56,6 +56,9 @@ public class FightTests
 			game.Type("tap Root/LeagueChangePopup OnOKClick");
 			screen = game.ShowUntil("button " + Match + "_fightButton");
 			Assert.DoesNotContain("Root/LeagueChangePopup/", screen);
+			// the list is rebuilt on the scene's bars: league 2's opponents only
+			screen = game.ShowUntil("label " + Match + "_rankFightTab/Panel/Grid/4/_opponentLvlLabel: MET_TEXT_LEVEL: 5 MET_TEXT_RANK: 150 ");
+			Assert.DoesNotContain("Rocky Bot", screen);
 		}
 	}
 
@@ -74,6 +77,26 @@ public class FightTests
 			game.Type("tap Root/FightSummaryScreen/_okButton OnClick");
 			screen = game.ShowUntil("label Root/LevelUpPopup/_levelLabel: Met_Text_Success MET_TEXT_ADVANCED_TO_LEVEL2");
 			Assert.Matches(new Regex(@"_baseCashLabel: 1(1[89]\d|20[0-3])\r?\n"), screen);
+		}
+	}
+
+	// Novice (seeded: level 3 at 300 exp, one fighter, the fight tutorial not played): the tutorial's fourth fight, a loss
+	// worth 60..79 exp and 105..118 cash. The server is sent the loser's prize the player was shown: after a new login the
+	// cash is the same, and the level-3 bar counts from 300 exp over level 3's 300.
+	[Fact]
+	public void TutorialLossPaysTheLosersPrize()
+	{
+		using (var game = new GameSession())
+		{
+			SignInAndFindOpponents(game, "Novice", "novice");
+			FightFirstOpponent(game);
+			string screen = game.ShowUntil("label Root/FightSummaryScreen/_fightResultLabel: FIGHT_TEXT_LOSE");
+			string cash = Regex.Match(screen, @"_baseCashLabel: (1(10[5-9]|11[0-8]))\r?\n").Groups[1].Value;
+			Assert.NotEqual("", cash);
+			game.Restart();
+			screen = game.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: Novice");
+			Assert.Contains("label Root/TopBar/_baseCashLabel: " + cash + System.Environment.NewLine, screen);
+			Assert.Matches(new Regex(@"_expProgressBar/_progressBar: 0\.2[0-6]\r?\n"), screen);
 		}
 	}
 
@@ -116,10 +139,8 @@ public class FightTests
 			game.Type("tap " + Match + "_illegalRankTab OnClick");
 			game.ShowUntil("label " + Match + "_illegalRankTab/Panel/Grid/1/_opponentNameLabel: Rocky Bot");
 
-			// level 12: base cash price range 400..1190 (SetChallengeBar), set at its minimum
+			// level 12 with no ad: base cash price range 400..1190 (SetChallengeBar), set at its minimum
 			const string bar = Match + "_setChallengeBar/";
-			game.Type("tap " + bar + "CashTypeButton OnClick");
-			game.Type("tap " + bar + "CashTypeButton OnClick");
 			game.Type("tap " + bar + "_setChallengeButton OnClick");
 			game.Type("tap " + bar + "_acceptChallengeButton OnClick");
 			string screen = game.ShowUntil("label Root/TopBar/_baseCashLabel: 600");

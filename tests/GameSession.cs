@@ -15,6 +15,7 @@ public sealed class GameSession : IDisposable
 	Process _server;
 	Process _game;
 	readonly BlockingCollection<string> _lines = new BlockingCollection<string>();
+	readonly ConcurrentQueue<string> _errors = new ConcurrentQueue<string>();
 	public readonly string PrefsFile;
 
 	public GameSession(string prefsFile = null, bool startServer = true)
@@ -53,6 +54,7 @@ public sealed class GameSession : IDisposable
 	{
 		_game = Launch("MMA.dll", "", PrefsFile);
 		_game.OutputDataReceived += (s, e) => { if (e.Data != null) _lines.Add(e.Data); };
+		_game.ErrorDataReceived += (s, e) => { if (e.Data != null) _errors.Enqueue(e.Data); };
 		_game.BeginOutputReadLine();
 		_game.BeginErrorReadLine();
 	}
@@ -73,6 +75,9 @@ public sealed class GameSession : IDisposable
 		p.ErrorDataReceived += (s, e) => { };
 		return p;
 	}
+
+	/// <summary>What the game printed on stderr (the engine stand-in reports an uncaught exception there).</summary>
+	public string Errors { get { return string.Join(Environment.NewLine, _errors); } }
 
 	public void Type(string command)
 	{

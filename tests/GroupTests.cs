@@ -32,6 +32,7 @@ public class GroupTests
 			game.Type("wait 1");
 			game.Type(Scroll + "CenterOnNext");
 			game.ShowUntil("button " + Group + "_createNewFighterButton");
+			Assert.DoesNotContain("Exception", game.Errors);
 			// the next locked slot costs 100: too little premium cash opens the bank hint instead of buying
 			game.Type(Scroll + "CenterOnNext");
 			game.ShowUntil("label " + Group + "_cashReqLabel: 100");

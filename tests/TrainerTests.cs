@@ -28,6 +28,11 @@ public class TrainerTests
 			// Coached (seeded): league 2, no style yet, 1500 cash; the login opens the trainer meta screen
 			game.SignIn("Coached", "coached");
 			game.ShowUntil("button " + Summary + "TraingsButton: disabled");
+			// the style panel opens on the first style, which the accept button selects
+			game.Type("tap " + Summary + "StyleButton OnClick");
+			game.ShowUntil("label " + M + "StylePanel/_styleDescriptionLabel: MET_TEXT_STYLE_DESCRIPTION_1");
+			game.Type("tap " + M + "StylePanel/_acceptButton OnClick");
+			game.ShowUntil("label " + Summary + "selectedSlotNameLabel: MET_TEXT_STYLE_1");
 			ChooseNextStyle(game);
 			game.ShowUntil("label " + Summary + "totalCostToHide/TotalCost: 500");
 			game.Type("tap " + Summary + "CoachSlot0 OnClick");

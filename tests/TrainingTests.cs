@@ -39,6 +39,8 @@ public class TrainingTests
 			Assert.Contains("label Root/TrainingSummaryScreen/Stats/Stat0/Value: +80", screen);
 			Assert.Contains("label Root/TrainingSummaryScreen/_comboLabel: You found new combo:\\nBoxer's combo !!!", screen);
 			Assert.Contains("label " + T + "_comboList/Combo0/_nameLabel: Boxer's combo", screen);
+			// 40 of level 1's 100 exp
+			game.ShowUntil("bar Root/TopBar/_expProgressBar/_progressBar: 0.40");
 		}
 	}
 

@@ -328,16 +328,16 @@ namespace GameServer
 		private int ExpForLevel(int level)
 		{
 			int exp = 0;
-			for (int i = 0; i < level - 1 && i < Data("fighterLevels").Count; i++) exp += Convert.ToInt32(Data("fighterLevels")[i]);
+			for (int i = 0; i < level && i < Data("fighterLevels").Count; i++) exp += Convert.ToInt32(Data("fighterLevels")[i]);
 			return exp;
 		}
 
-		// Level = 1 + the number of fighterLevels steps the total exp has passed; 5 level points per new level.
+		// Level = the number of fighterLevels steps the total exp has passed (the first, level 0's, is 0); 5 level points per new level.
 		private void GainExp(FighterData f, int exp)
 		{
 			f.Exp += exp;
 			int level = 1;
-			while (level - 1 < Data("fighterLevels").Count && f.Exp >= ExpForLevel(level + 1)) level++;
+			while (level < Data("fighterLevels").Count && f.Exp >= ExpForLevel(level + 1)) level++;
 			if (level > f.Level)
 			{
 				f.LevelPoints += 5 * (level - f.Level);

@@ -197,6 +197,14 @@ public class UICenterOnChild : MonoBehaviour
 	public GameObject centeredObject { get { return mCenteredObject; } }
 
 	public void CenterOn(Transform target) { mCenteredObject = target != null ? target.gameObject : null; }
+
+	// Enabled with nothing centred, it centres the child nearest the panel's centre: at the start position, the first active one.
+	void OnEnable()
+	{
+		if (mCenteredObject != null) return;
+		foreach (Transform child in transform)
+			if (child.gameObject.activeSelf) { CenterOn(child); return; }
+	}
 	public void InstantCenterOn(Transform target) { CenterOn(target); }
 }
 

@@ -127,7 +127,7 @@ public class SetChallengeBar : MonoBehaviour {
 		} else {
 			SetDisplayData(State.NotSet);
 		}
-		if(!updateAfterHandler)
+		if(!updateAfterHandler || _state == State.NotSet)
 		{
 			UpdateMinMax(updateAfterHandler);
 		}

@@ -262,12 +262,12 @@ public class GroupPanel : MonoBehaviour
                 _gina.loggedPlayer.BaseCash -= _fighterSlot.Price;
                 _gina.loggedPlayer.PremiumCash -= _fighterSlot.PremiumPrice;
                 _gina.loggedPlayer.Inventory.GetItemFromDict(_fighterSlot.ItemId).Count++;
+                GameAnalyticsSDK.GameAnalytics.NewResourceEvent(GameAnalyticsSDK.GAResourceFlowType.Sink, "PP", _fighterSlot.PremiumPrice, "Slots", _fighterSlot.Name);
 
                 _gina.loggedPlayer.SetFighterSlotsArray();
                 _fighterStatView.LockInput(false);
                 _fighterStatView.UpdateGroupPanel();
                 _gina.soundManager.Play(SoundsList.Sounds.UNLOCK_SLOT);
-                GameAnalyticsSDK.GameAnalytics.NewResourceEvent(GameAnalyticsSDK.GAResourceFlowType.Sink, "PP", _fighterSlot.PremiumPrice, "Slots", _fighterSlot.Name);
             }
         }
         else

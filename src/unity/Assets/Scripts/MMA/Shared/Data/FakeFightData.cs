@@ -22,7 +22,7 @@ namespace com.gardedex.mma.shared.data
         {
             attackerId = realFight.FighterA.FighterId;
             expGained = realFight.EndExpA - realFight.BeginExpA;
-            cashGained = realFight.WinnerCashPrize;
+            cashGained = realFight.WinnerId == attackerId ? realFight.WinnerCashPrize : realFight.LoserCashPrize;
             rankGained = realFight.EndRankPointsA - realFight.BeginRankPointsA;
             result = realFight.Result;
             dmgReceived = (int) realFight.CountTotalDamage(realFight.FighterB.FighterId);
