@@ -188,7 +188,7 @@ public static class Program
 	}
 
 	// The create-fighter wizard: its four pages, the sex buttons, the template tabs with their avatar scrolls, the stat bars,
-	// the weight class scroll, and the buttons wired to the handlers the scene's buttons call.
+	// the weight class scroll, the name input, and each page's buttons wired to the handlers the scene's buttons call.
 	static void BuildCreateFighterScreen(GameObject screen)
 	{
 		CreateFighterScreenController controller = screen.GetComponent<CreateFighterScreenController>();
@@ -209,7 +209,7 @@ public static class Program
 
 		button(pages[0], "FemaleButton", new MonoBehaviour[] { view }, new[] { "OnSexChooseClick" });
 		button(pages[0], "MaleButton", new MonoBehaviour[] { view }, new[] { "OnSexChooseClick" });
-		Set(view, "_page1NextButton", button(screen, "_page1NextButton", new MonoBehaviour[] { controller }, new[] { "GoToPage2" }));
+		Set(view, "_page1NextButton", button(pages[0], "_page1NextButton", new MonoBehaviour[] { controller }, new[] { "GoToPage2" }));
 
 		var tabs = new System.Collections.Generic.List<Tab>();
 		var scrolls = new System.Collections.Generic.List<ScrollViewScaleCenteredChild>();
@@ -250,7 +250,8 @@ public static class Program
 		button(pages[2], "NextButton", new MonoBehaviour[] { view, controller }, new[] { "OnPage3NextClick", "GoToPage4" });
 
 		Set(view, "_transparentBackground", button(screen, "_transparentBackground", new MonoBehaviour[] { view }, new[] { "OnCancelSexChooseClick" }).gameObject);
-		Set(view, "_createFighterButton", button(screen, "_createFighterButton", new MonoBehaviour[] { controller }, new[] { "OnCreateFighterClick" }));
+		Set(view, "_fighterName", Child(pages[3], "_fighterName").AddComponent<UIInput>());
+		Set(view, "_createFighterButton", button(pages[3], "_createFighterButton", new MonoBehaviour[] { controller }, new[] { "OnCreateFighterClick" }));
 	}
 
 	// The daily bonus screen: one item per day of GameData.DailyRewards (7), the claim/wait and pay/reset button sets.
@@ -418,7 +419,7 @@ public static class Program
 	}
 
 	// The training screen: five tabs (strength, agility, cardio, speed, skills) whose panels hold the training hexes the view
-	// instantiates from its prefab, five slots to drop them on, the combo book, the stat change bars and the buttons; the
+	// instantiates from its prefab, five slots to drop them on, the combo book (closed), the stat change bars and the buttons; the
 	// training summary's slots, stat labels and a link back to the training screen; the training info popup's stat labels.
 	static void BuildTrainingScreen(GameObject screen, GameObject summary, GameObject info)
 	{
@@ -477,6 +478,7 @@ public static class Program
 		Set(list, "_leftArrow", Button(comboList, "_leftArrow", list, "OnLeftArrowButtonClick"));
 		Set(list, "_rightArrow", Button(comboList, "_rightArrow", list, "OnRightArrowButtonClick"));
 		Set(view, "_comboList", list);
+		comboList.SetActive(false);
 		UIButton comboListButton = button(screen, "_comboListButton");
 		comboListButton.onClick.Add(new EventDelegate(list, "ShowAndHide"));
 		Set(view, "_comboListButton", comboListButton);

@@ -13,7 +13,7 @@ public class AccountTests
 		{
 			game.ShowUntil("button Root/StartScreen/_createUserButton");
 			game.Type("tap Root/StartScreen CreateGuestAccount");
-			string screen = game.ShowUntil("input Root/CreateFighterScreen/_fighterName");
+			string screen = game.ShowUntil("button Root/CreateFighterScreen/Page1/MaleButton");
 			Assert.DoesNotContain("Root/StartScreen/", screen);
 			Assert.Contains("\"GuestLogin\": \"NewGuest#", File.ReadAllText(game.PrefsFile));
 		}
@@ -93,7 +93,7 @@ public class AccountTests
 			game.Type("type " + Popup + "/_loginLoginInput " + login);
 			game.Type("type " + Popup + "/_loginPasswordInput secret1");
 			game.Type("tap " + Popup + " OnSignInOkClick");
-			string screen = game.ShowUntil("input Root/CreateFighterScreen/_fighterName");
+			string screen = game.ShowUntil("button Root/CreateFighterScreen/Page1/MaleButton");
 			Assert.DoesNotContain(Popup + "/", screen);
 			Assert.Contains("\"GuestLogin\": \"" + login + "\"", File.ReadAllText(game.PrefsFile));
 		}
@@ -117,7 +117,7 @@ public class AccountTests
 	{
 		game.ShowUntil("button Root/StartScreen/_createUserButton");
 		game.Type("tap Root/StartScreen CreateGuestAccount");
-		game.ShowUntil("input Root/CreateFighterScreen/_fighterName");
+		game.ShowUntil("button Root/CreateFighterScreen/Page1/MaleButton");
 		game.Type("tap Root GoToSettingsScreen");
 		game.Type("tap Root/SettingsScreen OnAccountClick");
 		game.ShowUntil("label " + Popup + "/_accountInfoLabel: MET_TEXT_REGISTER_INFO");

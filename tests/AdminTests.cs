@@ -14,7 +14,7 @@ public class AdminTests
 		{
 			game.ShowUntil("button Root/StartScreen/_createUserButton");
 			game.Type("tap Root/StartScreen CreateGuestAccount");
-			game.ShowUntil("input Root/CreateFighterScreen/_fighterName");
+			game.ShowUntil("button Root/CreateFighterScreen/Page1/MaleButton");
 			game.Type("type Root/MessagePopup/playerIDLabelInput 999");
 			game.Type("type Root/MessagePopup/titleLabelInput Hello");
 			game.Type("tap Root/MessagePopup OnOkButtonClick");

@@ -141,7 +141,7 @@ public sealed class GameSession : IDisposable
 		const string screen = "Root/CreateFighterScreen/";
 		ShowUntil("button " + screen + "Page1/MaleButton");
 		Type("tap " + screen + "Page1/MaleButton OnClick");
-		Type("tap " + screen + "_page1NextButton OnClick");
+		Type("tap " + screen + "Page1/_page1NextButton OnClick");
 		ShowUntil("button " + screen + "Page2/NextButton");
 		Type("wait 1");
 		Type("tap " + screen + "Page2/NextButton OnClick");
@@ -149,10 +149,10 @@ public sealed class GameSession : IDisposable
 		Type("wait 1");
 		Type("tap " + screen + "Page3/WeightClasses CenterOnNext");
 		Type("tap " + screen + "Page3/NextButton OnClick");
-		ShowUntil("input " + screen + "_fighterName: TEMP_name_01");
+		ShowUntil("input " + screen + "Page4/_fighterName: TEMP_name_01");
 		Type("wait 1");
-		Type("type " + screen + "_fighterName " + name);
-		Type("tap " + screen + "_createFighterButton OnClick");
+		Type("type " + screen + "Page4/_fighterName " + name);
+		Type("tap " + screen + "Page4/_createFighterButton OnClick");
 		ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: ");
 	}
 

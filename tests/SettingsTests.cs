@@ -42,7 +42,7 @@ public class SettingsTests
 		{
 			game.ShowUntil("button Root/StartScreen/_createUserButton");
 			game.Type("tap Root/StartScreen CreateGuestAccount");
-			game.ShowUntil("input Root/CreateFighterScreen/_fighterName");
+			game.ShowUntil("button Root/CreateFighterScreen/Page1/MaleButton");
 			game.Type("key Escape");
 			string screen = game.ShowUntil("label Root/InfoPopupScreen/_infoMessage: MET_TEXT_TUT_BACK_02");
 			Assert.Contains("label Root/InfoPopupScreen/_buttonGoToLabel: Quit", screen);
@@ -84,7 +84,7 @@ public class SettingsTests
 		{
 			game.ShowUntil("button Root/StartScreen/_createUserButton");
 			game.Type("tap Root/StartScreen CreateGuestAccount");
-			string screen = game.ShowUntil("input Root/CreateFighterScreen/_fighterName");
+			string screen = game.ShowUntil("button Root/CreateFighterScreen/Page1/MaleButton");
 			Assert.DoesNotContain("Met_Text_Connection_Lost", screen);
 			game.StopServer();
 			game.ShowUntil("label Root/TopBar/_lostConnectionPopup/Label: Met_Text_Connection_Lost");
@@ -100,7 +100,7 @@ public class SettingsTests
 		{
 			game.ShowUntil("button Root/StartScreen/_createUserButton");
 			game.Type("tap Root/StartScreen CreateGuestAccount");
-			game.ShowUntil("input Root/CreateFighterScreen/_fighterName");
+			game.ShowUntil("button Root/CreateFighterScreen/Page1/MaleButton");
 			game.Type("type Root/AdminScreen/lvlLabelInput 5");
 			SignalServer("STOP");
 			try

@@ -38,7 +38,9 @@ public class TrainingTests
 			// speed and stand-up attack +50 each, the combo adds 30 to both
 			Assert.Contains("label Root/TrainingSummaryScreen/Stats/Stat0/Value: +80", screen);
 			Assert.Contains("label Root/TrainingSummaryScreen/_comboLabel: You found new combo:\\nBoxer's combo !!!", screen);
-			Assert.Contains("label " + T + "_comboList/Combo0/_nameLabel: Boxer's combo", screen);
+			Assert.DoesNotContain(T + "_comboList/", screen);
+			game.Type("tap " + T + "_comboListButton OnClick");
+			game.ShowUntil("label " + T + "_comboList/Combo0/_nameLabel: Boxer's combo");
 			// 40 of level 1's 100 exp
 			game.ShowUntil("bar Root/TopBar/_expProgressBar/_progressBar: 0.40");
 		}
@@ -78,7 +80,8 @@ public class TrainingTests
 			// Coached (seeded) knows five combos; its fighter has no coach chosen yet
 			game.SignIn("Coached", "coached");
 			game.Type("tap Root/TopBar OnTrainButtonClick");
-			game.ShowUntil("button " + BagWork);
+			Assert.DoesNotContain(T + "_comboList/", game.ShowUntil("button " + BagWork));
+			game.Type("tap " + T + "_comboListButton OnClick");
 			game.Type("tap " + BagWork + " OnClick");
 			string screen = game.ShowUntil("label Root/TrainingInfoPopup/_trainingNameLabel: TRA_NAME_3");
 			Assert.Contains("label Root/TrainingInfoPopup/Stats/Stat0/Value: + 50", screen);
