@@ -641,7 +641,7 @@ public class Gina : MonoBehaviour {
         return PlayerPrefs.GetString(Gina.GuestLoginPrefsKey);
     }
     public string GetUseablePassword() {
-        if (!string.IsNullOrEmpty(password)) {
+        if (!string.IsNullOrEmpty(login)) {
             return this.password;
         }
         return PlayerPrefs.GetString(Gina.GuestPassPrefsKey);

@@ -47,11 +47,13 @@ namespace Dravetro.Unity.Network
     public class LoginEventArgs : EventArgs
     {
         public LoginState loginState;
+        public LoginError loginError;
         public object data;
 
         public LoginEventArgs(LoginState loginState, LoginError loginError = LoginError.NoError, object data = null)
         {
             this.loginState = loginState;
+            this.loginError = loginError;
             this.data = data;
         }
     }

@@ -96,6 +96,26 @@ public class AccountTests
 			string screen = game.ShowUntil("button Root/CreateFighterScreen/Page1/MaleButton");
 			Assert.DoesNotContain(Popup + "/", screen);
 			Assert.Contains("\"GuestLogin\": \"" + login + "\"", File.ReadAllText(game.PrefsFile));
+			Assert.DoesNotContain("secret1", File.ReadAllText(game.PrefsFile));
+		}
+	}
+
+	[Fact]
+	public void AssignedAccountSavesNoPlainPasswordAndLogsInAgainAfterRestart()
+	{
+		using (var game = new GameSession())
+		{
+			CreateGuestAndOpenAccountPopup(game);
+			game.Type("tap " + Popup + " OnRegisterClick");
+			game.Type("type " + Popup + "/_registerLoginInput Erin" + Guid.NewGuid().ToString("N").Substring(0, 6));
+			game.Type("type " + Popup + "/_registerPasswordInput secret1");
+			game.Type("type " + Popup + "/_registerConfirmPasswordInput secret1");
+			game.Type("tap " + Popup + " OnRegisterOkClick");
+			game.ShowUntil("label Root/ErrorScreen/_errorMessage: Met_Text_Account_Assigned");
+			Assert.DoesNotContain("secret1", File.ReadAllText(game.PrefsFile));
+			game.Restart();
+			string screen = game.ShowUntil("button Root/CreateFighterScreen/Page1/MaleButton");
+			Assert.DoesNotContain("Root/StartScreen/", screen);
 		}
 	}
 

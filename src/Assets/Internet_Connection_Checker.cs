@@ -17,7 +17,7 @@ public class InternetConnectionChecker : MonoBehaviour
 
    private void CheckInternetConnection()
    {
-      if (Application.internetReachability != NetworkReachability.ReachableViaLocalAreaNetwork)
+      if (Application.internetReachability == NetworkReachability.NotReachable)
       {
          OnConnectionChecked(false);
          return;

@@ -48,6 +48,7 @@ public class AccountPopupController : Controller  {
             _ms.ShowErrorMessage(Localization.Get("Met_Text_Password_Empty"), 1, null, null, null);
             return;
         }
+        password = Sfs2X.Util.PasswordUtil.MD5Password(password);
         _view.LockInput(true);
         _gina.login = login;
         _gina.password = password;
@@ -69,7 +70,7 @@ public class AccountPopupController : Controller  {
             return;
         }
         _newLogin = login;
-        _newPass = password;
+        _newPass = Sfs2X.Util.PasswordUtil.MD5Password(password);
         password = Sfs2X.Util.PasswordUtil.MD5Password(password);
         _view.LockInput(true);
         _cm.AssignAccount(login, password, OnAssignAccountHandler,_view);

@@ -181,7 +181,7 @@ public class AccountPopupView : View {
             }
             else
             {
-                _accountInfoLabel.text = Localization.Get("Met_Text_Signed_In") + "\n" + (_gina.GetStartScreenController().IsLoginWithWindowsId() && winLiveName != null ? winLiveName : _gina.login);
+                _accountInfoLabel.text = Localization.Get("Met_Text_Signed_In") + "\n" + (_gina.GetStartScreenController().IsLoginWithWindowsId() && !string.IsNullOrEmpty(winLiveName) ? winLiveName : _gina.login);
             }
             NGUITools.SetActive(_registerButtonObject, isGuestLogin);
         }

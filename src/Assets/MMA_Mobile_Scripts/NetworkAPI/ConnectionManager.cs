@@ -260,7 +260,7 @@ public class ConnectionManager : MonoBehaviour
 
     #endregion    
 
-    private void ExecuteDelegate(NoParametersDelegate delgate)
+    private void ExecuteDelegate(ref NoParametersDelegate delgate)
     {
         if (delgate != null)
         {
@@ -275,11 +275,11 @@ public class ConnectionManager : MonoBehaviour
 
         if (loginEventArgs.loginState == LoginState.LoggedIn)
         {
-            ExecuteDelegate(OnLoginDelegate);
+            ExecuteDelegate(ref OnLoginDelegate);
         }
         else if (loginEventArgs.loginState == LoginState.LogggedOut)
         {
-            ExecuteDelegate(OnLogoutDelegate);
+            ExecuteDelegate(ref OnLogoutDelegate);
         }
         else if (loginEventArgs.loginState == LoginState.LoginError)
         {
@@ -346,12 +346,12 @@ public class ConnectionManager : MonoBehaviour
 
     public void SetOnConnectionDelegate(NoParametersDelegate onConnection)
     {
-        _onConnectionSuccessDelegate = onConnection;
+        OnConnectionDelegate = onConnection;
     }
 
     public void ResetOnConnectionDelegate()
     {
-        _onConnectionSuccessDelegate = null;
+        OnConnectionDelegate = null;
     }
     public string GetActualConnectionStatus()
     {

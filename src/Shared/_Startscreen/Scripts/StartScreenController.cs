@@ -78,6 +78,8 @@ public class StartScreenController : Controller {
 		string pass = PlayerPrefs.GetString("GuestPass");
 		string socialId = PlayerPrefs.GetString("LIVE_CONNECT_LOGIN_ID");
 		if(String.IsNullOrEmpty(log) && String.IsNullOrEmpty(socialId)) {
+		}else if(String.IsNullOrEmpty(log)) {
+			LogOnWindows();
 		}else {
 			SetLogInWindowsID(false);
 			OnLoginUserClick(log,pass);
@@ -174,8 +176,8 @@ public class StartScreenController : Controller {
 		}
 		string login = PlayerPrefs.GetString("LIVE_CONNECT_LOGIN_ID");
 		if (login != null && login != string.Empty ) {
-			SetLogInWindowsID(true);
 			OnLoginUserClick(login,login);
+			SetLogInWindowsID(true);
 		}
 	}
 	
@@ -267,7 +269,7 @@ public class StartScreenController : Controller {
 			_view.SetInputBlocker(true);
 
 			_newLogin = login;
-			_newPass = password;
+			_newPass = Sfs2X.Util.PasswordUtil.MD5Password(password);
 
 			password = Sfs2X.Util.PasswordUtil.MD5Password(password);
 				

@@ -14,6 +14,8 @@ namespace Dravetro.Unity.Network.Client.SmartFoxWrapper
         protected string zoneName;
 
         private bool useAutoLogin;
+        private const int MAX_LOGIN_RETRIES = 3;
+        private int loginRetries;
 
         public LoginManagerService (string userName, string password, string zoneName, bool useAutoLogin)
         {
@@ -66,17 +68,17 @@ namespace Dravetro.Unity.Network.Client.SmartFoxWrapper
 
         public void ResetOnLoggedInDelegate()
         {
-            this.onLoggedIn = null;
+            this.onLoggedIn = () => { };
         }
 
         public void ResetOnLoggedOutDelegate()
         {
-            this.onLoggedOut = null;
+            this.onLoggedOut = () => { };
         }
 
         public void ResetOnLoginErrorDelegate()
         {
-            this.onLoginError = null;
+            this.onLoginError = () => { };
         }
 
         protected void OnLogout(Sfs2X.Core.BaseEvent evt)
@@ -93,7 +95,7 @@ namespace Dravetro.Unity.Network.Client.SmartFoxWrapper
         {
             onLoginError();
 
-            if (useAutoLogin)
+            if (useAutoLogin && loginRetries++ < MAX_LOGIN_RETRIES)
             {
                 Login();
             }
@@ -101,6 +103,7 @@ namespace Dravetro.Unity.Network.Client.SmartFoxWrapper
 
         protected void OnLogin(Sfs2X.Core.BaseEvent evt)
         {
+            loginRetries = 0;
             onLoggedIn();
         }
     }

@@ -71,7 +71,7 @@ namespace Dravetro.Unity.Network.Client.SmartFoxWrapper
     {
         public event EventHandler<RequestEventArgs> onRequestEvent;
 
-        public event EventHandler<SignUpEventArgs> onSignUpEvent;
+        public event EventHandler<SignUpEventArgs> onSignUpEvent = (sender, args) => { };
 
         private LinkedList<RequestPair> requestQueue = new LinkedList<RequestPair>();
         private TimeSpan requestExpirationTime;
@@ -101,7 +101,7 @@ namespace Dravetro.Unity.Network.Client.SmartFoxWrapper
             {
                 requestQueue.Remove(foundnode);
 
-                onSignUpEvent(this, new SignUpEventArgs(SignUpEventState.Success));
+                onSignUpEvent(this, new SignUpEventArgs(response.GetBool("result") ? SignUpEventState.Success : SignUpEventState.Failed));
             }
             else
             {

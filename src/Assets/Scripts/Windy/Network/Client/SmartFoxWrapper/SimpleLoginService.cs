@@ -9,6 +9,8 @@ namespace Dravetro.Unity.Network.Client.SmartFoxWrapper
         private string password;
         private string zoneName;
         private LoginManagerService loginManager;
+        private const int MAX_LOGIN_RETRIES = 3;
+        private int loginRetries;
 
         public SimpleLoginService (string userName, string password, string zoneName, LoginManagerService sender)
         {
@@ -45,11 +47,15 @@ namespace Dravetro.Unity.Network.Client.SmartFoxWrapper
 
         private void OnLoginError(Sfs2X.Core.BaseEvent evt)
         {
-            Login();
+            if (loginRetries++ < MAX_LOGIN_RETRIES)
+            {
+                Login();
+            }
         }
 
         private void OnLogin(Sfs2X.Core.BaseEvent evt)
         {
+            loginRetries = 0;
             onLoggedIn();
         }
     }
