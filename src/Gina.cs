@@ -397,7 +397,7 @@ public class Gina : MonoBehaviour {
                 fighterName = GameData.GetFighterTemplateByIdx(j).Name;
             }
         }
-        fighterName = "ekto";
+        fighterName = fighterName.Substring(0, 4).ToLower();
         name += "_" + fighterName;
         return name;
     }
@@ -439,7 +439,7 @@ public class Gina : MonoBehaviour {
             Texture textureTemp = textureObject as Texture;
             texture.mainTexture = textureTemp;
         } else {
-            texture.mainTexture = new Texture();
+            texture.mainTexture = null;
         }
     }
     void SetAvatarSize(UISprite avatarSprite) {
@@ -514,9 +514,8 @@ public class Gina : MonoBehaviour {
                 if (availableGymTrainings[0].GetType() == typeof(int)) {
                     foreach (int gymTraining in availableGymTrainings) {
                         if (gymTraining == rT.TrainingId) {
-                            availableTrainings.Add(rT);
-
                             if (!availableTrainingsDict.ContainsValue(rT)) {
+                                availableTrainings.Add(rT);
                                 availableTrainingsDict.Add(rT.TrainingId, rT);
                             }
                         }
@@ -525,9 +524,8 @@ public class Gina : MonoBehaviour {
                 } else if (availableGymTrainings[0].GetType() == typeof(com.gardedex.mma.shared.data.TrainingData)) {
                     foreach (com.gardedex.mma.shared.data.TrainingData gymTraining in availableGymTrainings) {
                         if (gymTraining.TrainingId == rT.TrainingId) {
-                            availableTrainings.Add(rT);
-
                             if (!availableTrainingsDict.ContainsValue(rT)) {
+                                availableTrainings.Add(rT);
                                 availableTrainingsDict.Add(rT.TrainingId, rT);
                             }
                         }

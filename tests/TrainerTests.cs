@@ -62,4 +62,25 @@ public class TrainerTests
 			Assert.Contains("label Root/TopBar/_baseCashLabel: 500", screen);
 		}
 	}
+
+	[Fact]
+	public void ACoachChosenForTheThirdSlotIsThatSlotsToReplace()
+	{
+		using (var game = new GameSession())
+		{
+			// Promoted (seeded): league 3, three coach slots, one empty coach stored; the login opens the trainer meta screen
+			game.SignIn("Promoted", "promoted");
+			game.ShowUntil("button " + Summary + "CoachSlot2");
+			ChooseNextStyle(game);
+			game.Type("tap " + Summary + "CoachSlot2 OnClick");
+			game.ShowUntil("label " + M + "CoachPanel/_coachName: MET_TEXT_COACH_NAME_02");
+			game.Type("wait 0.3");
+			game.Type("tap " + M + "CoachPanel/_acceptButton OnClick");
+			game.ShowUntil("label " + Summary + "totalCostToHide/TotalCost: 800");
+			// the third slot again: its coach is taken out to be replaced, so the style's coach is offered again
+			game.Type("tap " + Summary + "CoachSlot2 OnClick");
+			game.ShowUntil("label " + M + "CoachPanel/_coachName: MET_TEXT_COACH_NAME_02");
+			Assert.DoesNotContain("Exception", game.Errors);
+		}
+	}
 }

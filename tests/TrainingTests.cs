@@ -127,4 +127,23 @@ public class TrainingTests
 			Assert.Contains("label " + F + "_hpChange/_pointsLabel: 0", screen);
 		}
 	}
+
+	[Fact]
+	public void TrainingsOfBothTheFighterAndTheGymAreOfferedOnce()
+	{
+		using (var game = new GameSession())
+		{
+			// the admin screen gives the fighter every training, the garage gym's four among them
+			game.CreateGuestWithFighter("Rocky");
+			game.Type("tap Root/AdminScreen AddTrainersAndTrainings");
+			game.ShowUntil("label Root/ErrorScreen/_errorMessage: Bots Generated");
+			game.Restart();
+			game.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: Rocky");
+			game.Type("tap Root/InfoPopupScreen CloseClick");
+			game.Type("tap Root/TopBar OnTrainButtonClick");
+			string screen = game.ShowUntil("button " + T + "Tabs/AgilityTab/Trainings/Agility ladder");
+			Assert.Single(screen.Split('\n'), line => line.Trim() == "button " + BagWork);
+			Assert.Single(screen.Split('\n'), line => line.Trim() == "button " + Running);
+		}
+	}
 }

@@ -95,7 +95,7 @@ public class StatisticBar : MonoBehaviour
 			}
 		}
 
-        if (_shadowSprite != null && gameObject.activeInHierarchy)
+        if (_shadowSprite != null && gameObject.activeInHierarchy && _maxValue != 0)
         {
             StartCoroutine(LateMoveShadow(_value / _maxValue));
         }
@@ -149,7 +149,7 @@ public class StatisticBar : MonoBehaviour
 		{
 			_maxStatisticLabel.text = "MAX " + value / 100;
 
-			if(value < _defaultMaxStatValue / 100)
+			if(value < _defaultMaxStatValue)
 			{
 				_maxStatisticLabel.color = Color.red;
 			}

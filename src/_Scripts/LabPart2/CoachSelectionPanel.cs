@@ -99,6 +99,7 @@ public class CoachSelectionPanel : MonoBehaviour {
         _coachDescription.text = Localization.Get("MET_TEXT_COACH_DESCRIPTION_" + (SelectedCoach.CoachId < 10 ? "0" + SelectedCoach.CoachId.ToString() : SelectedCoach.CoachId.ToString()));
         for (int i = 0; i < _coachTranings.Count; i++)
         {
+            NGUITools.SetActive(_coachTranings[i], i < SelectedCoach.Trainings.Count);
             if (i < SelectedCoach.Trainings.Count)
             {
                 _coachTranings[i].GetComponent<UISprite>().spriteName = Gina.GetTrainingSpriteName(SelectedCoach.Trainings[i].TrainingId);

@@ -303,6 +303,8 @@ public class TrainerMetaScreenView : View
 
         if (confirmedCoaches.Where(x => x.CoachId == CoachPanel.SelectedCoach.CoachId).FirstOrDefault() == null)
         {
+            while (confirmedCoaches.Count < tmpId)
+                confirmedCoaches.Add(new CoachData());
             if (confirmedCoaches.Count <= tmpId)
             {
                 confirmedCoaches.Add(CoachPanel.SelectedCoach);

@@ -102,8 +102,8 @@ public class TrainingScreenStatChange : MonoBehaviour
 		_nextLevelValueBar.value = 0;
 		SetStatLevelIcon(false, false);
 		
-		// when stat > 100 (level up)
-		if (_value + value > 100)
+		// when stat >= 100 (level up)
+		if (_value + value >= 100)
 		{
 			_nextLevelValueBar.value = (_value + value - 100) / 100f;
 			_levelValueLabel.text = (_level + 1).ToString();
@@ -134,7 +134,7 @@ public class TrainingScreenStatChange : MonoBehaviour
 				}
 				
 				_decreasedValueBar.value = 1f;
-				var percentage = (100f + value) / 100f;
+				var percentage = (100f + _value + value) / 100f;
 				_currentValueBar.value = percentage;
 				_levelValueLabel.text = (_level - 1).ToString();
 				SetStatLevelIcon(true, false);	
@@ -163,8 +163,8 @@ public class TrainingScreenStatChange : MonoBehaviour
 	private void ResetLevelUpIcon()
 	{
 		_levelUpIcon.color = Color.green;
-		if (_levelUpIcon.transform.rotation.z == 180)
-			_levelUpIcon.transform.Rotate(0, 0, 0);
+		if (_levelUpIcon.transform.rotation.z == 1)
+			_levelUpIcon.transform.Rotate(0, 0, -180);
 		NGUITools.SetActive(_levelUpIcon.gameObject, false);
 	}	
 	

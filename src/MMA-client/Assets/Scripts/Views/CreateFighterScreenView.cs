@@ -349,7 +349,7 @@ public class CreateFighterScreenView : View
                     string photoPath = "Avatar_" + avatar.AvatarId.ToString();
 
                     string tabType = _tabs[j].name.Substring(0, 4).ToLower();
-                    photoPath += "_ekto";
+                    photoPath += "_" + tabType;
 
                     _gina.SetTexture(photo, "Graphics/Avatars/" + photoPath);
 

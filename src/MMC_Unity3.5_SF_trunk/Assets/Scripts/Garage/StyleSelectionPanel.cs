@@ -166,7 +166,7 @@ public class StyleSelectionPanel : MonoBehaviour
             {
                 NGUITools.SetActive(item, true);
                 var styleSelection = item.GetComponent<StyleSelection>();
-                styleSelection.SetData(_styles[i].Name, i + 1);
+                styleSelection.SetData(_styles[i].Name, _styles[i].StyleId);
             }
             else
             {

@@ -329,6 +329,7 @@ namespace com.gardedex.mma.shared.data
             level = fd.level;
             levelPoints = fd.levelPoints;
             baseAdPrice = fd.baseAdPrice;
+            premiumAdPrice = fd.premiumAdPrice;
             allowIllegal = fd.allowIllegal;
 
             healthBoosterTimeLeft = fd.healthBoosterTimeLeft;

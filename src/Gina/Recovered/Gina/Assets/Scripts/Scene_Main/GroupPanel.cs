@@ -56,6 +56,7 @@ public class GroupPanel : MonoBehaviour
         }
         _scaleScroll.UpdateChildList();
         SetAvatars();
+        _scaleScroll.onChange -= OnFighterChange;
         _scaleScroll.onChange += OnFighterChange;
 
         OnFighterChange();
@@ -272,6 +273,7 @@ public class GroupPanel : MonoBehaviour
         }
         else
         {
+            _fighterStatView.LockInput(false);
             _ms.ShowErrorMessage("Cannot buy item:\n" + response.Msg, 1);
         }
 

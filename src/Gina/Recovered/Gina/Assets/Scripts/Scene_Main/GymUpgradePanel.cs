@@ -160,6 +160,7 @@ public class GymUpgradePanel : MonoBehaviour
         }
         else
         {
+            LockInput(false);
             _mainScene.ShowErrorMessage(Localization.Get("Met_Text_Cannot_Upgrade_Gym_Level"), 1);
         }
     }
