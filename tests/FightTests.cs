@@ -147,6 +147,17 @@ public class FightTests
 			Assert.Contains("label " + bar + "_priceSetLabel: 400", screen);
 			game.Type("tap " + bar + "_cancelChallengeButton OnClick");
 			game.ShowUntil("label Root/TopBar/_baseCashLabel: 1000");
+
+			// in premium cash (6..12, step 1) an ad set and cancelled leaves the arrows moving the price by one
+			game.Type("tap " + bar + "CashTypeButton OnClick");
+			game.Type("tap " + bar + "_setChallengeButton OnClick");
+			game.Type("tap " + bar + "_acceptChallengeButton OnClick");
+			game.ShowUntil("label Root/TopBar/_premiumCashLabel: 14");
+			game.Type("tap " + bar + "_cancelChallengeButton OnClick");
+			game.ShowUntil("label Root/TopBar/_premiumCashLabel: 20");
+			game.Type("tap " + bar + "_setChallengeButton OnClick");
+			game.Type("tap " + bar + "_rightArrowButton OnClick");
+			Assert.Contains("label " + bar + "_priceSettingLabel: 7" + System.Environment.NewLine, game.Show());
 		}
 	}
 }

@@ -163,7 +163,7 @@ private static string standard_coin="standard_coin";
 		else
 		{
 			NGUITools.SetActive(_playerWinnerHighlight, false);
-			NGUITools.SetActive(_opponentWinnerHighlight, true);
+			NGUITools.SetActive(_opponentWinnerHighlight, fightData.Result != (int)FightData.FightResult.DRAW);
 		}
 		NGUITools.SetActive(_shareOnFacebookGameObject, false);
 

@@ -226,7 +226,7 @@ public class MatchOpponentScreenView : View
         for (int i = 0; i < collection.Count; i++)
         {
             OpponentSelectionBar bar;
-            if (OpponentsBars.Count < 30 || OpponentsBars.Count < collection.Count)
+            if (OpponentsBars.Count <= i)
             {
                 GameObject go = InstantiateOpponentSelectionBar(_rankFightTab);
                 bar = go.GetComponent<OpponentSelectionBar>();
@@ -265,7 +265,7 @@ public class MatchOpponentScreenView : View
         for (int i = 0; i < collection.Count; i++)
         {
             OpponentSelectionBar bar;
-            if (ChallengeOpponentsBars.Count < 30 || ChallengeOpponentsBars.Count < collection.Count)
+            if (ChallengeOpponentsBars.Count <= i)
             {
                 GameObject go = InstantiateOpponentSelectionBar(_illegalRankTab);
                 bar = go.GetComponent<OpponentSelectionBar>();
@@ -290,7 +290,7 @@ public class MatchOpponentScreenView : View
         for (int i = 0; i < collection.Count; i++)
         {
             OpponentSelectionBar bar;
-            if (DuelOpponentsBars.Count < 30 || DuelOpponentsBars.Count < collection.Count)
+            if (DuelOpponentsBars.Count <= i)
             {
                 GameObject go = InstantiateOpponentSelectionBar(_duelTab);
                 bar = go.GetComponent<OpponentSelectionBar>();

@@ -54,7 +54,7 @@ public class RankedFighterList : MonoBehaviour {
 				data  = (RankedFighterData)fighters[i+counter];
 			}
 			
-			if(data != null && i < (fighters.Count - 1 - counter)) {
+			if(data != null && i < (fighters.Count - counter)) {
 				data  = (RankedFighterData)fighters[i+counter];
 				
 				LegalRankBars[i].SetData(data.Rank, data.Name, data.RankPoints);
@@ -69,7 +69,7 @@ public class RankedFighterList : MonoBehaviour {
 				if(data.FighterId == Gina.Instance.selectedFighter.FighterId && !LegalRankBars[i].IsEmpty) {
 					LegalRankBars[i].SetHighlight(true);
 		
-					_progressBar.value = (float) i / LegalRankBars.Count - counter2 + (float) i / ((LegalRankBars.Count - counter2) * (LegalRankBars.Count - counter2));
+					_progressBar.value = (float) i / (LegalRankBars.Count - counter2) + (float) i / ((LegalRankBars.Count - counter2) * (LegalRankBars.Count - counter2));
 					
 				}else {
 					LegalRankBars[i].SetHighlight(false);

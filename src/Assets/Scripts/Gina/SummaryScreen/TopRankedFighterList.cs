@@ -72,7 +72,7 @@ public class TopRankedFighterList : MonoBehaviour {
 			}
 			else
 			{
-				if (i < fighters.Count - 1) // i is always at least 2
+				if (i < fighters.Count) // i is always at least 2
 				{
 					fighterData = (RankedFighterData)fighters[i];
 					if (fighterData.Rank == 3)

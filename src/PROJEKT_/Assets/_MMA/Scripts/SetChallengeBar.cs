@@ -127,12 +127,12 @@ public class SetChallengeBar : MonoBehaviour {
 		} else {
 			SetDisplayData(State.NotSet);
 		}
-		if(!updateAfterHandler || _state == State.NotSet)
+		if(_state == State.NotSet)
 		{
 			UpdateMinMax(updateAfterHandler);
 		}
 
-		_stepValue   =  (_maxValue-_minValue)/10;
+		_stepValue   =  _isPremiumCash ? 1 : (_maxValue-_minValue)/10;
 
 		if(!_setTween.enabled && !_settingTween.enabled && !_noSetTween.enabled)
 		{
@@ -235,7 +235,7 @@ public class SetChallengeBar : MonoBehaviour {
 
 	private void CheckIfPriceIsGood()
 	{
-		if(price > Gina.Instance.loggedPlayer.BaseCash)
+		if(price > (_isPremiumCash ? Gina.Instance.loggedPlayer.PremiumCash : Gina.Instance.loggedPlayer.BaseCash))
 		{
 			_acceptChallengeButton.defaultColor = _acceptChallengeButton.disabledColor;
 		} else {
@@ -246,7 +246,7 @@ public class SetChallengeBar : MonoBehaviour {
 	public void OnRightArrowHold()
 	{
 		_holdValue += Time.deltaTime * _holdButtonSpeed * _stepValue;
-		var step = _stepValue/10;
+		var step = Math.Max(1, _stepValue/10);
 		if(_holdValue >= step)
 		{
 			ChangePriceValue((int)step);
@@ -256,7 +256,7 @@ public class SetChallengeBar : MonoBehaviour {
 	public void OnLeftArrowHold()
 	{
 		_holdValue +=Time.deltaTime * _holdButtonSpeed * _stepValue;
-		var step = _stepValue/10;
+		var step = Math.Max(1, _stepValue/10);
 		if(_holdValue >= step)
 		{
 			ChangePriceValue((int)(-step));

@@ -38,7 +38,7 @@ public class ShortFightLogTextGenerator{
 			}
 			if(hitData.Check(HitData.HIT_BOUNCE))
 			{
-				hitInfoLog += Localization.Get("New_Fight_Text_takedown") +" ";
+				hitInfoLog += Localization.Get("New_Fight_Text_bounce") +" ";
 			}
 			if(hitData.Check(HitData.HIT_COUNTER))
 			{

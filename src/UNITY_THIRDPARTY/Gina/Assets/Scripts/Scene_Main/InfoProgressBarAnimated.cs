@@ -43,6 +43,7 @@ public class InfoProgressBarAnimated : InfoProgressBar
     public void SetAnimatedDamageValue(float value)
     {
         SetValue(_value - value);
+        StopAllCoroutines();
         StartCoroutine(AnimatedDamageValue());
     }
 

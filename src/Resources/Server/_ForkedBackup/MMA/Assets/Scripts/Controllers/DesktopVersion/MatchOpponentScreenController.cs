@@ -86,7 +86,7 @@ public class MatchOpponentScreenController : Controller {
 				_illegalFightBar.state = _gina.selectedFighter.GetAllowIllegal()?SetChallengeBar.State.NotSet:SetChallengeBar.State.Set;
 
 			}else if(rr.IsError){
-				_illegalFightBar.state = _gina.selectedFighter.GetAllowIllegal()?SetChallengeBar.State.Set:SetChallengeBar.State.NotSet;
+				_illegalFightBar.state = _gina.selectedFighter.GetAllowIllegal()?SetChallengeBar.State.NotSet:SetChallengeBar.State.Set;
 			}else{
 			
 				_ms.ShowErrorMessage(rr.Msg,
@@ -368,6 +368,10 @@ public class MatchOpponentScreenController : Controller {
 			{
 				_fakeFightData.FighterA = fighterResponse.FighterData;
 				_ms.GoToFightInfo(_fakeFightData,false);
+			}
+			else
+			{
+				UnlockView();
 			}
 		}
 		else
