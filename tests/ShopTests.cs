@@ -51,6 +51,35 @@ public class ShopTests
 		}
 	}
 
+	// The same account on a second device spends the cash while the first one confirms a purchase: the server refuses it
+	// and the shop's buy button works again once the error is closed.
+	[Fact]
+	public void ARefusedPurchaseLeavesTheBuyButtonUsable()
+	{
+		using (var game = new GameSession())
+		using (var other = new GameSession(startServer: false))
+		{
+			game.SignIn("Veteran", "veteran");
+			game.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: Veteran");
+			game.Type("tap Root/TopBar OnShopButtonClick");
+			game.ShowUntil("button " + Shop + "LeagueItemsTab/Items/301");
+			game.Type("tap " + Shop + "LeagueItemsTab OnClick");
+			game.Type("tap " + Shop + "LeagueItemsTab/Items/301 OnClick");
+			game.Type("tap " + Shop + "_buyButton OnClick");
+			game.ShowUntil("label " + Shop + "_confirmationPopup/Popup/messageLabel: MET_TEXT_CONFIRMED_PURCHASE");
+			other.SignIn("Veteran", "veteran");
+			other.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: Veteran");
+			Buy(other, "LeagueItemsTab", 301);
+			Buy(other, "LeagueItemsTab", 301);
+			other.ShowUntil("label Root/TopBar/_baseCashLabel: 0");
+			game.Type("tap " + Shop + "_confirmationPopup/Popup/okButton OnClick");
+			game.ShowUntil("label Root/ErrorScreen/_errorMessage: Cannot buy item:");
+			game.Type("tap Root/ErrorScreen OkClick");
+			string screen = game.ShowUntilGone("Root/ErrorScreen/_errorMessage");
+			Assert.Contains("button " + Shop + "_buyButton" + System.Environment.NewLine, screen);
+		}
+	}
+
 	[Fact]
 	public void UsingALeagueItemRaisesEnergyAndListsItAmongTheActiveBoosters()
 	{

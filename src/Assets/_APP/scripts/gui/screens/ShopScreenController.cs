@@ -90,13 +90,13 @@ public class ShopScreenController : Controller
 				_gina.loggedPlayer.PremiumCash -= _item.PremiumPrice;
 				
                 SetResourcesEventForGA();                
-				_view.LockInput(false);
 			}
 		}
 		else
 		{
 			_ms.ShowErrorMessage("Cannot buy item:\n" + response.Msg, ErrorScreenController.BUTTON_OK, null, null, null);
 		}
+		_view.LockInput(false);
 		_item = null;
 	}
 
