@@ -204,7 +204,7 @@ public class HomeScreenView : View {
 		
 		
 		if(PlayerPrefs.GetString("DailyMessages") != message){
-			if(message != string.Empty){
+			if(!string.IsNullOrEmpty(message)){
 				InfoPopupController infoPopup = _gina.mainScene.GetInfoPopUpController();
 				InfoPopupView infoPopupView = (InfoPopupView)_gina.mainScene.GetInfoPopUpController().GetView();
 				infoPopup.SetInfoTeacher(InfoPopupController.InfoTeacher.TUTORIALTEACHER);

@@ -27,7 +27,8 @@ public class ButtonPressed : MonoBehaviour {
 			{
 				_thisButtonLabel.topAnchor.absolute = topAnchor - _moveDownPixels;
 				_thisButtonLabel.bottomAnchor.absolute = bottomAnchor - _moveDownPixels;
-				_previousShadowColor = _thisButtonLabel.effectColor;
+				if(_thisButtonLabel.effectColor != _pressedShadowColor)
+					_previousShadowColor = _thisButtonLabel.effectColor;
 				_thisButtonLabel.effectStyle = UILabel.Effect.Shadow;
 				_thisButtonLabel.effectColor = _pressedShadowColor;
 			}

@@ -41,7 +41,7 @@ public class ScreenTutorial : MonoBehaviour
 
 	public IEnumerator DelayedNextStep()
 	{
-		if (_stepIndex == 0)
+		if (_isActive)
 		{
 			yield return new WaitForEndOfFrame();
 			if (_stepIndex < (_steps.Count - 1))

@@ -15,13 +15,14 @@ internal class TimeRelatedTutorialStep : TutorialStep
 
         if ( activated ) 
         {
+            activated = false;
             if ( _tutorialPanel == null )
             {
                 _tutorialPanel = GetComponentsInChildren<UIPanel>(true)[0].transform;
             }
             if ( FadeInOut )
             {
-                TweenAlpha.Begin(_tutorialPanel.gameObject, fadeOutDuration, 0);
+                TweenAlpha.Begin(_tutorialPanel.gameObject, fadeInDuration, 1);
                 StartCoroutine(LateClose( TutorialDuration + fadeOutDuration ));
             }
             else

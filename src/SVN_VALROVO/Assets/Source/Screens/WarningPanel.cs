@@ -53,6 +53,8 @@ public class WarningPanel : MonoBehaviour
     {
         okButton.onClick.Clear();
         cancelButton.onClick.Clear();
+        if (bankButton != null)
+            bankButton.onClick.Clear();
     }
     #region ConfirmationPopup
     public void ShowConfirmationPopup(bool toActivated, EventDelegate OkCallback, EventDelegate CancelCallback, string msg = "", bool isMax = false)
@@ -152,6 +154,7 @@ public class WarningPanel : MonoBehaviour
     {
         okButton.onClick.Add(new EventDelegate(OkCallback));
         cancelButton.onClick.Add(new EventDelegate(CancelCallback));
+        ShowButtons();
 
         if (msg == string.Empty && !isMax)
         {
