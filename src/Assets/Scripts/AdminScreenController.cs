@@ -45,7 +45,12 @@ public class AdminScreenController : MonoBehaviour {
         _cm = ConnectionManager.GetInstance();
         _gina = Gina.GetInstance();
         
-        int level = int.Parse(lvlLabel.text);
+        int level;
+        if (!int.TryParse(lvlLabel.text, out level))
+        {
+            _gina.showError("Problem my friend: level is not a number", 1, null, null, null);
+            return;
+        }
         GenerateBotsRequest request = new GenerateBotsRequest(level);
         _cm.RequestAction(request, OnAddTextMessageRequestHandler);
     }

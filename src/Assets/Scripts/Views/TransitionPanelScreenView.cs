@@ -67,7 +67,7 @@ public class TransitionPanelScreenView : View {
 		_start = true;
 		_tweenRight.PlayForward();
 		_tweenLeft.PlayForward();
-		_tweenLeft.onFinished.Add(new EventDelegate(WaitAndPlayBackwards));
+		EventDelegate.Add(_tweenLeft.onFinished, WaitAndPlayBackwards, true);
 		Gina.Instance.soundManager.Play(SoundsList.Sounds.OPEN_MAINSTAT_PANEL);
 	}
 

@@ -75,6 +75,7 @@ public class DailyBonusScreenController : Controller {
         _view.BlockButtons(false);
         if (response.IsOK) {
             _gina.loggedPlayer.PremiumCash = ((RefreshDailyRewardResponse)response).PlayerData.PremiumCash;
+            _gina.mainScene.SetTopBarCash(_gina.loggedPlayer.BaseCash, _gina.loggedPlayer.PremiumCash);
             GameAnalyticsSDK.GameAnalytics.NewDesignEvent(string.Format("DailyReward:Restore:Day_{0}", _view.DailyStatus));
             _view.ShowDailyBonusScreen(-_view.DailyStatus+1);
         } else {

@@ -45,8 +45,7 @@ public class DailyBonusScreenView : View {
         DailyStatus = dailyStatus;
         PrepareData();
         ShowCorrectInfo((dailyStatus > 0));
-        if (DailyStatus == 7)
-            _waitButton.isEnabled = false;
+        _waitButton.isEnabled = DailyStatus != 7;
         SelectDay(dailyStatus);
         NGUITools.SetActive(gameObject, true);
     }

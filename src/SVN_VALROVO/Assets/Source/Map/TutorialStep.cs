@@ -221,7 +221,7 @@ public class TutorialStep : MonoBehaviour
                 scrollListButtons = scrollListToFinish.GetComponentsInChildren<UIButton>();
                 foreach (UIButton button in scrollListButtons)
                 {
-                    button.onClick.Add(new EventDelegate(this.Close));
+                    EventDelegate.Add(button.onClick, new EventDelegate(this.Close));
                 }
             }
 
@@ -404,11 +404,10 @@ public class TutorialStep : MonoBehaviour
                     pan.parent.GetComponent<UIPanel>().depth -= _tutorialPanel.GetComponent<UIPanel>().depth;
             }
 
-            if (FadeInOut)
+            if (FadeInOut && gameObject.activeInHierarchy)
             {
                 TweenAlpha.Begin(_tutorialPanel.gameObject, fadeOutDuration, 0f);
-                if (gameObject.activeInHierarchy)
-                    StartCoroutine(this.DelayDeactivationAndNextActionExecute(_tutorialPanel.gameObject, fadeOutDuration + 0.05f));
+                StartCoroutine(this.DelayDeactivationAndNextActionExecute(_tutorialPanel.gameObject, fadeOutDuration + 0.05f));
             }
             else
             {

@@ -49,7 +49,11 @@ public class MessagePopupController : MonoBehaviour
 	#region Input Handlers
 	public void OnOkButtonClick()
 	{
-		playerId = int.Parse(playerIDLabel.text);
+		if (!int.TryParse(playerIDLabel.text, out playerId))
+		{
+			_gina.showError("Message NOT Send: No such player", ErrorScreenController.BUTTON_OK, null, null, null);
+			return;
+		}
 		title = titleLabel.text;
 		message = messageLabel.text;
 

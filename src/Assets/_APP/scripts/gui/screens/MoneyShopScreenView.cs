@@ -172,7 +172,7 @@ public class MoneyShopScreenView : View
 	// For MMA Debug data
     public void FillMoneyPacksList()
     {
-        if (moneyPacks.Capacity == 0)
+        if (moneyPacks.Count == 0)
         {
             NGUITools.SetActiveSelf(_storeBlocker, true);
 

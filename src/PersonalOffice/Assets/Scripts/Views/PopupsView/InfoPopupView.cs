@@ -95,7 +95,7 @@ public class InfoPopupView: View {
             _buttonsCount++;
         }
         if(needItem==InfoPopupController.ItemNeeded.BASE_MONEY) {
-            _buttonCancel.isEnabled=true;
+            _buttonGoTo.isEnabled=true;
             _buttonGoToLabel.text="Bank";
             EventDelegate del = new EventDelegate(Gina.Instance.mainScene,"OpenMoneyPackShop");
             EventDelegate.Parameter param = new EventDelegate.Parameter(0);
@@ -104,7 +104,7 @@ public class InfoPopupView: View {
             _buttonsCount++;
         }
         if(needItem==InfoPopupController.ItemNeeded.PREMIUM_MONEY) {
-            _buttonCancel.isEnabled=true;
+            _buttonGoTo.isEnabled=true;
             _buttonGoToLabel.text="Bank";
             EventDelegate del = new EventDelegate(Gina.Instance.mainScene,"OpenMoneyPackShop");
             EventDelegate.Parameter param = new EventDelegate.Parameter();
