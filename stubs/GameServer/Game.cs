@@ -429,9 +429,10 @@ namespace GameServer
 		private void GetGameData(Account a, ISFSObject r)
 		{
 			PlayerData player = a.Player;
-			// A day after a claim the next day is offered; later the streak is broken at the last day claimed (status -day).
+			// A day after a claim the next day is offered; later the streak is broken at the last day claimed (status -day),
+			// but a finished week (day 7) has no next day to restore and starts again at day 1.
 			if (Obj.I(player, "dailyRewardStatus") == 0 && a.ClaimedOn < Today)
-				Obj.Set(player, "dailyRewardStatus", a.ClaimedOn < Today.AddDays(-1) ? -a.LastDay : a.LastDay % 7 + 1);
+				Obj.Set(player, "dailyRewardStatus", a.ClaimedOn < Today.AddDays(-1) && a.LastDay < 7 ? -a.LastDay : a.LastDay % 7 + 1);
 			foreach (FighterData f in player.Fighters) Tick(f);
 			Rank();
 			r.PutClass("gameData", gameData);
