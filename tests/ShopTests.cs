@@ -5,8 +5,15 @@ public class ShopTests
 	const string Shop = "Root/ShopScreen/";
 	const string Inventory = "Root/InventoryScreen/";
 
-	// Opens the shop, chooses the item on its tab and buys it through the confirmation popup.
+	// Opens the purchase and confirms it in the popup.
 	static void Buy(GameSession game, string tab, int itemId)
+	{
+		OpenPurchase(game, tab, itemId);
+		game.Type("tap " + Shop + "_confirmationPopup/Popup/okButton OnClick");
+	}
+
+	// Opens the shop, chooses the item on its tab and taps Buy, up to the confirmation popup.
+	static void OpenPurchase(GameSession game, string tab, int itemId)
 	{
 		game.Type("tap Root/TopBar OnShopButtonClick");
 		game.ShowUntil("button " + Shop + tab + "/Items/" + itemId);
@@ -14,7 +21,6 @@ public class ShopTests
 		game.Type("tap " + Shop + tab + "/Items/" + itemId + " OnClick");
 		game.Type("tap " + Shop + "_buyButton OnClick");
 		game.ShowUntil("label " + Shop + "_confirmationPopup/Popup/messageLabel: MET_TEXT_CONFIRMED_PURCHASE");
-		game.Type("tap " + Shop + "_confirmationPopup/Popup/okButton OnClick");
 	}
 
 	[Fact]
@@ -61,12 +67,7 @@ public class ShopTests
 		{
 			game.SignIn("Veteran", "veteran");
 			game.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: Veteran");
-			game.Type("tap Root/TopBar OnShopButtonClick");
-			game.ShowUntil("button " + Shop + "LeagueItemsTab/Items/301");
-			game.Type("tap " + Shop + "LeagueItemsTab OnClick");
-			game.Type("tap " + Shop + "LeagueItemsTab/Items/301 OnClick");
-			game.Type("tap " + Shop + "_buyButton OnClick");
-			game.ShowUntil("label " + Shop + "_confirmationPopup/Popup/messageLabel: MET_TEXT_CONFIRMED_PURCHASE");
+			OpenPurchase(game, "LeagueItemsTab", 301);
 			other.SignIn("Veteran", "veteran");
 			other.ShowUntil("label Root/HomeScreen/_fighterInfo/_fighterNameLabel: Veteran");
 			Buy(other, "LeagueItemsTab", 301);
