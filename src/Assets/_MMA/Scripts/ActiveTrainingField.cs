@@ -284,11 +284,11 @@ class ActiveTrainingFieldTutorialStep : TutorialStep
         {
             if (_SetTraining)
             {
-                _TrainingField.FieldFilled += Close;
+                _TrainingField.FieldFilled -= Close; _TrainingField.FieldFilled += Close;
             }
             if (_ResetTraining)
             {
-                _TrainingField.FieldReset += Close;
+                _TrainingField.FieldReset -= Close; _TrainingField.FieldReset += Close;
             }
         }
     }
@@ -316,11 +316,11 @@ class ActiveTrainingFieldTutorialStep : TutorialStep
             {
                 if (_SetTraining)
                 {
-                    _TrainingField.FieldFilled += Close;
+                    _TrainingField.FieldFilled -= Close; _TrainingField.FieldFilled += Close;
                 }
                 if (_ResetTraining)
                 {
-                    _TrainingField.FieldReset += Close;
+                    _TrainingField.FieldReset -= Close; _TrainingField.FieldReset += Close;
                 }
             }
         }
@@ -328,6 +328,11 @@ class ActiveTrainingFieldTutorialStep : TutorialStep
 
     public override void Close()
     {
+        if (_TrainingField != null)
+        {
+            _TrainingField.FieldFilled -= Close;
+            _TrainingField.FieldReset -= Close;
+        }
         if (!_alreadyPlayed && !_closed)
         {
             InformMainScene(false);
