@@ -360,7 +360,7 @@ public class Gina : MonoBehaviour {
         if (!_cm.connectionLost && _cm.internetAccess && loggedPlayer != null) {
             int count = loggedPlayer.FightersCount;
             if (count > 0) {
-                com.gardedex.mma.shared.communication.action.IdleRequest request = new com.gardedex.mma.shared.communication.action.IdleRequest(loggedPlayer.PlayerId);
+                IdleRequest request = new IdleRequest(loggedPlayer.PlayerId);
                 _cm.RequestAction(request, new ActionRequest.OnFinish(OnUpdateFighterInfoHandler));
             }
         }
