@@ -81,7 +81,7 @@ public class TrainingSummaryScreenView : View {
 			
 			return;
 		}
-		if (Gina.Instance.loggedPlayer.CombosCollection.GetComboByFromDictionary(collectedCombo.ComboId) == null) {
+		if (Gina.Instance.loggedPlayer.CombosCollection.GetComboFromDictionary(collectedCombo.ComboId) == null) {
 			this._comboLabel.text = "You found new combo:\n" + collectedCombo.Name + " !!!";
 			Gina.Instance.soundManager.Play(SoundsList.Sounds.COMBO_UNLOCK);
 			Gina.Instance.loggedPlayer.CombosCollection.AddCombo(collectedCombo);

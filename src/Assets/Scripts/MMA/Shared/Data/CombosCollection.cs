@@ -24,7 +24,7 @@ namespace com.gardedex.mma.shared.data
             return (ComboData) combos[idx];
         }
         
-        public ComboData GetComboByFromDictionary(int idx)
+        public ComboData GetComboFromDictionary(int idx)
         {
             if (combosDict.ContainsKey(idx))
             {
