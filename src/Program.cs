@@ -96,8 +96,8 @@ public static class Program
 				step.buttonsToFinish.Add(Child(panel, "OkButton").AddComponent<UIButton>());
 			}
 		Player.LoadScene(root, gina);
-		UnityEngine.Object.Destroy(root.GetComponent<MainScene>().ActualTutorial.gameObject); // set by a playing step, none in the scene
-		root.GetComponent<MainScene>().ActualTutorial = null;
+		UnityEngine.Object.Destroy(ms.ActualTutorial.gameObject); // set by a playing step, none in the scene
+		ms.ActualTutorial = null;
 		Player.Run();
 	}
 
@@ -211,9 +211,9 @@ public static class Program
 		button(pages[0], "MaleButton", new MonoBehaviour[] { view }, new[] { "OnSexChooseClick" });
 		Set(view, "_page1NextButton", button(pages[0], "_page1NextButton", new MonoBehaviour[] { controller }, new[] { "GoToPage2" }));
 
-		var tabs = new System.Collections.Generic.List<Tab>();
-		var scrolls = new System.Collections.Generic.List<ScrollViewScaleCenteredChild>();
-		var avatarScrolls = new System.Collections.Generic.List<GameObject>();
+		var tabs = new List<Tab>();
+		var scrolls = new List<ScrollViewScaleCenteredChild>();
+		var avatarScrolls = new List<GameObject>();
 		foreach (string name in new[] { "EktomorphTab", "EndomorphTab", "MezomorphTab" })
 		{
 			Tab tab = button(pages[1], name, new MonoBehaviour[] { view }, new[] { "OnTemplateTabClick" }).gameObject.AddComponent<Tab>();
@@ -258,7 +258,7 @@ public static class Program
 	static void BuildDailyBonusScreen(GameObject screen)
 	{
 		DailyBonusScreenController controller = screen.GetComponent<DailyBonusScreenController>();
-		var items = new System.Collections.Generic.List<DailyBonusItem>();
+		var items = new List<DailyBonusItem>();
 		for (int i = 1; i <= 7; i++)
 		{
 			GameObject item = Child(screen, "Day" + i);
@@ -280,7 +280,7 @@ public static class Program
 		Child(reset, "ResetButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(controller, "OnResetButtonClick"));
 	}
 
-	// The message centre: a grid of message bars (tap the bar to open, its checkbox to tick, its trash button), wired to the
+	// The message centre: a grid of message bars (tap the bar to open, its trash button), wired to the
 	// top bar and its message count.
 	static void BuildMessageCenterScreen(GameObject screen)
 	{
@@ -326,7 +326,7 @@ public static class Program
 		{
 			GameObject list = Child(ranked, name);
 			list.AddComponent<TweenAlpha>();
-			var bars = new System.Collections.Generic.List<RankBar>();
+			var bars = new List<RankBar>();
 			for (int i = 0; i < (name.StartsWith("_top") ? 3 : 5); i++)
 			{
 				GameObject bar = Child(list, "RankBar" + (i + 1));
@@ -394,9 +394,9 @@ public static class Program
 
 		TabulatorsBarController tabBar = Child(screen, "_tabulatorsBarController").AddComponent<TabulatorsBarController>();
 		Set(view, "_tabulatorsBarController", tabBar);
-		var tabs = new System.Collections.Generic.List<Tab>();
-		var lines = new System.Collections.Generic.List<UISprite>();
-		var locks = new System.Collections.Generic.List<UISprite>();
+		var tabs = new List<Tab>();
+		var lines = new List<UISprite>();
+		var locks = new List<UISprite>();
 		GameObject[] contents = { stats, group.gameObject, gym.gameObject };
 		foreach (string name in new[] { "StatsTab", "GroupTab", "GymTab" })
 		{
@@ -431,9 +431,8 @@ public static class Program
 			go.AddComponent<UISprite>();
 			return go.AddComponent<UIButton>();
 		};
-		Func<GameObject, string, bool, ActiveTrainingField> field = TrainingField;
 
-		var tabs = new System.Collections.Generic.List<Tab>();
+		var tabs = new List<Tab>();
 		foreach (string name in new[] { "StrengthTab", "AgilityTab", "CardioTab", "SpeedTab", "SkillsTab" })
 		{
 			GameObject tab = Child(Child(screen, "Tabs"), name);
@@ -448,9 +447,9 @@ public static class Program
 
 		Set(view, "_trainingHexPrefab", TrainingHexPrefab());
 
-		var slots = new System.Collections.Generic.List<ActiveTrainingField>();
+		var slots = new List<ActiveTrainingField>();
 		for (int i = 0; i < 5; i++)
-			slots.Add(field(Child(screen, "Slots"), "Slot" + i, true));
+			slots.Add(TrainingField(Child(screen, "Slots"), "Slot" + i, true));
 		Set(view, "_activeTrainingFields", slots);
 		UIButton train = button(screen, "_trainButton");
 		train.onClick.Add(new EventDelegate(controller, "OnTrainButtonClick"));
@@ -463,9 +462,9 @@ public static class Program
 		{
 			GameObject element = Child(comboList, "Combo" + i);
 			elements[i] = element.AddComponent<ComboBookElement>();
-			var fields = new System.Collections.Generic.List<ActiveTrainingField>();
+			var fields = new List<ActiveTrainingField>();
 			for (int j = 0; j < 5; j++)
-				fields.Add(field(element, "Slot" + j, false));
+				fields.Add(TrainingField(element, "Slot" + j, false));
 			Set(elements[i], "_trainingFields", fields);
 			EventDelegate setCombo = new EventDelegate(view, "SetCombo");
 			setCombo.parameters[0].obj = elements[i];
@@ -484,7 +483,7 @@ public static class Program
 		Set(view, "_comboListButton", comboListButton);
 
 		GameObject statChange = Child(screen, "_statChangeScroll");
-		var bars = new System.Collections.Generic.List<TrainingScreenStatChange>();
+		var bars = new List<TrainingScreenStatChange>();
 		foreach (com.gardedex.mma.shared.data.FighterData.Attribute a in Enum.GetValues(typeof(com.gardedex.mma.shared.data.FighterData.Attribute)))
 		{
 			TrainingScreenStatChange bar = Child(statChange, a.ToString()).AddComponent<TrainingScreenStatChange>();
@@ -499,11 +498,11 @@ public static class Program
 
 		TrainingSummaryScreenView summaryView = summary.GetComponent<TrainingSummaryScreenView>();
 		Set(summaryView, "_trainingScreenView", view);
-		summaryView._trainingFields = new System.Collections.Generic.List<ActiveTrainingField>();
-		summaryView._changeStatIcons = new System.Collections.Generic.List<UISprite>();
-		summaryView._changeStatLabels = new System.Collections.Generic.List<UILabel>();
+		summaryView._trainingFields = new List<ActiveTrainingField>();
+		summaryView._changeStatIcons = new List<UISprite>();
+		summaryView._changeStatLabels = new List<UILabel>();
 		for (int i = 0; i < 5; i++)
-			summaryView._trainingFields.Add(field(Child(summary, "Slots"), "Slot" + i, false));
+			summaryView._trainingFields.Add(TrainingField(Child(summary, "Slots"), "Slot" + i, false));
 		for (int i = 0; i < 9; i++)
 		{
 			GameObject stat = Child(Child(summary, "Stats"), "Stat" + i);
@@ -514,8 +513,8 @@ public static class Program
 		Set(summaryView, "_comboLabel", Child(summary, "_comboLabel").AddComponent<UILabel>());
 		button(summary, "OKButton").onClick.Add(new EventDelegate(summary.GetComponent<TrainingSummaryScreenController>(), "OnOKButtonClick"));
 
-		var infoIcons = new System.Collections.Generic.List<UISprite>();
-		var infoLabels = new System.Collections.Generic.List<UILabel>();
+		var infoIcons = new List<UISprite>();
+		var infoLabels = new List<UILabel>();
 		for (int i = 0; i < 7; i++)
 		{
 			GameObject stat = Child(Child(info, "Stats"), "Stat" + i);
@@ -716,7 +715,7 @@ public static class Program
 		stats.AddComponent<UIScrollView>();
 		Set(view, "_mainStatPanel", stats.AddComponent<MainStatPanel>());
 		GameObject tabBar = Child(screen, "_tabulatorsBarController");
-		var locks = new System.Collections.Generic.List<UISprite>();
+		var locks = new List<UISprite>();
 		foreach (string name in new[] { "RankLock", "IllegalLock", "DuelLock" })
 			locks.Add(Child(tabBar, name).AddComponent<UISprite>());
 		Set(tabBar.AddComponent<TabulatorsBarController>(), "TabLockedIcons", locks);
@@ -784,10 +783,10 @@ public static class Program
 		}
 		Set(view, "_preFightScreenFighterInfo", card);
 		GameObject animation = Child(screen, "_fightAnimationPanel");
-		GameObject alpha = Child(animation, "WinnerText");
-		alpha.AddComponent<UILabel>();
-		Set(animation.AddComponent<FightAnimationPanel>(), "_textTweeners", new System.Collections.Generic.List<UITweener> {
-			Child(animation, "FightText").AddComponent<TweenScale>(), alpha.AddComponent<TweenAlpha>() });
+		GameObject winnerText = Child(animation, "WinnerText");
+		winnerText.AddComponent<UILabel>();
+		Set(animation.AddComponent<FightAnimationPanel>(), "_textTweeners", new List<UITweener> {
+			Child(animation, "FightText").AddComponent<TweenScale>(), winnerText.AddComponent<TweenAlpha>() });
 		Set(view, "_fightAnimationPanel", animation.GetComponent<FightAnimationPanel>());
 		GameObject skip = Child(screen, "_summaryButton");
 		skip.AddComponent<UISprite>();
@@ -985,7 +984,7 @@ public static class Program
 	static UITexture GymBackground(GameObject screen)
 	{
 		UITexture texture = Child(screen, "_gymBackground").AddComponent<UITexture>();
-		texture.mainTexture = (Texture)Resources.Load("Graphics/Gyms/Gym_1");
+		texture.mainTexture = (Texture)Resources.Load(LocalizationManager.gymResourcesPath + LocalizationManager.gymNamePrefix + "1");
 		return texture;
 	}
 

@@ -231,9 +231,9 @@ public class ConnectionManager : MonoBehaviour
         }
     }
 
-    public void SetCheckingConnectionStatus(bool origin)
+    public void SetCheckingConnectionStatus(bool checking)
     {
-        serverConnector.checkingConnectionStatus = origin;
+        serverConnector.checkingConnectionStatus = checking;
     }
 
     public void TimeOutRequest()
@@ -295,7 +295,7 @@ public class ConnectionManager : MonoBehaviour
 
     private void OnLoginError(string msg)
     {
-        _gina.mainScene.ShowErrorMessage("Something went wrong during login process: \n "+ msg, 1, _gina.mainScene.GoToStartScreen);
+        _gina.mainScene.ShowErrorMessage("Something went wrong during login process: \n "+ msg, ErrorScreenController.BUTTON_OK, _gina.mainScene.GoToStartScreen);
         _gina.GetStartScreenController().LockInput(false);
     }
     #region WORKING WITH GINA/CONNSETTING
@@ -412,7 +412,7 @@ public class ConnectionManager : MonoBehaviour
         }
         else if (eventArgs.signUpEventState == SignUpEventState.Failed)
         {
-            _gina.mainScene.ShowErrorMessage("Something went wrong during signing up process:"+eventArgs.signUpEventState.ToString(), 1, _gina.mainScene.GoToStartScreen);
+            _gina.mainScene.ShowErrorMessage("Something went wrong during signing up process:"+eventArgs.signUpEventState.ToString(), ErrorScreenController.BUTTON_OK, _gina.mainScene.GoToStartScreen);
         }
     }
 }

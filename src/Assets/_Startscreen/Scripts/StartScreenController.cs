@@ -56,26 +56,26 @@ public class StartScreenController : Controller {
 
 		_ms.DownloadSoundSettings();
 
-		string lang = "ENG";
+		string lang;
 
 		if (Application.systemLanguage == SystemLanguage.Russian)
 		{
 			lang = "RUS";
-			PlayerPrefs.SetString("Language", "RUS");
+			PlayerPrefs.SetString(LocalizationManager.playerPrefsLanguageKey, "RUS");
 		}
 		else
 		{
-			lang = "ENG";
-			PlayerPrefs.SetString("Language", "ENG");
+			lang = LocalizationManager.playerPrefsEnglishLanguageKey;
+			PlayerPrefs.SetString(LocalizationManager.playerPrefsLanguageKey, LocalizationManager.playerPrefsEnglishLanguageKey);
 		}
-		Localization.language = String.IsNullOrEmpty(lang) ? "ENG" : lang;
+		Localization.language = String.IsNullOrEmpty(lang) ? LocalizationManager.playerPrefsEnglishLanguageKey : lang;
 		_view = GetComponent<StartScreenView>();
 	}
 
 	public void AutoLogin() {	
 		//Take from PlayerPrefs info relate to logging
-		string log = PlayerPrefs.GetString("GuestLogin");
-		string pass = PlayerPrefs.GetString("GuestPass");
+		string log = PlayerPrefs.GetString(Gina.GuestLoginPrefsKey);
+		string pass = PlayerPrefs.GetString(Gina.GuestPassPrefsKey);
 		string socialId = PlayerPrefs.GetString("LIVE_CONNECT_LOGIN_ID");
 		if(String.IsNullOrEmpty(log) && String.IsNullOrEmpty(socialId)) {
 		}else if(String.IsNullOrEmpty(log)) {
@@ -156,8 +156,8 @@ public class StartScreenController : Controller {
 
 
 	public void LogOutAndGoToLoginScreen() {	
-		PlayerPrefs.DeleteKey("GuestLogin");
-		PlayerPrefs.DeleteKey("GuestPass");
+		PlayerPrefs.DeleteKey(Gina.GuestLoginPrefsKey);
+		PlayerPrefs.DeleteKey(Gina.GuestPassPrefsKey);
 		_view.PrepareSignOrCreate();
 		LogOutWindows();
 		_ms.GoToStartScreen();
@@ -204,8 +204,8 @@ public class StartScreenController : Controller {
 	}
 
 	public void MMADebugClean() {
-		PlayerPrefs.DeleteKey("GuestLogin");
-		PlayerPrefs.DeleteKey("GuestPass");
+		PlayerPrefs.DeleteKey(Gina.GuestLoginPrefsKey);
+		PlayerPrefs.DeleteKey(Gina.GuestPassPrefsKey);
 	}
 
 	public ConnectionManager.NoParametersDelegate GetOnLoginDelegate() {
@@ -241,7 +241,7 @@ public class StartScreenController : Controller {
 			GetGameDataResponse ggdr = (GetGameDataResponse)response;
 
 			if(ggdr.GameData.Global.GameVersion != _gina.gameVersion) {
-				_ms.ShowErrorMessage("Sorry, you can't log in because version of your client doesn't match server version. Probably you need to update your game.\nPlease contact GardeDex.", 1, _view.UnlockView, null, null);
+				_ms.ShowErrorMessage("Sorry, you can't log in because version of your client doesn't match server version. Probably you need to update your game.\nPlease contact GardeDex.", ErrorScreenController.BUTTON_OK, _view.UnlockView, null, null);
 				
 				//sounnd LoginFailed
 				_gina.soundManager.Play(SoundsList.Sounds.LOGIN_FAILED);
@@ -255,14 +255,14 @@ public class StartScreenController : Controller {
 			}
 		} else {
 			_gina.soundManager.Play(_loginFailedSound);
-			_ms.ShowErrorMessage(response.Msg, 1, _view.UnlockView, null, null);
+			_ms.ShowErrorMessage(response.Msg, ErrorScreenController.BUTTON_OK, _view.UnlockView, null, null);
 			tryingToConnectWithSocialID=false;
 		}
 		_view.SetInputBlocker(false);
 	}
 		
 	public void OnCreateUserClick(string login, string password, string email) {
-		string n = PlayerPrefs.GetString("GuestLogin");
+		string n = PlayerPrefs.GetString(Gina.GuestLoginPrefsKey);
 		if(string.IsNullOrEmpty(n)) {
 			CreateGuestAccount();
 		} else {
@@ -275,9 +275,9 @@ public class StartScreenController : Controller {
 				
 			string currentPass = Sfs2X.Util.PasswordUtil.MD5Password(_gina.password);
 
-			AssignAccountRequest cur = new AssignAccountRequest(_gina.login, login, currentPass, password);
+			AssignAccountRequest assignAccountRequest = new AssignAccountRequest(_gina.login, login, currentPass, password);
 			
-			_cm.RequestAction(cur, AssignAccountHandler);
+			_cm.RequestAction(assignAccountRequest, AssignAccountHandler);
 			SetLogInWindowsID(false);
 		}
 	}
@@ -286,14 +286,14 @@ public class StartScreenController : Controller {
 		_view.LockInput(false);
 		
 		if (response.IsOK) {
-			PlayerPrefs.SetString("GuestLogin", _newLogin);
-			PlayerPrefs.SetString("GuestPass", _newPass);
+			PlayerPrefs.SetString(Gina.GuestLoginPrefsKey, _newLogin);
+			PlayerPrefs.SetString(Gina.GuestPassPrefsKey, _newPass);
 			_gina.login = _newLogin;
 			_gina.password = _newPass;
 			_ms.UpdateSettingsView();
 			CloseLoginScreen();
 		} else {
-			_gina.showError("Can't assign account: " + response.Msg, 1, null, null, null);
+			_gina.showError("Can't assign account: " + response.Msg, ErrorScreenController.BUTTON_OK, null, null, null);
 		}
 	}
 
@@ -301,7 +301,7 @@ public class StartScreenController : Controller {
 		if (rr.IsOK) {
 				GetGameDataRequest();
 		} else {
-			_ms.ShowErrorMessage(rr.Msg, 1, _view.UnlockView, null, null);
+			_ms.ShowErrorMessage(rr.Msg, ErrorScreenController.BUTTON_OK, _view.UnlockView, null, null);
 		}
 	}
 
@@ -327,9 +327,9 @@ public class StartScreenController : Controller {
 		return _loginWithWindowsId;
 	}
 
-	private void SetLogInWindowsID( bool origin)
+	private void SetLogInWindowsID( bool loginWithWindowsId)
 	{
-		_loginWithWindowsId = origin;
+		_loginWithWindowsId = loginWithWindowsId;
 	}
 	public bool ReconnectTimerActive {
 		get {

@@ -32,9 +32,9 @@ public class StartScreenView : View {
 	private GameObject		_lockInput;
 
 	private void Awake() {
-		_controller = (StartScreenController)GetComponent<StartScreenController>();
+		_controller = GetComponent<StartScreenController>();
 
-		@ActivateLogonButtons(true);
+		ActivateLogonButtons(true);
 	}
 	
 	private void Start() {		
@@ -62,8 +62,8 @@ public class StartScreenView : View {
 		
 		//Managing label of wecome when not connected or when trying to reconnect
 
-		string login =  PlayerPrefs.GetString ("GuestLogin");
-		string pass =  PlayerPrefs.GetString ("GuestPass");
+		string login =  PlayerPrefs.GetString (Gina.GuestLoginPrefsKey);
+		string pass =  PlayerPrefs.GetString (Gina.GuestPassPrefsKey);
 		string socialId = PlayerPrefs.GetString("LIVE_CONNECT_LOGIN_NAME");
 		bool activatePlayButton = false;
 
@@ -97,15 +97,15 @@ public class StartScreenView : View {
 		}
 	} 
 
-	public void ActivateLogonButtons(bool origin = true) {
-		NGUITools.SetActive(_loginButton.gameObject, origin);
-		if(!origin) {
+	public void ActivateLogonButtons(bool activate = true) {
+		NGUITools.SetActive(_loginButton.gameObject, activate);
+		if(!activate) {
 			NGUITools.SetActive(_playButton.gameObject, false);
 			NGUITools.SetActive(_createUserButton.gameObject, false);
-		} else if( !string.IsNullOrEmpty(PlayerPrefs.GetString("GuestLogin")) && origin == true) {
+		} else if( !string.IsNullOrEmpty(PlayerPrefs.GetString(Gina.GuestLoginPrefsKey)) && activate == true) {
 				NGUITools.SetActive(_playButton.gameObject, true);
 				NGUITools.SetActive(_createUserButton.gameObject, false);
-		} else if( origin == true) {
+		} else if( activate == true) {
 				NGUITools.SetActive(_playButton.gameObject, false);
 				NGUITools.SetActive(_createUserButton.gameObject, true);
 		}
@@ -114,7 +114,7 @@ public class StartScreenView : View {
 	void HideKeyboard() {
 	}
 
-	public void ActivateWindowsButtons(bool origin) {
+	public void ActivateWindowsButtons(bool activate) {
 	}
 
 	public void SetInputBlocker(bool block) {

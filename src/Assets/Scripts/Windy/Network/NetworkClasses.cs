@@ -118,7 +118,7 @@ namespace Dravetro.Unity.Network
 
         IEnumerator IEnumerable.GetEnumerator() 
         {
-            return (IEnumerator)services.Values.GetEnumerator();
+            return services.Values.GetEnumerator();
         }
 
         #region IServiceProvider implementation
@@ -143,7 +143,7 @@ namespace Dravetro.Unity.Network
         #region IEnumerable implementation
         public IEnumerator<IService> GetEnumerator()
         {
-            return (IEnumerator<IService>)services.Values.GetEnumerator();
+            return services.Values.GetEnumerator();
         }
         #endregion
 

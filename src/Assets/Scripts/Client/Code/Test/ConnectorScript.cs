@@ -17,7 +17,7 @@ public class ConnectorScript : MonoBehaviour
     #endregion
     
     
-    private string currentZone = "MMA_Signup";
+    private string currentZone = ServerConnector.MMASignUpZone;
 
     #region Serialized 
     [SerializeField]
@@ -113,7 +113,7 @@ public class ConnectorScript : MonoBehaviour
 
         serviceProvider.Remove(typeof(ILoginService));
         loginService.Dispose();
-        currentZone = "MMA";
+        currentZone = ServerConnector.MMAZone;
         loginService = new AutoLoginService("z1", PasswordUtil.MD5Password("<password>"), currentZone);
         serviceProvider.Add(typeof(ILoginService), loginService);
         loginService.onLoginEvent += OnLoginEvent;
@@ -122,7 +122,7 @@ public class ConnectorScript : MonoBehaviour
 
     private string GetNextZone(string currentZone)
     {
-        return currentZone == "MMA" ? "MMA_Signup" : "MMA";
+        return currentZone == ServerConnector.MMAZone ? ServerConnector.MMASignUpZone : ServerConnector.MMAZone;
     }
     #endregion
 
@@ -141,8 +141,8 @@ public class ConnectorScript : MonoBehaviour
     void SendRequest()
     {
         ActionRequest actionResquest = UnityEngine.Random.Range(0f, 1f) > 0.5f
-        ? (ActionRequest)new AddCashRequest(1, 0)
-        : (ActionRequest)new MatchOpponentsRequest(1, 1, 0);
+        ? new AddCashRequest(1, 0)
+        : new MatchOpponentsRequest(1, 1, 0);
 
         requestHandler.SendRequest(new RequestPair(actionResquest, OnActionCompleted));
     }

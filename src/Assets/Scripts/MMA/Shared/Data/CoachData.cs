@@ -75,7 +75,7 @@ namespace com.gardedex.mma.shared.data
         {
             for (int i = 0; i < trainings.Count; i++)
             {
-                TrainingData data = (TrainingData) this.trainings[i];
+                TrainingData data = this.trainings[i];
                 trainingsList.Add(data);
             }
         }

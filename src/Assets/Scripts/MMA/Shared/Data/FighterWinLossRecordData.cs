@@ -73,8 +73,7 @@ namespace com.gardedex.mma.shared.data {
         #endregion
 
         public override string ToString() {
-            string s = wins.ToString() + "-" + losses.ToString() + "-" + draws.ToString();
-            return s;
+            return wins.ToString() + "-" + losses.ToString() + "-" + draws.ToString();
         }
 
         public string ToString(bool meWin, bool draw) {
@@ -96,8 +95,7 @@ namespace com.gardedex.mma.shared.data {
                 if (l > 0)
                     l--;
             }
-            string s = w.ToString() + "-" + l.ToString() + "-" + d.ToString();
-            return s;
+            return w.ToString() + "-" + l.ToString() + "-" + d.ToString();
         }
     }
 }

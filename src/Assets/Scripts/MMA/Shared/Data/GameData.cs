@@ -141,7 +141,7 @@ namespace com.gardedex.mma.shared.data
             else
             {
                 Gina.Instance.showError(string.Concat("Can't find style"
-                    + " with id: ", idx.ToString(), " in Game Data"), 1, null, null, null);
+                    + " with id: ", idx.ToString(), " in Game Data"), ErrorScreenController.BUTTON_OK, null, null, null);
                 return null;
             }
         }
@@ -282,8 +282,7 @@ namespace com.gardedex.mma.shared.data
         }
 
         public DailyRewardData GetDailyRewardData(int statusId) {
-            DailyRewardData drd = dailyRewardsList.Find(x => x.Id == statusId);
-            return drd;
+            return dailyRewardsList.Find(x => x.Id == statusId);
         }
 
         public GlobalVariablesData Global

@@ -46,7 +46,7 @@ namespace com.gardedex.mma.shared.data
 		{
 			if(idleFightersDataDict.ContainsKey(fighterId))
 			{
-				return (IdleFighterData)idleFightersDataDict[fighterId];
+				return idleFightersDataDict[fighterId];
 			}
 			return null;
 		}

@@ -95,7 +95,7 @@ namespace com.gardedex.mma.shared.data
 		
 		public FighterData GetFighterFromDictionary(int fighterId)
 		{
-			return (FighterData)fightersDict[fighterId];
+			return fightersDict[fighterId];
 		}
 		
 		public void AddFighter(FighterData fighter)
@@ -142,9 +142,8 @@ namespace com.gardedex.mma.shared.data
 		{
 			GymData gymTemplate = Gina.GetInstance().GameData.GetGymByIdx(idx);
 			GymData gym = (GymData)gyms[idx];
-			InventoryItemData iid = (InventoryItemData)gyms[idx];
 			gym.Trainings = gymTemplate.Trainings;
-			gym.RequiredLevel = iid.Level;
+			gym.RequiredLevel = gym.Level;
 			return gym;
 		}
 		
@@ -245,7 +244,7 @@ namespace com.gardedex.mma.shared.data
 			Gina gina = Gina.Instance;
 			for (int i=0 ; i<gina.GameData.ItemCategoriesCount ; i++)
 			{
-				ItemCategoryData icd = (ItemCategoryData)gina.GameData.GetItemCategoryByIdx(i);
+				ItemCategoryData icd = gina.GameData.GetItemCategoryByIdx(i);
 				if (icd.Name == categoryName)
 				{
 					categoryId = icd.CategoryId;
@@ -253,7 +252,7 @@ namespace com.gardedex.mma.shared.data
 			}
 			for (int i=0 ; i<inventory.ItemsCount ; i++)
 			{
-				InventoryItemData iid = (InventoryItemData)inventory.GetItemByIdx(i);
+				InventoryItemData iid = inventory.GetItemByIdx(i);
 				if (iid.CategoryId == categoryId)
 				{
 					gyms.Add(iid);
@@ -270,7 +269,7 @@ namespace com.gardedex.mma.shared.data
 			Gina gina = Gina.Instance;
 			for (int i=0 ; i<gina.GameData.ItemCategoriesCount ; i++)
 			{
-				ItemCategoryData icd = (ItemCategoryData)gina.GameData.GetItemCategoryByIdx(i);
+				ItemCategoryData icd = gina.GameData.GetItemCategoryByIdx(i);
 				if (icd.Name == categoryName)
 				{
 					categoryId = icd.CategoryId;
@@ -278,7 +277,7 @@ namespace com.gardedex.mma.shared.data
 			}
 			for (int i=0 ; i<inventory.ItemsCount ; i++)
 			{
-				InventoryItemData iid = (InventoryItemData)inventory.GetItemByIdx(i);
+				InventoryItemData iid = inventory.GetItemByIdx(i);
 				if (iid.CategoryId == categoryId)
 				{
 					fighterSlots.Add(iid);

@@ -41,8 +41,8 @@ namespace com.gardedex.mma.shared.data
 		{
 			for (int i = 0; i < Coaches.Count; ++i)
 			{
-				CoachData textData = (CoachData)Coaches[i];
-				coachesDict.Add(textData.CoachId, textData);
+				CoachData coachData = (CoachData)Coaches[i];
+				coachesDict.Add(coachData.CoachId, coachData);
 			}
 		}
 	}

@@ -23,8 +23,8 @@ namespace com.gardedex.mma.shared.data
 			trainingsDict.Clear();
 			for (int i=0; i<trainings.Count; i++)
 			{
-				TrainingData textData = (TrainingData)trainings[i];
-				trainingsDict.Add(textData.TrainingId, textData);
+				TrainingData trainingData = trainings[i];
+				trainingsDict.Add(trainingData.TrainingId, trainingData);
 			}
 		}
 		
@@ -40,7 +40,7 @@ namespace com.gardedex.mma.shared.data
 		
 		public TrainingData GetTrainingByIdx(int idx)
 		{
-			return (TrainingData)trainings[idx];
+			return trainings[idx];
 		}
 		
 		public TrainingData GetTrainingFromDictionary(int idx)
@@ -53,10 +53,10 @@ namespace com.gardedex.mma.shared.data
 			trainings.AddRange(newTrainings);
 			for (int i=0; i<newTrainings.Count; i++)
 			{
-				TrainingData textData = (TrainingData)newTrainings[i];
-				if (!trainingsDict.ContainsKey(textData.TrainingId))
+				TrainingData trainingData = newTrainings[i];
+				if (!trainingsDict.ContainsKey(trainingData.TrainingId))
 				{
-					trainingsDict.Add(textData.TrainingId, textData);
+					trainingsDict.Add(trainingData.TrainingId, trainingData);
 				}
 			}
 		}

@@ -16,7 +16,6 @@ public class AddFightAdRequest : PlayerActionRequest
 
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new AddFightAdResponse(response);
-        return ret;
+        return new AddFightAdResponse(response);
     }
 }

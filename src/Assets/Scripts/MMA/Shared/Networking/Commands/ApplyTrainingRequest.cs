@@ -15,7 +15,6 @@ public class ApplyTrainingRequest : PlayerActionRequest
 
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new ApplyTrainingResponse(response);
-        return ret;
+        return new ApplyTrainingResponse(response);
     }
 }

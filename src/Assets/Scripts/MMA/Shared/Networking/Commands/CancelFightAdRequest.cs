@@ -12,7 +12,6 @@ public class CancelFightAdRequest : PlayerActionRequest
 
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new CancelFightAdResponse(response);
-        return ret;
+        return new CancelFightAdResponse(response);
     }
 }

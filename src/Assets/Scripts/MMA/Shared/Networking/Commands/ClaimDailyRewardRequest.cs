@@ -12,7 +12,6 @@ public class ClaimDailyRewardRequest : PlayerActionRequest
 
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new ClaimDailyRewardResponse(response);
-        return ret;
+        return new ClaimDailyRewardResponse(response);
     }
 }

@@ -18,7 +18,6 @@ public class CreateNewFighterRequest : PlayerActionRequest
 
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new CreateNewFighterResponse(response);
-        return ret;
+        return new CreateNewFighterResponse(response);
     }
 }

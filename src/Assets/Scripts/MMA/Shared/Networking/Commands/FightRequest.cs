@@ -23,7 +23,6 @@ public class FightRequest : PlayerActionRequest
 
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new FightResponse(response);
-        return ret;
+        return new FightResponse(response);
     }
 }

@@ -12,7 +12,6 @@ public class GetFightRequest : PlayerActionRequest
 
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new GetFightResponse(response);
-        return ret;
+        return new GetFightResponse(response);
     }
 }

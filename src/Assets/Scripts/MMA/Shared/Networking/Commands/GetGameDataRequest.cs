@@ -15,7 +15,6 @@ public class GetGameDataRequest : PlayerActionRequest
 
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new GetGameDataResponse(response);
-        return ret;
+        return new GetGameDataResponse(response);
     }
 }

@@ -12,7 +12,6 @@ public class IdleRequest : PlayerActionRequest
 
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new IdleResponse(response);
-        return ret;
+        return new IdleResponse(response);
     }
 }

@@ -16,7 +16,6 @@ public class MatchOpponentsRequest : PlayerActionRequest
 
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new MatchOpponentsResponse(response);
-        return ret;
+        return new MatchOpponentsResponse(response);
     }
 }

@@ -12,7 +12,6 @@ public class RefreshDailyRewardRequest : PlayerActionRequest
 
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new RefreshDailyRewardResponse(response);
-        return ret;
+        return new RefreshDailyRewardResponse(response);
     }
 }

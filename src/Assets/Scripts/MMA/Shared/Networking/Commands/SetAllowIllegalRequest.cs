@@ -16,7 +16,6 @@ public class SetAllowIllegalRequest : PlayerActionRequest
     
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new SetAllowIllegalResponse(response);
-        return ret;
+        return new SetAllowIllegalResponse(response);
     }
 }

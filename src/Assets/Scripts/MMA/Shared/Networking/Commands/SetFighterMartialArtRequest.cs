@@ -20,7 +20,6 @@ internal class SetFighterMartialArtRequest : PlayerActionRequest
 
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new SetFighterMartialArtResponse(response);
-        return ret;
+        return new SetFighterMartialArtResponse(response);
     }
 }

@@ -21,7 +21,6 @@ internal class SetStyleAndTrainersRequest : PlayerActionRequest
 
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new SetStyleAndTrainersResponse(response);
-        return ret;
+        return new SetStyleAndTrainersResponse(response);
     }
 }

@@ -14,7 +14,6 @@ public class SetTutorialRequest : PlayerActionRequest
     
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new SetTutorialResponse(response);
-        return ret;
+        return new SetTutorialResponse(response);
     }
 }

@@ -8,9 +8,9 @@ public class SpendLevelPointsRequest : PlayerActionRequest
     private static String FIGHTER_PARAM = "fighterId";
     private static String POINTS_UPGRADE_PARAM = "pointsUpgrade";
 
-    public SpendLevelPointsRequest(int itemId, int[] pointsArray) : base(typeof (SpendLevelPointsRequest))
+    public SpendLevelPointsRequest(int fighterId, int[] pointsArray) : base(typeof (SpendLevelPointsRequest))
     {
-        _sendObject.PutInt(FIGHTER_PARAM, itemId);
+        _sendObject.PutInt(FIGHTER_PARAM, fighterId);
         _sendObject.PutIntArray(POINTS_UPGRADE_PARAM, pointsArray);
     }
 
@@ -26,7 +26,6 @@ public class SpendLevelPointsRequest : PlayerActionRequest
 
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new SpendLevelPointsResponse(response);
-        return ret;
+        return new SpendLevelPointsResponse(response);
     }
 }

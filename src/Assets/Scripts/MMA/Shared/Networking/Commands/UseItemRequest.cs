@@ -16,7 +16,6 @@ public class UseItemRequest : PlayerActionRequest
 
     public override RequestResponse HandleResponse(ISFSObject response)
     {
-        RequestResponse ret = new UseItemResponse(response);
-        return ret;
+        return new UseItemResponse(response);
     }
 }

@@ -83,7 +83,7 @@ namespace Dravetro.Unity.Network.Client.SmartFoxWrapper
         {
             while (currentNode != null)
             {
-                RequestPair data = (RequestPair)currentNode.Value;
+                RequestPair data = currentNode.Value;
 
                 if (data.match(magicNumber, command))
                 {
@@ -99,7 +99,7 @@ namespace Dravetro.Unity.Network.Client.SmartFoxWrapper
         {
             while (currentNode != null)
             {
-                RequestPair data = (RequestPair)currentNode.Value;
+                RequestPair data = currentNode.Value;
 
                 if (data.match(command))
                 {

@@ -146,7 +146,7 @@ namespace Dravetro.Unity.Network.Client.SmartFoxWrapper
         {
             while (currentNode != null)
             {
-                RequestPair data = (RequestPair)currentNode.Value;
+                RequestPair data = currentNode.Value;
 
                 if (data.match(command))
                 {
