@@ -45,7 +45,7 @@ public class AccountPopupController : Controller  {
 
         if (string.IsNullOrEmpty(password) || string.IsNullOrEmpty(login))
         {
-            _ms.ShowErrorMessage(Localization.Get("Met_Text_Password_Empty"), 1, null, null, null);
+            _ms.ShowErrorMessage(Localization.Get("Met_Text_Password_Empty"), ErrorScreenController.BUTTON_OK, null, null, null);
             return;
         }
         password = Sfs2X.Util.PasswordUtil.MD5Password(password);
@@ -61,12 +61,12 @@ public class AccountPopupController : Controller  {
         string password = _view.GetRegistrationPassword();
         if (password == null)
         {
-            _ms.ShowErrorMessage(Localization.Get("Met_Text_Confirm_Not_Matching"), 1, null, null, null);
+            _ms.ShowErrorMessage(Localization.Get("Met_Text_Confirm_Not_Matching"), ErrorScreenController.BUTTON_OK, null, null, null);
             return;
         }
         else if (string.IsNullOrEmpty(password) || string.IsNullOrEmpty(login))
         {
-            _ms.ShowErrorMessage(Localization.Get("Met_Text_Password_Empty"), 1, null, null, null);
+            _ms.ShowErrorMessage(Localization.Get("Met_Text_Password_Empty"), ErrorScreenController.BUTTON_OK, null, null, null);
             return;
         }
         _newLogin = login;
@@ -81,8 +81,8 @@ public class AccountPopupController : Controller  {
         _gina.login = string.Empty;
         _gina.password = string.Empty;
 
-        PlayerPrefs.DeleteKey("GuestLogin");
-        PlayerPrefs.DeleteKey("GuestPass");
+        PlayerPrefs.DeleteKey(Gina.GuestLoginPrefsKey);
+        PlayerPrefs.DeleteKey(Gina.GuestPassPrefsKey);
 
         if (_ms._tutorialPlaying && _ms.ActualTutorial != null)
         {
@@ -96,22 +96,19 @@ public class AccountPopupController : Controller  {
     {
         if (succeed)
         {
-            PlayerPrefs.SetString("GuestLogin", login);
-            PlayerPrefs.SetString("GuestPass", password);
+            PlayerPrefs.SetString(Gina.GuestLoginPrefsKey, login);
+            PlayerPrefs.SetString(Gina.GuestPassPrefsKey, password);
             _cm.LoginUser(login, password, OnLoginHandler, _view);
         }
         else
         {
-            Gina.Instance.showError(message, 1, UnlockView, null, null);
+            Gina.Instance.showError(message, ErrorScreenController.BUTTON_OK, UnlockView, null, null);
         }
     }
 
     void OnLoginHandler()
     {
-        string login = _gina.login;
-        string password = _gina.password;
-        
-        Gina.SetLogonPlayerPrefs(login,password);
+        Gina.SetLogonPlayerPrefs(_gina.login,_gina.password);
 
         GetGameDataRequest();
     }
@@ -120,25 +117,25 @@ public class AccountPopupController : Controller  {
     {
         if (response.IsOK)
         {
-            PlayerPrefs.SetString("GuestLogin", _newLogin);
-            PlayerPrefs.SetString("GuestPass", _newPass);
+            PlayerPrefs.SetString(Gina.GuestLoginPrefsKey, _newLogin);
+            PlayerPrefs.SetString(Gina.GuestPassPrefsKey, _newPass);
             _gina.login = _newLogin;
             _gina.password = _newPass;
             _ms.UpdateSettingsView();
             GameAnalytics.NewDesignEvent(string.Format("Registration"));
-            _ms.ShowErrorMessage(Localization.Get("Met_Text_Account_Assigned"), 1, _view.OnCloseClick, null, null);
+            _ms.ShowErrorMessage(Localization.Get("Met_Text_Account_Assigned"), ErrorScreenController.BUTTON_OK, _view.OnCloseClick, null, null);
         }
         else
         {
-            _gina.showError(Localization.Get("Met_Text_Cant_Assign_Acoount"), 1, null, null, null);
+            _gina.showError(Localization.Get("Met_Text_Cant_Assign_Acoount"), ErrorScreenController.BUTTON_OK, null, null, null);
         }
         _view.UnlockView();
     }
 
     private void GetGameDataRequest()
     {
-        GetGameDataRequest version = new GetGameDataRequest(_gina.language, _gina.gameVersion);
-        _cm.RequestAction(version, GetGameDataHandler);
+        GetGameDataRequest request = new GetGameDataRequest(_gina.language, _gina.gameVersion);
+        _cm.RequestAction(request, GetGameDataHandler);
     }
 
     private void GetGameDataHandler(ActionRequest action, RequestResponse response)
@@ -148,7 +145,7 @@ public class AccountPopupController : Controller  {
             GetGameDataResponse res = response as GetGameDataResponse;
             if (res.GameData.Global.GameVersion != _gina.gameVersion)
             {
-                _ms.ShowErrorMessage(Localization.Get("Met_Text_Update_Needed"), 1, _view.UnlockView, null, null);
+                _ms.ShowErrorMessage(Localization.Get("Met_Text_Update_Needed"), ErrorScreenController.BUTTON_OK, _view.UnlockView, null, null);
                 _gina.soundManager.Play(SoundsList.Sounds.LOGIN_FAILED);
             }
             else
@@ -161,7 +158,7 @@ public class AccountPopupController : Controller  {
         }
         else
         {
-            _ms.ShowErrorMessage(response.Msg, 1, _view.UnlockView, null, null);
+            _ms.ShowErrorMessage(response.Msg, ErrorScreenController.BUTTON_OK, _view.UnlockView, null, null);
         }
         _view.UnlockView();
     }

@@ -168,7 +168,7 @@ public class AccountPopupView : View {
 
         ClearAllInputValues();
 
-        string guestLogin = PlayerPrefs.GetString("GuestLogin");
+        string guestLogin = PlayerPrefs.GetString(Gina.GuestLoginPrefsKey);
         string winLiveName = PlayerPrefs.GetString("LIVE_CONNECT_LOGIN_NAME");
 
         if (!string.IsNullOrEmpty(guestLogin))

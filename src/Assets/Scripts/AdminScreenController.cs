@@ -48,7 +48,7 @@ public class AdminScreenController : MonoBehaviour {
         int level;
         if (!int.TryParse(lvlLabel.text, out level))
         {
-            _gina.showError("Problem my friend: level is not a number", 1, null, null, null);
+            _gina.showError("Problem my friend: level is not a number", ErrorScreenController.BUTTON_OK, null, null, null);
             return;
         }
         GenerateBotsRequest request = new GenerateBotsRequest(level);
@@ -59,11 +59,11 @@ public class AdminScreenController : MonoBehaviour {
     {
         if (response.IsOK)
         {
-            _gina.showError("Bots Generated", 1, null, null, null);
+            _gina.showError("Bots Generated", ErrorScreenController.BUTTON_OK, null, null, null);
         }
         else
         {
-            _gina.showError("Problem my friend " + response.Msg, 1, null, null, null);
+            _gina.showError("Problem my friend " + response.Msg, ErrorScreenController.BUTTON_OK, null, null, null);
         }
     }
 

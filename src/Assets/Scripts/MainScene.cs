@@ -214,7 +214,7 @@ public class MainScene : ApplicationController
 			
 			_topBarController.SetMessagesCount(0);
 			_topBarController.LockInput(true);
-			_topBarView = _topBarObject.GetComponent<TopBarView>() as TopBarView;
+			_topBarView = _topBarObject.GetComponent<TopBarView>();
 			NGUITools.SetActive(_topBarObject,true);
 			
 			_settingsScreenController = _settingsScreenObject.GetComponent<SettingsScreenController>();
@@ -271,14 +271,14 @@ public class MainScene : ApplicationController
 	{
 		if(_settingsScreenController==null)
 		{
-			_settingsScreenController = _settingsScreenObject.GetComponent<SettingsScreenController>() as SettingsScreenController;
+			_settingsScreenController = _settingsScreenObject.GetComponent<SettingsScreenController>();
 		}
 		
-		float SFXVolume = (float)PlayerPrefs.GetFloat("SFXVOLUME",1);		
+		float SFXVolume = PlayerPrefs.GetFloat("SFXVOLUME",1);		
 		_settingsScreenController.SetSFXVolume(SFXVolume);
 		
-		SFXVolume = (float)PlayerPrefs.GetFloat("MUSICVOLUME",1);		
-		_settingsScreenController.SetMusicVolume(SFXVolume);
+		float musicVolume = PlayerPrefs.GetFloat("MUSICVOLUME",1);		
+		_settingsScreenController.SetMusicVolume(musicVolume);
 	}
 
 	public void GoToGameCenter()
@@ -328,8 +328,8 @@ public class MainScene : ApplicationController
 		}
 		else if(_gina.actualView is FightScreenView)
 		{
-			var FightController = _fightController.GetView() as FightScreenView;
-			FightController.StopFightSound();
+			var fightView = _fightController.GetView() as FightScreenView;
+			fightView.StopFightSound();
 			GoToHomeScreen(_gina.loggedPlayer);			
 			ShowTopBar(true);
 		}
@@ -370,7 +370,7 @@ public class MainScene : ApplicationController
 	{
 		if(_startScreenController==null)
 		{
-			_startScreenController=_startScreenObject.GetComponent<StartScreenController>() as StartScreenController;
+			_startScreenController=_startScreenObject.GetComponent<StartScreenController>();
 		}
 		if(_startScreenView==null)
 		{
@@ -496,8 +496,8 @@ public class MainScene : ApplicationController
 		_gina.SetHighestLvlGym(null);
 		if(_gina.highestLvlGym!=null)
 		{
-			string GymIndex = "Gym_"+_gina.highestLvlGym.GymId;
-			string StringPath = "Graphics/Gyms/"+GymIndex;
+			string gymName = LocalizationManager.gymNamePrefix+_gina.highestLvlGym.GymId;
+			string StringPath = LocalizationManager.gymResourcesPath+gymName;
 			_gina.SetTexture(_gymBackground, StringPath);
 		}
 	}

@@ -50,7 +50,7 @@ public class SocialManager : MonoBehaviour
 			if (totalLoginTime < 0.2f) {
 				_gina.mainScene.ShowErrorMessage ("This game requires that you are logged into Your Game Center account to play.\n" +
 				"If You see this message that's probably because You disabled Game Center for this app.\n" +
-				" Do You want to reenable Game Center?", 5, _gina.mainScene.GoToGameCenter, null, null);
+				" Do You want to reenable Game Center?", ErrorScreenController.BUTTON_OK | ErrorScreenController.BUTTON_CANCEL, _gina.mainScene.GoToGameCenter, null, null);
 			}
 			if (!_gina.mainScene.GetLoginScreenController ().gameObject.activeInHierarchy) {
 				GoBackToLoginScreen ();
@@ -73,7 +73,7 @@ public class SocialManager : MonoBehaviour
 			if (totalLoginTime < 0.2f) {
 				_gina.mainScene.ShowErrorMessage ("This game requires that you are logged into Your Game Center account to play.\n" +
 				"If You see this message that's probably because You disabled Game Center for this app.\n" +
-				" Do You want to reenable Game Center?", 5, _gina.mainScene.GoToGameCenter, null, null);
+				" Do You want to reenable Game Center?", ErrorScreenController.BUTTON_OK | ErrorScreenController.BUTTON_CANCEL, _gina.mainScene.GoToGameCenter, null, null);
 			}
 			if (!_gina.mainScene.GetLoginScreenController ().gameObject.activeInHierarchy) {
 				GoBackToLoginScreen ();
@@ -83,13 +83,13 @@ public class SocialManager : MonoBehaviour
 
 	private void GoBackToLoginScreen ()
 	{
-		_gina.mainScene.ShowErrorMessage ("You are not logged into Game Center.\nThe game will go back to Login Screen now.", 1, null, null, null);
+		_gina.mainScene.ShowErrorMessage ("You are not logged into Game Center.\nThe game will go back to Login Screen now.", ErrorScreenController.BUTTON_OK, null, null, null);
 		_gina.mainScene.GoToStartScreen ();
 	}
 
 	private void RelogToAnotherAccount (string id)
 	{
-		_gina.mainScene.ShowErrorMessage ("You are logged as different user than the one who started the game.\nThe game will relog now.", 1, null, null, null);
+		_gina.mainScene.ShowErrorMessage ("You are logged as different user than the one who started the game.\nThe game will relog now.", ErrorScreenController.BUTTON_OK, null, null, null);
 		_gina.mainScene.GetLoginScreenController ().OnLoginUserClick (id, id);
 	}
 

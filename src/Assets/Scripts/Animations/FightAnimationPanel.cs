@@ -265,7 +265,7 @@ public class FightAnimationPanel : MonoBehaviour
             prefabName = prefabNameDictionary["left hook"] + prefabNameDictionary["jaw of #2"];
         }
 
-		GameObject animationPrefab = Resources.Load("Graphics/FightAnimation/Prefabs/" + prefabName) as GameObject;
+		GameObject animationPrefab = Resources.Load(LocalizationManager.fightAnimationResourcesPath + prefabName) as GameObject;
 		GameObject fightAnimationObject = NGUITools.AddChild(_animationParent, animationPrefab);
 		foreach(UIPanel panel in fightAnimationObject.GetComponentsInChildren<UIPanel>())
 		{

@@ -67,7 +67,7 @@ public class MessageCenterScreenController : Controller
     {
         NGUITools.SetActive(gameObject, false);
         _topBar.SetData(_gina.loggedPlayer, _gina.selectedFighter);
-        ((MainScene)_app).GoToFighterInfo(_gina.selectedFighter);
+        _ms.GoToFighterInfo(_gina.selectedFighter);
     }
 
     private void OnGoToFightHandler(ActionRequest action, RequestResponse response)

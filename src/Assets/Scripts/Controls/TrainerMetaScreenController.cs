@@ -145,7 +145,7 @@ public class TrainerMetaScreenController : Controller {
 		}
 		else
 		{
-			_gina.mainScene.ShowErrorMessage(response.Msg, 1, null, null, null);
+			_gina.mainScene.ShowErrorMessage(response.Msg, ErrorScreenController.BUTTON_OK, null, null, null);
 		}
 	}
 

@@ -52,7 +52,7 @@ public class ShopScreenView : View {
 
 		_gina = Gina.Instance;
 		_fakeShopItemController = gameObject.GetComponent<FakeShopItemsController>();
-		_controller = (ShopScreenController)gameObject.GetComponent<ShopScreenController>();
+		_controller = gameObject.GetComponent<ShopScreenController>();
 	}
 
 	public void SetTabsByCategoryDictionary() {
@@ -211,7 +211,7 @@ public class ShopScreenView : View {
 	}
 
 	private void SetSelectedItemIcon() {
-		string itemResource = "Graphics/Shop/Item_" + selectedItem.GetItemId();
+		string itemResource = LocalizationManager.shopBigItemResourcesPath + LocalizationManager.shopBigItemPrefix + selectedItem.GetItemId();
 
 		_gina.SetTexture(_bigItemTexture, itemResource);
 	}
@@ -287,9 +287,9 @@ public class ShopScreenView : View {
 		if (_gina.highestLvlGym == null) {
 			_gina.SetHighestLvlGym(null);
 		}
-		string gymName = "Gym_" + _gina.highestLvlGym.GymId;
+		string gymName = LocalizationManager.gymNamePrefix + _gina.highestLvlGym.GymId;
 		if (_gina.highestLvlGym != null && _gymBackground != null  && _gymBackground.mainTexture.name != gymName) {
-			string resource = "Graphics/Gyms/" + gymName;
+			string resource = LocalizationManager.gymResourcesPath + gymName;
 			_gina.SetTexture(_gymBackground, resource);
 		}
 	}

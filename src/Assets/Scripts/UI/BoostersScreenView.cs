@@ -222,7 +222,7 @@ public class BoostersScreenView : View
 		foreach (InventoryItemData data in castedList)
 		{
 
-			boosters.Add((BoosterInventoryItemData)data);
+			boosters.Add(data);
 		}
 	}
 

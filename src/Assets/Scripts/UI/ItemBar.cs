@@ -91,10 +91,10 @@ public class ItemBar : CustomBar
         SetPriceIcon(item);
         
 
-        int second_iconsCount = 0;
-        SetBoostIcon(item, out second_iconsCount);
+        int lastIconIndex = 0;
+        SetBoostIcon(item, out lastIconIndex);
 
-        SetLabelAnchors(second_iconsCount);
+        SetLabelAnchors(lastIconIndex);
     }
 
     public void SetMoneyPackData(MoneyPackItemData item)
@@ -180,9 +180,9 @@ public class ItemBar : CustomBar
         }
     }
 
-    private void SetBoostIcon(InventoryItemData item, out int firstIconId)
+    private void SetBoostIcon(InventoryItemData item, out int lastIconIndex)
     {
-        firstIconId = 0;
+        lastIconIndex = 0;
 
         if (item is SuplementInventoryItemData)
         {
@@ -211,7 +211,7 @@ public class ItemBar : CustomBar
             {
                 _boostIcons[i].enabled = false;
             }
-            firstIconId = iconId - 1;
+            lastIconIndex = iconId - 1;
         }
         if (item is BoosterInventoryItemData)
         {
@@ -240,7 +240,7 @@ public class ItemBar : CustomBar
             {
                 _boostIcons[i].enabled = false;
             }
-            firstIconId = iconId - 1;
+            lastIconIndex = iconId - 1;
         }
         if (item is LeagueItemInventoryItemData)
         {
@@ -263,7 +263,7 @@ public class ItemBar : CustomBar
             {
                 _boostIcons[i].enabled = false;
             }
-            firstIconId = iconId - 1;
+            lastIconIndex = iconId - 1;
         }
     }
 

@@ -43,7 +43,7 @@ public class LeagueDescriptionPopupCaller : InfoPopupCaller
             int legal_league_id = _gina.selectedFighter.LegalLeagueId;
             if (RefreshLeagueIcon)
             {
-                _button.normalSprite= "LegalLeague_0" + legal_league_id;
+                _button.normalSprite= LocalizationManager.legalLeagueIconNamePrefix + "0" + legal_league_id;
             }
 
             _titleText = GetLegalLeagueNameById(legal_league_id) + "_Name";
@@ -54,7 +54,7 @@ public class LeagueDescriptionPopupCaller : InfoPopupCaller
             int illegal_league_id = _gina.selectedFighter.IllegalLeagueId;
             if (RefreshLeagueIcon)
             {
-                _button.normalSprite = "IllegalLeague_0" + illegal_league_id;
+                _button.normalSprite = LocalizationManager.illegalLeagueIconNamePrefix + "0" + illegal_league_id;
             }
 
             _titleText = "Met_Text_Illegal_League_0" + illegal_league_id;

@@ -100,10 +100,9 @@ public class MatchOpponentScreenView : View
         float tic = Time.realtimeSinceStartup;
         tic = Time.realtimeSinceStartup;
         CreateOpponentSelectionBars();
-        Tab[] tabs = _tabs;
-        for (int i = 0; i < tabs.Length; i++)
+        for (int i = 0; i < _tabs.Length; i++)
         {
-            var tab = tabs[i];
+            var tab = _tabs[i];
             var tabScroll = tab.gameObject.GetComponentsInChildren<UIScrollView>(true)[0];
             if (tabScroll.verticalScrollBar != null)
             {
@@ -369,7 +368,7 @@ public class MatchOpponentScreenView : View
         uisBar.leftAnchor.target = uisBar.transform.parent;
         uisBar.leftAnchor.Set(0, 0);
         uisBar.ResetAndUpdateAnchors();
-        uisBar.width = (int)_selectEnemyPrefab.GetComponent<UIWidget>().width;
+        uisBar.width = _selectEnemyPrefab.GetComponent<UIWidget>().width;
         return barGo;
     }
 
@@ -538,21 +537,21 @@ public class MatchOpponentScreenView : View
             _groundStat.SetStats(ground, "MET_TEXT_GROUND");
             _myStandStat.text = ((_gina.selectedFighter.Attribs.StandUpAttack + _gina.selectedFighter.Attribs.StandUpDefence) / 200).ToString();
             _myGroundStat.text = ((_gina.selectedFighter.Attribs.OnTheGroundAttack + _gina.selectedFighter.Attribs.OnTheGroundDefence) / 200).ToString();
-            SetAvatar(_avatarTexture, "Avatar_" + tb.GetAvatarId() + "_ekto");
+            SetAvatar(_avatarTexture, LocalizationManager.avatarIconNamePrefix + tb.GetAvatarId() + "_ekto");
         }
         selectedOpponent = tb;
         CheckIfFightAvaiable();
     }
 
-    private void ActiveStats(bool origin)
+    private void ActiveStats(bool active)
     {
-        if (origin)
+        if (active)
         {
             _standStat.SetActiveParent();
         }
-        NGUITools.SetActive(_standStat.gameObject, origin);
-        NGUITools.SetActive(_groundStat.gameObject, origin);
-        NGUITools.SetActive(_noOpponentsInfoLabel, !origin);
+        NGUITools.SetActive(_standStat.gameObject, active);
+        NGUITools.SetActive(_groundStat.gameObject, active);
+        NGUITools.SetActive(_noOpponentsInfoLabel, !active);
     }
 
     private void CheckIfStatBarsNeeded()

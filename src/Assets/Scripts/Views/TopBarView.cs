@@ -85,7 +85,7 @@ public class TopBarView : View {
 		float progress = (float)currentExp / (float)needExp;
 
 		_expProgressBar.SetValue (progress);
-		_expProgressBar.SetLevel((int)currentLevel);
+		_expProgressBar.SetLevel(currentLevel);
 	}
 
 	public void UpdateMessages()

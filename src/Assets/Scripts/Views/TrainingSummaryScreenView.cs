@@ -64,13 +64,12 @@ public class TrainingSummaryScreenView : View {
 
 	public override void UpdateView() {
 		int gainedExp = _controller.GetAfterTrainingData().Exp - _controller.GetBeforeTrainingData().Exp;
-		Gina gina = Gina.Instance;
 		_xpGainedLabel.text = gainedExp.ToString() + " " + Localization.Get("MET_TEXT_XP");
 		_timeSpentLabel.text = _controller.GetTimeSpent();
 		_energySpentPointsLabel.text = _controller.GetEnergySpent();
 		SetTrainingSlots ();
 		SetTrainingResultSprites ();
-		gina.soundManager.Play (SoundsList.Sounds.OPEN_POPUP);
+		Gina.Instance.soundManager.Play (SoundsList.Sounds.OPEN_POPUP);
 		CheckCombo ();
 	}
 
@@ -210,8 +209,6 @@ public class TrainingSummaryScreenView : View {
 			default: break;
 		}
 
-		string statValueText = string.Empty;
-
 		if(statValue > 0 && idx < _changeStatIcons.Count) {
 			_changeStatLabels[idx].color = Color.green;
 		} else if(statValue < 0 && idx < _changeStatIcons.Count) {
@@ -221,8 +218,7 @@ public class TrainingSummaryScreenView : View {
 		NGUITools.SetActive (_changeStatIcons[idx].cachedGameObject, true);
 		NGUITools.SetActive (_changeStatLabels[idx].cachedGameObject, true);
 
-		statValueText += statValue.ToString("+#;-#;0");
-		_changeStatLabels[idx].text = statValueText;
+		_changeStatLabels[idx].text = statValue.ToString("+#;-#;0");
 		_changeStatIcons[idx].spriteName = statIcon;
 
 		StartCoroutine (LateResizeIcon (_changeStatIcons [idx], iconSizeHelper));

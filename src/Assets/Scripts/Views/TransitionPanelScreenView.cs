@@ -114,8 +114,8 @@ public class TransitionPanelScreenView : View {
 	public void SetInitialTweenPosition(){
 	}
 
-	public void SwitchMerchandise(Gina.Merchandise origin) {
-		if(origin == Gina.Merchandise.LorsaRen) {
+	public void SwitchMerchandise(Gina.Merchandise merchandise) {
+		if(merchandise == Gina.Merchandise.LorsaRen) {
 			_tweenLeft = _M1tweenLeft;
 			_tweenRight = _M1tweenRight;
 			NGUITools.SetActive(_BSAtweenLeft.gameObject, false);

@@ -45,7 +45,7 @@ public class TrainerSlot : MonoBehaviour
 		if (coachId > 0)
 		{
 			coachId = (coachId % 4) + 1;
-			Gina.GetInstance().SetTexture(_coachTexture, "Graphics/Coaches/CoachFace_" + coachId);
+			Gina.GetInstance().SetTexture(_coachTexture, LocalizationManager.coachResourcesPath + LocalizationManager.coachFaceIconNamePrefix + coachId);
 		}
 		else
 			_coachTexture.mainTexture = null;

@@ -48,7 +48,7 @@ public class TrainingBarDescription : MonoBehaviour
 		SetChangedStatisticIcons(td);
 	}
 	
-	public void SetTrainingIconSize(string spriteName = "Training_1")
+	public void SetTrainingIconSize(string spriteName = LocalizationManager.trainingIconNamePrefix + "1")
 	{
 		if (gameObject.activeInHierarchy == false)
 			NGUITools.SetActiveChildren(gameObject, true);
@@ -56,14 +56,14 @@ public class TrainingBarDescription : MonoBehaviour
 		_trainingIcon.spriteName = spriteName;
 		
 		// divided by four for a better look!
-		int namWidth = _trainingIcon.GetAtlasSprite().width / 4;
-		int namHeight = _trainingIcon.GetAtlasSprite().height/ 4;
+		int iconWidth = _trainingIcon.GetAtlasSprite().width / 4;
+		int iconHeight = _trainingIcon.GetAtlasSprite().height/ 4;
 		
 		// Apply anchors to sprite
-        _trainingIcon.leftAnchor.absolute = 150 - namWidth;
-        _trainingIcon.rightAnchor.absolute = -250 + namWidth;
-		_trainingIcon.bottomAnchor.absolute = 190 - namHeight;
-        _trainingIcon.topAnchor.absolute = -190 + namHeight;
+        _trainingIcon.leftAnchor.absolute = 150 - iconWidth;
+        _trainingIcon.rightAnchor.absolute = -250 + iconWidth;
+		_trainingIcon.bottomAnchor.absolute = 190 - iconHeight;
+        _trainingIcon.topAnchor.absolute = -190 + iconHeight;
 
         
         _trainingIcon.ResetAnchors();

@@ -72,11 +72,9 @@ public class TrainingHex : MonoBehaviour
 	[ContextMenu("MMADebugShowTrainingHex")]
 	public void MMADebugShowTrainingHex()
 	{
-		int tempID = visibleTrainingId;
-		
 		TrainingsCollection trainings = Gina.GetInstance().GameData.Trainings;
 		if(trainings.TrainingsDictCount == 0) trainings.SetDictionary();
-		TrainingData tdata = trainings.GetTrainingFromDictionary(tempID);
+		TrainingData tdata = trainings.GetTrainingFromDictionary(visibleTrainingId);
 		_trainingIcon.spriteName = Gina.GetTrainingSpriteName(tdata.TrainingComboId);
 		if (_trainingIcon.atlas.GetSprite(_trainingIcon.spriteName) == null)
 		{

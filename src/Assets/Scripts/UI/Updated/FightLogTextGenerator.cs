@@ -136,8 +136,6 @@ public class FightLogTextGenerator
 
     public string GetHitLogText(HitData hitData, bool onTheGround, string attacker, string defender, string attackerColorDmg, string defenderColor, bool lastRound, FightData.FightResult result, ref string what, ref string where)
     {
-        string text = string.Empty;
-
         //Fight_Text_who_1 
         string part1 = Localization.Get("FIGHT_TEXT_WHO_1") + " ";
 
@@ -253,9 +251,8 @@ public class FightLogTextGenerator
 
         part1 = part1.Replace("#1", attackerColorDmg + attacker + "[FFFFFF]");
         part1 = part1.Replace("#2", defenderColor + defender + "[FFFFFF]");
-        text = part1;
 
-        return text;
+        return part1;
     }
 
     public string GetLocalizedText(List<string> list)

@@ -45,7 +45,7 @@ public class FighterInfo : MonoBehaviour
 
         if (_legalLeagueLogo != null)
         {
-            _legalLeagueLogo.spriteName = "LegalLeague_0" + fighter.LegalLeagueId;
+            _legalLeagueLogo.spriteName = LocalizationManager.legalLeagueIconNamePrefix + "0" + fighter.LegalLeagueId;
 
             UIButton button = _legalLeagueLogo.transform.GetComponentInChildren<UIButton>();
             if (button != null)
@@ -54,7 +54,7 @@ public class FighterInfo : MonoBehaviour
 
         if (_illegalLeagueLogo != null)
         {
-            _illegalLeagueLogo.spriteName = "IllegalLeague_0" + fighter.IllegalLeagueId;
+            _illegalLeagueLogo.spriteName = LocalizationManager.illegalLeagueIconNamePrefix + "0" + fighter.IllegalLeagueId;
 
             UIButton button = _illegalLeagueLogo.transform.GetComponentInChildren<UIButton>();
             if (button != null)
@@ -75,10 +75,10 @@ public class FighterInfo : MonoBehaviour
                
     }
 
-	public void SetActiveAdditionalLabels(bool origin)
+	public void SetActiveAdditionalLabels(bool active)
 	{
-		NGUITools.SetActive(_weightClassLabel.gameObject, origin);
-		NGUITools.SetActive(_fighterLevelInfoLabel.gameObject, origin);
+		NGUITools.SetActive(_weightClassLabel.gameObject, active);
+		NGUITools.SetActive(_fighterLevelInfoLabel.gameObject, active);
 	}
     #endregion
 }
