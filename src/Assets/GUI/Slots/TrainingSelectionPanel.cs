@@ -339,7 +339,7 @@ public class TrainingSelectionPanel : MonoBehaviour
         {
             if (!field.isEnabled) 
             {
-                _gina.mainScene.ShowErrorMessage(Localization.Get("MET_TEXT_NEED_UPDATE_GYM"), 1, null, null, null);
+                _gina.mainScene.ShowErrorMessage(Localization.Get("MET_TEXT_NEED_UPDATE_GYM"), ErrorScreenController.BUTTON_OK, null, null, null);
 
             }
 

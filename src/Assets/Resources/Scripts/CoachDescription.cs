@@ -44,7 +44,7 @@ public class CoachDescription : MonoBehaviour {
     {
         GameData gd = Gina.Instance.GameData;
         string groupName = gd.GetMartialArtGroupFromDictionary(_coach.MartialArtGroupId).Name;
-        string key = ("STL_DESCRIPTION_" + groupName + "_" + _style.Name).ToUpper().Replace(" ", "_").Replace("-","_");
+        string key = (LocalizationManager.styleDescriptionLockitPrefix + groupName + "_" + _style.Name).ToUpper().Replace(" ", "_").Replace("-","_");
         return Localization.Get(key);
     }
     public string GetStyleBonus()

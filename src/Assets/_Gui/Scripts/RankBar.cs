@@ -59,9 +59,9 @@ public class RankBar : MonoBehaviour {
 	}
 	
 	
-	public void SetHighlight(bool origin) {
+	public void SetHighlight(bool active) {
 		if(!isBlank) {
-			NGUITools.SetActive(_highlight.gameObject, origin);
+			NGUITools.SetActive(_highlight.gameObject, active);
 		}
 	}
 	
@@ -73,13 +73,13 @@ public class RankBar : MonoBehaviour {
 		}
 	}
 	
-	private void InitLabels(bool origin) {
+	private void InitLabels(bool visible) {
 		_barSprite.enabled = true;
-		_barSprite.color = new Color(1, 1, 1, origin? 1:0);
+		_barSprite.color = new Color(1, 1, 1, visible? 1:0);
 		
-		NGUITools.SetActive(_numberLabel.gameObject, origin);
-		NGUITools.SetActive(_nameLabel.gameObject, origin);
-		NGUITools.SetActive(_pointsLabel.gameObject, origin);
+		NGUITools.SetActive(_numberLabel.gameObject, visible);
+		NGUITools.SetActive(_nameLabel.gameObject, visible);
+		NGUITools.SetActive(_pointsLabel.gameObject, visible);
 	}
 	
 	

@@ -219,9 +219,7 @@ public class ActiveTrainingField : MonoBehaviour
 
     internal string GetTrainingId()
     {
-        string result = _icon.spriteName;
-        result = result.Replace("Training_",string.Empty);
-        return result;
+        return _icon.spriteName.Replace(LocalizationManager.trainingIconNamePrefix, string.Empty);
     }
 
     internal void LockInput(bool active)

@@ -39,16 +39,13 @@ public class AnimatedLabel : MonoBehaviour {
 	
 	IEnumerator AnimateNumberLabel(float from,float to)
 	{
-		float startValue = from;
-		float endValue = to;
-		
 		float multiplier = 1f/ animationTime;
 		
 		for(float i = 0f; i < animationTime;)
 		{
 			yield return new WaitForEndOfFrame();
 			i+= Time.deltaTime;
-			float currentValue = Mathf.Lerp(startValue,endValue,i*multiplier);
+			float currentValue = Mathf.Lerp(from,to,i*multiplier);
 			_label.text = _prefix + currentValue.ToString("+#;-#;0") + " " + _postfix;
 		}
 		

@@ -109,15 +109,15 @@ public class OpponentSelectionBar : CustomBar {
 		return _timeCost;
 	}
 	
-	public void SetActiveButton(bool origin){
-		if(!origin) {
+	public void SetActiveButton(bool active){
+		if(!active) {
 			_mainButton.defaultColor = _mainButton.disabledColor;
 		}else {
 			_mainButton.defaultColor = Color.white;
 		}
 		_mainButton.UpdateColor(true);
-		_mainButton.enabled = origin;
-		_mainButton.isEnabled = origin;
+		_mainButton.enabled = active;
+		_mainButton.isEnabled = active;
 		(gameObject.GetComponent<BoxCollider>()).enabled=true;
 	}
 	

@@ -96,8 +96,8 @@ public class MoneyShopScreenView : View
     public void PrepareMMADebugData()
     {
         moneyPacks.Clear();
-        int prefixCount = 5;
-        for (int i = 0; i < prefixCount; i++)
+        int packCount = 5;
+        for (int i = 0; i < packCount; i++)
         {
             MoneyPackItemData mmaCredits = new MoneyPackItemData();
             mmaCredits.Price = UnityEngine.Random.Range(1, 10) * 1000;
@@ -133,8 +133,7 @@ public class MoneyShopScreenView : View
 			var moneyItem = new MoneyPackItemData();
 			
 			string itemName = item.itemId;
-			string itemNameNumeric = string.Empty;
-			itemNameNumeric = itemName.Substring(3, itemName.Length - 3);
+			string itemNameNumeric = itemName.Substring(3, itemName.Length - 3);
 			int itemNumber = 0;
 			if (int.TryParse(itemNameNumeric, out itemNumber))
 			{
@@ -185,12 +184,11 @@ public class MoneyShopScreenView : View
         int premiumItemsIdx = 0;
         int creditsItemsIdx = 0;
 
-        List<MoneyPackItemData> moneyPacksSorted = moneyPacks;
-        moneyPacksSorted.Sort(delegate(MoneyPackItemData i1, MoneyPackItemData i2){return i1.PremiumPrice.CompareTo(i2.PremiumPrice);});
+        moneyPacks.Sort(delegate(MoneyPackItemData i1, MoneyPackItemData i2){return i1.PremiumPrice.CompareTo(i2.PremiumPrice);});
 
-        for (int i = 0; i < moneyPacksSorted.Count; i++)
+        for (int i = 0; i < moneyPacks.Count; i++)
         {
-            MoneyPackItemData moneyPackItem = moneyPacksSorted[i];
+            MoneyPackItemData moneyPackItem = moneyPacks[i];
             if (moneyPackItem.PremiumPrice > 0)
             {
                 _premiumBankItems[premiumItemsIdx].SetData(moneyPackItem);
@@ -201,11 +199,11 @@ public class MoneyShopScreenView : View
                 break;
         }
 
-        moneyPacksSorted.Sort(delegate(MoneyPackItemData i1, MoneyPackItemData i2) { return i1.Price.CompareTo(i2.Price); });
+        moneyPacks.Sort(delegate(MoneyPackItemData i1, MoneyPackItemData i2) { return i1.Price.CompareTo(i2.Price); });
 
-        for (int i = 0; i < moneyPacksSorted.Count; i++)
+        for (int i = 0; i < moneyPacks.Count; i++)
         {
-            MoneyPackItemData moneyPackItem = moneyPacksSorted[i];
+            MoneyPackItemData moneyPackItem = moneyPacks[i];
             if (moneyPackItem.Price > 0)
             {
                 _creditsBankItems[creditsItemsIdx].SetData(moneyPackItem);

@@ -14,7 +14,7 @@ public class SettingsScreenView : View
 	private GameObject _credits;
 
 	[SerializeField]
-	private TweenPosition _dravetro;
+	private TweenPosition _creditsTween;
 
 	private string language;
 	private string oldLanguage;
@@ -29,7 +29,7 @@ public class SettingsScreenView : View
 
 	private void OnEnable()
 	{
-		language = PlayerPrefs.GetString("Language", "ENG");
+		language = PlayerPrefs.GetString(LocalizationManager.playerPrefsLanguageKey, LocalizationManager.playerPrefsEnglishLanguageKey);
 		oldLanguage = language;
 	}
 
@@ -44,10 +44,10 @@ public class SettingsScreenView : View
 
 	public void NextLanguage()
 	{
-		language = (language == "ENG") ? "RUS" : "ENG";
+		language = (language == LocalizationManager.playerPrefsEnglishLanguageKey) ? "RUS" : LocalizationManager.playerPrefsEnglishLanguageKey;
 		_languageLabel.text = language;
 
-		PlayerPrefs.SetString("Language", language);
+		PlayerPrefs.SetString(LocalizationManager.playerPrefsLanguageKey, language);
 
 	}
 
@@ -58,7 +58,7 @@ public class SettingsScreenView : View
 
 	public void HideCredits()
 	{
-		_dravetro.ResetToBeginning();
+		_creditsTween.ResetToBeginning();
 		NGUITools.SetActive(_credits, false);
 	}
 }

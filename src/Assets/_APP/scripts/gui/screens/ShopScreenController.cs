@@ -57,8 +57,8 @@ public class ShopScreenController : Controller
 		{
 			InfoPopupController iPC = _gina.mainScene.GetInfoPopUpController();
 			iPC.SetInfoTeacher(InfoPopupController.InfoTeacher.TUTORIALTEACHER);
-			InfoPopupController.ItemNeeded i = _view.CheckIfItemNeeded();
-			iPC.SetMessageWithNeed(i, new InfoPopupController.InfoButtonMask(false, true, false), InfoPopupController.Scenes._shopScreen);
+			InfoPopupController.ItemNeeded itemNeeded = _view.CheckIfItemNeeded();
+			iPC.SetMessageWithNeed(itemNeeded, new InfoPopupController.InfoButtonMask(false, true, false), InfoPopupController.Scenes._shopScreen);
 		}
 	}
 

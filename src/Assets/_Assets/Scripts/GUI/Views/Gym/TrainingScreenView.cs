@@ -411,10 +411,10 @@ public class TrainingScreenView : View {
     private bool CheckIfTrainPossible()
     {
         FighterData fd = _gina.selectedFighter;
-        int agi = (int)fd.Time;
+        int time = (int)fd.Time;
         int en = (int)fd.Energy;
 
-        if (agi < _controller.staminaCost || en < _controller.energyCost || _activeTrainings.SlotsCount == 0)
+        if (time < _controller.staminaCost || en < _controller.energyCost || _activeTrainings.SlotsCount == 0)
         {
             _trainButton.isEnabled = false;
             return false;
@@ -558,7 +558,7 @@ public class TrainingScreenView : View {
             }
         }
 
-        if (!((_gina.loggedPlayer.Tutorial & 2) == 2))
+        if (!((_gina.loggedPlayer.Tutorial & (int)Tutorial.Tutorials.Train) == (int)Tutorial.Tutorials.Train))
         {
             _gina.UpdateTrainingCollection(true);
         }
@@ -901,8 +901,7 @@ public class TrainingScreenView : View {
     #region _Instantiates_
     private GameObject InstantiateTrainingBar(Tab parentTab)
     {
-        GameObject go = NGUITools.AddChild(parentTab.panelToActivate.gameObject, _trainingHexPrefab);
-        return go;
+        return NGUITools.AddChild(parentTab.panelToActivate.gameObject, _trainingHexPrefab);
     }
     #endregion
 
