@@ -15,7 +15,7 @@ public class TempLockitChanger : MonoBehaviour
 	}
 
     [ContextMenu("All Localize to Upper Case")]
-    public void AttachAnchors()
+    public void LocalizeKeysToUpperCase()
     {
         UILocalize[] localizeObjects = FindObjectsOfType<UILocalize>();
 

@@ -70,11 +70,11 @@ public class MatchOpponentScreenController : Controller {
 	
 	
 	#region Server Requests
-	public void SetIllegalFight(bool origin)
+	public void SetIllegalFight(bool allowIllegal)
 	{	
 
 
-		_cm.RequestAction(new SetAllowIllegalRequest(origin,_fighter.FighterId),OnSetIllegalFightHandler);
+		_cm.RequestAction(new SetAllowIllegalRequest(allowIllegal,_fighter.FighterId),OnSetIllegalFightHandler);
 	}
 	
 	public void OnSetIllegalFightHandler(ActionRequest ar, RequestResponse rr)
@@ -159,13 +159,13 @@ public class MatchOpponentScreenController : Controller {
 	
 	private void OnCancelFighterAdHandler(ActionRequest action, RequestResponse response)
 	{
-		CancelFightAdResponse afar = (CancelFightAdResponse)response;
+		CancelFightAdResponse cfar = (CancelFightAdResponse)response;
 		if(response.IsOK){
 			_gina.selectedFighter.BaseAdPrice = 0;
 			_gina.selectedFighter.PremiumAdPrice = 0;
 			
-			_gina.loggedPlayer.BaseCash += afar.AdPrice;
-			_gina.loggedPlayer.PremiumCash += afar.PremiumAdPrice;
+			_gina.loggedPlayer.BaseCash += cfar.AdPrice;
+			_gina.loggedPlayer.PremiumCash += cfar.PremiumAdPrice;
 			
 			_view.SetChallengeBarData(false);
 		}
@@ -253,12 +253,11 @@ public class MatchOpponentScreenController : Controller {
 
 	public void OnFakeFightButtonClick(){
 		
-		int fighterA, fighterB;
-		int fighterALevel = 0;
-		MatchOpponentScreenView mosv = (MatchOpponentScreenView)_view;
+		int averageStand, averageGround;
+		int expGain = 0;
 
-		mosv.GetAverageOpponentStats(out fighterA, out fighterB);
-		FightData fd = _fakeFightController.CreateFakeFightData(fighterA, fighterB, fighterALevel);
+		_view.GetAverageOpponentStats(out averageStand, out averageGround);
+		FightData fd = _fakeFightController.CreateFakeFightData(averageStand, averageGround, expGain);
 		FakeFightData ffd = new FakeFightData(fd);
 		FightRequest req = new FightRequest(ffd);		
 		_cm.RequestAction(req, OnFightHandler);
@@ -274,12 +273,11 @@ public class MatchOpponentScreenController : Controller {
 		if (_gina.selectedFighter.Level < 3  && _gina.loggedPlayer.FightersCount<2)
 		{
 			
-			int fighterA, fighterB;
-			int fighterALevel = 0;
-			MatchOpponentScreenView mosv = (MatchOpponentScreenView)_view;
+			int averageStand, averageGround;
+			int expGain = 0;
 			
-			mosv.GetAverageOpponentStats(out fighterA, out fighterB);
-			FightData fd = _fakeFightController.CreateFakeFightData(fighterA, fighterB, fighterALevel);
+			_view.GetAverageOpponentStats(out averageStand, out averageGround);
+			FightData fd = _fakeFightController.CreateFakeFightData(averageStand, averageGround, expGain);
 			_fakeFightData = fd;
 			FakeFightData ffd = new FakeFightData(fd);
 			FightRequest req = new FightRequest(ffd);		
@@ -290,13 +288,12 @@ public class MatchOpponentScreenController : Controller {
 			_ms.ShowTopBar(false);
 			_ms.LockInput(true);	
 		}
-		else if (_gina.selectedFighter.Level >=3 && _gina.loggedPlayer.FightersCount<2 && (_gina.loggedPlayer.Tutorial & 36)!=36)
+		else if (_gina.selectedFighter.Level >=3 && _gina.loggedPlayer.FightersCount<2 && (_gina.loggedPlayer.Tutorial & (int)(Tutorial.Tutorials.Fight | Tutorial.Tutorials.Shop))!=(int)(Tutorial.Tutorials.Fight | Tutorial.Tutorials.Shop))
 		{
-			int fighterA, fighterB;
-			MatchOpponentScreenView mosv = (MatchOpponentScreenView)_view;
+			int averageStand, averageGround;
 			
-			mosv.GetAverageOpponentStats(out fighterA, out fighterB);
-			FightData fd = _fakeFightController.CreateFakeLostFightData(fighterA, fighterB);
+			_view.GetAverageOpponentStats(out averageStand, out averageGround);
+			FightData fd = _fakeFightController.CreateFakeLostFightData(averageStand, averageGround);
 			_fakeFightData = fd;
 			FakeFightData ffd = new FakeFightData(fd);
 			FightRequest req = new FightRequest(ffd);		
@@ -314,8 +311,7 @@ public class MatchOpponentScreenController : Controller {
 			_ms.ShowTransitionPanel();
 			_ms.SetFighterDataBeforeFight(_fighter);
 			_gina.loggedPlayer.BaseCash -= _view.selectedOpponent.price;
-			MatchOpponentScreenView mosv = (MatchOpponentScreenView)_view;
-			int fighterBId = mosv.GetOpponentFighterId();
+			int fighterBId = _view.GetOpponentFighterId();
 			FightRequest req = new FightRequest(_fighter.FighterId,fighterBId,_fightLeague);		
 			_cm.RequestAction(req, OnFightHandler);
 			_view.LockInput(true);		
@@ -385,7 +381,7 @@ public class MatchOpponentScreenController : Controller {
 	public IEnumerator UpdateViewFinished()
 	{
 		yield return new WaitForEndOfFrame();
-		((MainScene)_app).HideTransitionPanel();		
+		_ms.HideTransitionPanel();		
 	}
 	
 	public FightData.FightLeague fightLeague{

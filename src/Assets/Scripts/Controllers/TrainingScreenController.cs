@@ -83,12 +83,12 @@ public class TrainingScreenController : Controller
 
         if (_training.GetLength(0) != 0 && _statMaxed)
         {
-            InfoPopupController InfoPopupController = _ms.GetInfoPopUpController();
-            InfoPopupView InfoPopupView = (InfoPopupView)_ms.GetInfoPopUpController().GetView();
-            InfoPopupController.InfoButtonMask InfoButtonMask = new InfoPopupController.InfoButtonMask(false, true, false);
+            InfoPopupController infoPopupController = _ms.GetInfoPopUpController();
+            InfoPopupView infoPopupView = (InfoPopupView)_ms.GetInfoPopUpController().GetView();
+            InfoPopupController.InfoButtonMask buttonMask = new InfoPopupController.InfoButtonMask(false, true, false);
 
-            InfoPopupController.SetInfoTeacher(InfoPopupController.InfoTeacher.TRAINER);
-            InfoPopupView.SetStatIcon(_whichStatMaxed);
+            infoPopupController.SetInfoTeacher(InfoPopupController.InfoTeacher.TRAINER);
+            infoPopupView.SetStatIcon(_whichStatMaxed);
 
             string statName = "";
             
@@ -137,11 +137,11 @@ public class TrainingScreenController : Controller
 
             if (_gina.highestLvlGym.GymId != 5) //If not last gym
             {
-                InfoPopupController.SetMessage(Localization.Get(statName) + " " + Localization.Get("Met_Text_MAXED") + "!", "MET_TEXT_GYM_MAX_STAT", InfoButtonMask, true, InfoPopupController.Scenes._gymScreen);
+                infoPopupController.SetMessage(Localization.Get(statName) + " " + Localization.Get("Met_Text_MAXED") + "!", "MET_TEXT_GYM_MAX_STAT", buttonMask, true, InfoPopupController.Scenes._gymScreen);
             }
             else
             {
-                InfoPopupController.SetMessage(Localization.Get(statName) + " " + Localization.Get("Met_Text_MAXED") + "!", "MET_TEXT_MAX_STAT", true);
+                infoPopupController.SetMessage(Localization.Get(statName) + " " + Localization.Get("Met_Text_MAXED") + "!", "MET_TEXT_MAX_STAT", true);
             }
             _statMaxed = false;
         }
@@ -149,8 +149,7 @@ public class TrainingScreenController : Controller
         {
             int fighterId = _gina.selectedFighter.FighterId;
             _slots = _view.GetTrainingSlots();
-            FighterData _beforeFightFighterData = _gina.selectedFighter;
-            _beforeTrainingFighterData.CopyValuesFrom(_beforeFightFighterData);
+            _beforeTrainingFighterData.CopyValuesFrom(_gina.selectedFighter);
 
 			_slotsCollection.Slots = new System.Collections.ArrayList( _slots );
 			
@@ -186,8 +185,7 @@ public class TrainingScreenController : Controller
         }
         else
         {
-            string msg = response.Msg;
-            _ms.ShowErrorMessage("Error response on applying trainings:" + '\n' + msg);
+            _ms.ShowErrorMessage("Error response on applying trainings:" + '\n' + response.Msg);
         }
 		
 		_ms.LockInput( false );
@@ -200,10 +198,10 @@ public class TrainingScreenController : Controller
         _ms.ShowTrainingInfoPanel(training);
     }
 	
-	public void SetStatMaxed( bool origin, FighterData.Attribute statMaxed )
+	public void SetStatMaxed( bool statMaxed, FighterData.Attribute maxedAttribute )
 	{
-		_statMaxed = origin;
-		_whichStatMaxed = statMaxed;
+		_statMaxed = statMaxed;
+		_whichStatMaxed = maxedAttribute;
 	}
 	
     #endregion

@@ -20,14 +20,14 @@ public class PurchaseArgs : EventArgs
 
     public string productID;
 
-    public PurchaseArgs(PurchaseArgs.PurchaseEventType originPurchaseResultType)
+    public PurchaseArgs(PurchaseArgs.PurchaseEventType eventType)
     {
-        EventType = originPurchaseResultType;
+        EventType = eventType;
     }
 
-    public PurchaseArgs(PurchaseArgs.PurchaseEventType originPurchaseResultType, string productId)
+    public PurchaseArgs(PurchaseArgs.PurchaseEventType eventType, string productId)
     {
-        EventType = originPurchaseResultType;
+        EventType = eventType;
         productID = productId;
     }
 }

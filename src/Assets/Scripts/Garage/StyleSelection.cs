@@ -10,7 +10,7 @@ public class StyleSelection : AvatarSelection
     public void SetData( string styleName, int styleId )
     {
         this.name = styleId.ToString();
-        string styleIconPath = "Graphics/Styles/" + styleName;
+        string styleIconPath = LocalizationManager.styleResourcesPath + styleName;
         Gina.GetInstance().SetTexture( _texture, styleIconPath);
     }
 
@@ -19,7 +19,7 @@ public class StyleSelection : AvatarSelection
         this.name = coachId.ToString();
 
         coachId = (coachId % 4) + 1;
-        string styleIconPath = "Graphics/Coaches/Coach_" + (coachId);
+        string styleIconPath = LocalizationManager.coachResourcesPath + LocalizationManager.coachIconNamePrefix + (coachId);
         Gina.GetInstance().SetTexture( _texture, styleIconPath);
     }
 

@@ -46,8 +46,8 @@ public class StoreManager : MonoBehaviour
             {
                 if (instance == null)
                 {
-                    GameObject GINA = GameObject.Find("StoreManager");
-                    instance = GINA.GetComponent<StoreManager>();
+                    GameObject storeManagerObject = GameObject.Find("StoreManager");
+                    instance = storeManagerObject.GetComponent<StoreManager>();
 
                 }
             }
@@ -132,12 +132,12 @@ public class StoreManager : MonoBehaviour
         {
             if (oEventArgs.EventType == PurchaseArgs.PurchaseEventType.Successfull)
             {
-                StoreManager os = GetInstance();
-                MoneyShopScreenView MSSView = os.MyMoneyShopScreenController.gameObject.GetComponent<MoneyShopScreenView>();
+                StoreManager storeManager = GetInstance();
+                MoneyShopScreenView MSSView = storeManager.MyMoneyShopScreenController.gameObject.GetComponent<MoneyShopScreenView>();
                 if (MSSView != null)
                 {
-                    MoneyPackItemData origin = MSSView.moneyPacks.Find(mp => mp.Name == oEventArgs.productID);
-                    os.MyMoneyShopScreenController.AddCashAfterPurchase(origin);
+                    MoneyPackItemData moneyPack = MSSView.moneyPacks.Find(mp => mp.Name == oEventArgs.productID);
+                    storeManager.MyMoneyShopScreenController.AddCashAfterPurchase(moneyPack);
                 }
             }
         }

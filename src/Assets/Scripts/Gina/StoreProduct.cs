@@ -41,14 +41,12 @@ public class StoreProduct
             return false;
         }
 
-        bool result = EventType == PurchaseArgs.PurchaseEventType.AlreadyPurchased ||
+        return EventType == PurchaseArgs.PurchaseEventType.AlreadyPurchased ||
                       EventType == PurchaseArgs.PurchaseEventType.Fail ||
                       EventType == PurchaseArgs.PurchaseEventType.FulfillmentError ||
                       EventType == PurchaseArgs.PurchaseEventType.InvArgs ||
                       EventType == PurchaseArgs.PurchaseEventType.NotSupported ||
                       EventType == PurchaseArgs.PurchaseEventType.OutOfMemory;
-
-        return result;
     }
 
     private float RecognizePrice(string str)
@@ -96,25 +94,22 @@ public class StoreProduct
         }
     }
 
-    private bool CheckIfNeedToRemove(PurchaseArgs originPurchaseReceipt)
+    private bool CheckIfNeedToRemove(PurchaseArgs purchase)
     {
         return true;
     }
 
-    public static MoneyPackItemData RecognizeMoneyPackItemData(StoreProduct origin)
+    public static MoneyPackItemData RecognizeMoneyPackItemData(StoreProduct product)
     {
         MoneyPackItemData item = new MoneyPackItemData();
 
         // get money 
-        string productId = origin.ProductId;
+        string productId = product.ProductId;
 
         try
         {
-            string currencyType = string.Empty;
-            string amountStr = string.Empty;
-
-            currencyType = productId.Substring(0, 2);
-            amountStr = productId.Substring(3, productId.Length - 3);
+            string currencyType = productId.Substring(0, 2);
+            string amountStr = productId.Substring(3, productId.Length - 3);
 
             int amount = 0;
 
@@ -122,7 +117,7 @@ public class StoreProduct
             {
                 item.Count = 1;
                 item.Name = productId;
-                item.RealMoneyPrice = origin.Price;
+                item.RealMoneyPrice = product.Price;
                 item.Currency = " USD ";
 
                 if (currencyType == "CC")

@@ -64,10 +64,10 @@ public class GroupPanel : MonoBehaviour
 
     private void OnFighterChange()
     {
-        string TemplateName = _scaleScroll.GetCenteredObjectName();
+        string centeredObjectName = _scaleScroll.GetCenteredObjectName();
         _fighterSlot = null;
         int fighterId;
-        if (int.TryParse(TemplateName, out fighterId))
+        if (int.TryParse(centeredObjectName, out fighterId))
         {
             FighterData fighter = _gina.loggedPlayer.GetFighterFromDictionary(fighterId);
             _fighterInfo.SetData(fighter);
@@ -86,7 +86,7 @@ public class GroupPanel : MonoBehaviour
         }
         else
         {
-            if (TemplateName.Contains("Unlocked"))
+            if (centeredObjectName.Contains("Unlocked"))
             {
                 NGUITools.SetActive(_createNewFighterButton, true);
                 NGUITools.SetActive(_buyNewSlotObject, false);
@@ -94,9 +94,9 @@ public class GroupPanel : MonoBehaviour
 
                 _tweenLeagueLogoWidget.PlayReverse();
             }
-            else if (TemplateName.Contains("Locked"))
+            else if (centeredObjectName.Contains("Locked"))
             {
-                string idx = TemplateName.Split(':')[1].Trim();
+                string idx = centeredObjectName.Split(':')[1].Trim();
                 int id = -1;
                 int.TryParse(idx, out id);
                 _fighterSlot = _gina.loggedPlayer.GetFighterSlotByIdx(id);
@@ -131,7 +131,7 @@ public class GroupPanel : MonoBehaviour
             _gina = Gina.Instance;
         }
         int fighterCount = _gina.loggedPlayer.FightersCount;
-        Transform nextLegend = null;
+        Transform selectedFighterSlot = null;
         for (int i = 0; i < fighterCount; i++)
         {
             Transform t = _scaleScroll.transform.GetChild(i);
@@ -140,7 +140,7 @@ public class GroupPanel : MonoBehaviour
             if (fighter == _gina.selectedFighter)
             {
 
-                nextLegend = t;
+                selectedFighterSlot = t;
             }
             t.name = fighter.FighterId.ToString();
             tex.name = fighter.Name;
@@ -171,7 +171,7 @@ public class GroupPanel : MonoBehaviour
 
             string glovesName = "GlovesClean";
 
-            _gina.SetTexture(tex, "Graphics/Other/" + glovesName);
+            _gina.SetTexture(tex, LocalizationManager.otherResourcesPath + glovesName);
             _gina.ResizeAspectRatio(tex);
             tex.height = 120;
             t.name = "Unlocked Slot: " + i.ToString();
@@ -194,7 +194,7 @@ public class GroupPanel : MonoBehaviour
 
             string glovesName = "GlovesPadlock";
 
-            _gina.SetTexture(tex, "Graphics/Other/" + glovesName);
+            _gina.SetTexture(tex, LocalizationManager.otherResourcesPath + glovesName);
             _gina.ResizeAspectRatio(tex);
 
             tex.height = 120;
@@ -217,9 +217,9 @@ public class GroupPanel : MonoBehaviour
             NGUITools.SetActive(_scaleScroll.transform.GetChild(i).gameObject, false);
         }
 
-        if (withCenterOnChild && nextLegend != null && gameObject.activeSelf)
+        if (withCenterOnChild && selectedFighterSlot != null && gameObject.activeSelf)
         {
-            StartCoroutine(LateCenterOnChild(nextLegend));
+            StartCoroutine(LateCenterOnChild(selectedFighterSlot));
         }
     }
 
@@ -231,10 +231,7 @@ public class GroupPanel : MonoBehaviour
 
     private string GetFighterTemplateByIdxString(FighterData fighter)
     {
-        int templateIdx = fighter.TemplateId;
-        string name = _gina.GameData.GetFighterTemplateFromDictionary(templateIdx).Name.Substring(0, 4).ToLower();
-
-        return name;
+        return _gina.GameData.GetFighterTemplateFromDictionary(fighter.TemplateId).Name.Substring(0, 4).ToLower();
     }
 
     public void OnBuyNewFighterSlotButtonClick()
@@ -274,7 +271,7 @@ public class GroupPanel : MonoBehaviour
         else
         {
             _fighterStatView.LockInput(false);
-            _ms.ShowErrorMessage("Cannot buy item:\n" + response.Msg, 1);
+            _ms.ShowErrorMessage("Cannot buy item:\n" + response.Msg, ErrorScreenController.BUTTON_OK);
         }
 
         OnFighterChange();

@@ -60,7 +60,7 @@ public class GymUpgradePanel : MonoBehaviour
         if (_gym != null && _maxGym == false)
         {
             NGUITools.SetActive(_gymMaxedPanelGameObject, false);
-            string gymUrl = "Graphics/Gyms/" + "Gym_" + _gym.GymId;
+            string gymUrl = LocalizationManager.gymResourcesPath + LocalizationManager.gymNamePrefix + _gym.GymId;
             Gina.Instance.SetTexture(_gymMiniatureTexture, gymUrl);
             _priceLabel.text = _gym.Price > 0 ? _gym.Price.ToString() : _gym.PremiumPrice.ToString();
             _priceIconSprite.spriteName = _gym.Price > 0 ? standard_coin : premium_coin;
@@ -91,7 +91,7 @@ public class GymUpgradePanel : MonoBehaviour
             {
                 TrainingData training = _gym.Trainings.GetTrainingByIdx(i);
                 _Tranings[i].GetComponent<UISprite>().spriteName = Gina.GetTrainingSpriteName(training.TrainingId);
-                _Tranings[i].name = "Training_" + training.TrainingId.ToString();
+                _Tranings[i].name = LocalizationManager.trainingIconNamePrefix + training.TrainingId.ToString();
             }
         }
     }
@@ -99,7 +99,7 @@ public class GymUpgradePanel : MonoBehaviour
     public void SetNextGym()
     {
         Gina gina = Gina.Instance;
-        GymData _currGym = null;
+        GymData nextGym = null;
         for (int i = 0; i < gina.loggedPlayer.GymsCount; i++)
         {
             GymData gym = gina.loggedPlayer.GetGymByIdx(i);
@@ -107,16 +107,16 @@ public class GymUpgradePanel : MonoBehaviour
             {
                 if (i < gina.loggedPlayer.GymsCount - 1)
                 {
-                    _currGym = gina.loggedPlayer.GetGymByIdx(i + 1);
+                    nextGym = gina.loggedPlayer.GetGymByIdx(i + 1);
                 }
                 else
                 {
-                    _currGym = null;
+                    nextGym = null;
                     _maxGym = true;
                 }
             }
         }
-        _gym = _currGym;
+        _gym = nextGym;
     }
 
 
@@ -161,7 +161,7 @@ public class GymUpgradePanel : MonoBehaviour
         else
         {
             LockInput(false);
-            _mainScene.ShowErrorMessage(Localization.Get("Met_Text_Cannot_Upgrade_Gym_Level"), 1);
+            _mainScene.ShowErrorMessage(Localization.Get("Met_Text_Cannot_Upgrade_Gym_Level"), ErrorScreenController.BUTTON_OK);
         }
     }
 
@@ -196,15 +196,15 @@ public class GymUpgradePanel : MonoBehaviour
     public void ShowTrainingInfo(GameObject icon)
     {
         string trainingName = icon.name;
-        int trainingIdStr = 0;
-        int.TryParse(trainingName.Substring(9, trainingName.Length - 9), out trainingIdStr);
+        int trainingId = 0;
+        int.TryParse(trainingName.Substring(LocalizationManager.trainingIconNamePrefix.Length, trainingName.Length - LocalizationManager.trainingIconNamePrefix.Length), out trainingId);
         TrainingData trainingData = new TrainingData();
         for (int i = 0; i < _gym.Trainings.TrainingsCount; i++)
         {
-            TrainingData id = _gym.Trainings.GetTrainingByIdx(i);
-            if (id.TrainingId == trainingIdStr)
+            TrainingData training = _gym.Trainings.GetTrainingByIdx(i);
+            if (training.TrainingId == trainingId)
             {
-                trainingData = id;
+                trainingData = training;
             }
         }
 

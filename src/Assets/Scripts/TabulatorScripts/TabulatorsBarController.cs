@@ -35,18 +35,18 @@ public class TabulatorsBarController : MonoBehaviour
             Awake();
         }
 
-        TabulatorsBar_Pressed.fillAmount = (float)tabNumber * divideStep;
-        TabulatorsBar_UpLayer.fillAmount = (float)(tabNumber - 1) * divideStep;
+        TabulatorsBar_Pressed.fillAmount = tabNumber * divideStep;
+        TabulatorsBar_UpLayer.fillAmount = (tabNumber - 1) * divideStep;
 
         SetupTabLines(tabNumber);
     }
 
-    // if used from the right, taking origin as input
-    public void LockTab(int origin)
+    // if used from the right, taking tabIndex as input
+    public void LockTab(int tabIndex)
     {
-        if (TabLockedIcons.Count != 0 && origin < TabLockedIcons.Count)
+        if (TabLockedIcons.Count != 0 && tabIndex < TabLockedIcons.Count)
         {
-            NGUITools.SetActive(TabLockedIcons[origin].gameObject, true);
+            NGUITools.SetActive(TabLockedIcons[tabIndex].gameObject, true);
         }
     }
 

@@ -208,15 +208,15 @@ public class CreateFighterScreenView : View
         if (UIButton.current.name.Contains("Female")) {
           
             _descriptionLabel.text = Localization.Get("FEMALE_DESCRIPTION");
-            _gina.SetTexture(_femaleIcon, "Graphics/SexSelect/sex_select_female_pressed");
-            _gina.SetTexture(_maleIcon, "Graphics/SexSelect/sex_select_male");
+            _gina.SetTexture(_femaleIcon, LocalizationManager.SexSelectResourcesPath + "sex_select_female_pressed");
+            _gina.SetTexture(_maleIcon, LocalizationManager.SexSelectResourcesPath + "sex_select_male");
 
             _chosenSex = SEX.FEMALE; 
         } else if (UIButton.current.name.Contains("Male")) {
     
             _descriptionLabel.text = Localization.Get("MALE_DESCRIPTION");
-            _gina.SetTexture(_maleIcon, "Graphics/SexSelect/sex_select_male_pressed");
-            _gina.SetTexture(_femaleIcon, "Graphics/SexSelect/sex_select_female");
+            _gina.SetTexture(_maleIcon, LocalizationManager.SexSelectResourcesPath + "sex_select_male_pressed");
+            _gina.SetTexture(_femaleIcon, LocalizationManager.SexSelectResourcesPath + "sex_select_female");
 
             _chosenSex = SEX.MALE;
         }
@@ -346,18 +346,18 @@ public class CreateFighterScreenView : View
                     button.name = avatar.Name;
                     photo.name = avatar.Name;
 
-                    string photoPath = "Avatar_" + avatar.AvatarId.ToString();
+                    string photoPath = LocalizationManager.avatarIconNamePrefix + avatar.AvatarId.ToString();
 
                     string tabType = _tabs[j].name.Substring(0, 4).ToLower();
                     photoPath += "_" + tabType;
 
-                    _gina.SetTexture(photo, "Graphics/Avatars/" + photoPath);
+                    _gina.SetTexture(photo, LocalizationManager.avatarResourcesPath + photoPath);
 
                     if (photo.mainTexture == null) {
                         if (_chosenSex == SEX.FEMALE) {
-                            _gina.SetTexture(photo, "Graphics/Avatars/Avatar_1_" + tabType.Substring(0, 4)); 
+                            _gina.SetTexture(photo, LocalizationManager.avatarResourcesPath + LocalizationManager.avatarIconNamePrefix + "1_" + tabType.Substring(0, 4)); 
                         } else {
-                            _gina.SetTexture(photo, "Graphics/Avatars/Avatar_0_" + tabType.Substring(0, 4));
+                            _gina.SetTexture(photo, LocalizationManager.avatarResourcesPath + LocalizationManager.avatarIconNamePrefix + "0_" + tabType.Substring(0, 4));
                         }
                     }
 

@@ -49,7 +49,7 @@ public class DailyBonusScreenController : Controller {
             _gina.mainScene.SetTopBarCash(_gina.loggedPlayer.BaseCash, _gina.loggedPlayer.PremiumCash);
             NGUITools.SetActive(gameObject, false);
         } else {
-            _ms.ShowErrorMessage("Problem with server connection:\n" + response.Msg, 1, null, null, null);
+            _ms.ShowErrorMessage("Problem with server connection:\n" + response.Msg, ErrorScreenController.BUTTON_OK, null, null, null);
             if (response.Msg.Contains(Gina.TimeoutText))
                 NGUITools.SetActive(gameObject, false);
         }
@@ -79,7 +79,7 @@ public class DailyBonusScreenController : Controller {
             GameAnalyticsSDK.GameAnalytics.NewDesignEvent(string.Format("DailyReward:Restore:Day_{0}", _view.DailyStatus));
             _view.ShowDailyBonusScreen(-_view.DailyStatus+1);
         } else {
-            _ms.ShowErrorMessage("Problem with server connection:\n" + response.Msg, 1, null, null, null);
+            _ms.ShowErrorMessage("Problem with server connection:\n" + response.Msg, ErrorScreenController.BUTTON_OK, null, null, null);
         }
     }
     #endregion

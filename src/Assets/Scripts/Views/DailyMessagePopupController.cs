@@ -64,9 +64,9 @@ public class DailyMessagePopupController : MonoBehaviour {
 
     public void OnAddTextMessageRequestHandler(ActionRequest action, RequestResponse response) {
         if (response.IsOK) {
-            _gina.showError("Message Send: ", 1, null,null,null);
+            _gina.showError("Message Send: ", ErrorScreenController.BUTTON_OK, null,null,null);
         } else {
-            _gina.showError("Message NOT Send: "+response.Msg, 1, null,null,null);
+            _gina.showError("Message NOT Send: "+response.Msg, ErrorScreenController.BUTTON_OK, null,null,null);
         }
     }
 

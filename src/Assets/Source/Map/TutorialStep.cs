@@ -261,11 +261,11 @@ public class TutorialStep : MonoBehaviour
             _ms = Gina.GetInstance().mainScene;
     }
 
-    protected void InformMainScene(bool origin)
+    protected void InformMainScene(bool tutorialPlaying)
     {
         CheckMainScene();
 
-        _ms._tutorialPlaying = origin;
+        _ms._tutorialPlaying = tutorialPlaying;
         _ms.ActualTutorial = this;
     }
 
@@ -484,7 +484,7 @@ public class TutorialStep : MonoBehaviour
         }
         else
         {
-            _ms.ShowErrorMessage("Cannot buy item:\n" + response.Msg, 1, null, null, null);
+            _ms.ShowErrorMessage("Cannot buy item:\n" + response.Msg, ErrorScreenController.BUTTON_OK, null, null, null);
         }
     }
     //--------------------------------------------
@@ -495,17 +495,16 @@ public class TutorialStep : MonoBehaviour
 
     protected void Reparent(UIWidget widget, Transform newParent)
     {
-        Transform t = widget.transform;
-        t.parent = newParent;
+        widget.transform.parent = newParent;
 
         NGUITools.MarkParentAsChanged(widget.gameObject);
         widget.ParentHasChanged();
         widget.ResetAndUpdateAnchors();
     }
 
-    public void SetAlreadyPlayed(bool origin)
+    public void SetAlreadyPlayed(bool alreadyPlayed)
     {
-        _alreadyPlayed = origin;
+        _alreadyPlayed = alreadyPlayed;
     }
 
     public bool GetAlreadyPlayer()

@@ -110,9 +110,9 @@ public class VerticalScrollView : MonoBehaviour
         _bar.value = 0;
     }
 
-    public void UseSpringPanel(bool origin)
+    public void UseSpringPanel(bool useSpringPanel)
     {
-        _useSpringPanel = origin;
+        _useSpringPanel = useSpringPanel;
     }
     
     private bool CheckIfScrollBarIsVisible()

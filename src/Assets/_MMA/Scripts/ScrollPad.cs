@@ -49,8 +49,7 @@ public class ScrollPad : MonoBehaviour {
 
 	void OnChange()
 	{
-		var value = _progressBar.value;
-		_pad.topAnchor.absolute = -(int)((_background.height - _pad.height)*value);
+		_pad.topAnchor.absolute = -(int)((_background.height - _pad.height)*_progressBar.value);
 	
 	}
 

@@ -38,16 +38,16 @@ public class ScrollViewScaleCenteredChild : MonoBehaviour {
 
 			if(IsActiveBallLabel)
 			{
-				int iterator = 0;
+				int selectedIndex = 0;
 				for (int i = 0; i < gameObject.transform.childCount; i++)
 				{
 					GameObject child = gameObject.transform.GetChild(i).gameObject;
 					if(child == _selected)
 					{
-						iterator = i;
+						selectedIndex = i;
 					}
 				}
-				_ballController.ActiveBall(iterator);
+				_ballController.ActiveBall(selectedIndex);
 			}
 		}
 		_selected = _centerOnChild.centeredObject;

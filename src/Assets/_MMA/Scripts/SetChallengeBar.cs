@@ -249,7 +249,7 @@ public class SetChallengeBar : MonoBehaviour {
 		var step = Math.Max(1, _stepValue/10);
 		if(_holdValue >= step)
 		{
-			ChangePriceValue((int)step);
+			ChangePriceValue(step);
 		}
 	}
 
@@ -259,7 +259,7 @@ public class SetChallengeBar : MonoBehaviour {
 		var step = Math.Max(1, _stepValue/10);
 		if(_holdValue >= step)
 		{
-			ChangePriceValue((int)(-step));
+			ChangePriceValue(-step);
 		}
 	}
 

@@ -83,10 +83,10 @@ public class SetUpIllegalFightBar : MonoBehaviour {
 		_cancelChallengeButton.isEnabled = true;
 	}
 
-	public void ChangeState(SetChallengeBar.State originState)
+	public void ChangeState(SetChallengeBar.State state)
 	{
 		UnlockButtons();
-		SetDisplayData(originState);
+		SetDisplayData(state);
 	}
 
 

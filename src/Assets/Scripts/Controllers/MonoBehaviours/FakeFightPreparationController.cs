@@ -86,17 +86,17 @@ public class FakeFightPreparationController : MonoBehaviour
 	
 	private FighterData PrepareDebugFakeOponent()
 	{
-		FighterData fightData = new FighterData();
+		FighterData opponent = new FighterData();
 
-		fightData.AvatarId = 1;
-		fightData.Name = "Sparring Dummy";
+		opponent.AvatarId = 1;
+		opponent.Name = "Sparring Dummy";
 		
-		fightData.FighterId = 1;
-		fightData.TemplateId = 1;
-		fightData.Health = 100;
-		fightData.MaxHealth = 100;
+		opponent.FighterId = 1;
+		opponent.TemplateId = 1;
+		opponent.Health = 100;
+		opponent.MaxHealth = 100;
 		
-		return fightData;
+		return opponent;
 	}
 	#endregion
 	
@@ -302,31 +302,31 @@ public class FakeFightPreparationController : MonoBehaviour
 	
 	private FighterData PrepareFakeOponent()
 	{
-		FighterData fightData = new FighterData();
+		FighterData opponent = new FighterData();
 		
 		string avatarId = _view.selectedOpponent.GetHeadSpriteId();
-		fightData.AvatarId = HeadSpriteIdToAvatarId(avatarId);
-		fightData.Name = _view.selectedOpponent.GetNameLabel();
+		opponent.AvatarId = HeadSpriteIdToAvatarId(avatarId);
+		opponent.Name = _view.selectedOpponent.GetNameLabel();
 		
-		fightData.FighterId = 1;
-		fightData.TemplateId = 1;
-		fightData.Health = 100;
-		fightData.MaxHealth = 100;
+		opponent.FighterId = 1;
+		opponent.TemplateId = 1;
+		opponent.Health = 100;
+		opponent.MaxHealth = 100;
 		
-		return fightData;
+		return opponent;
 	}
 	
-	private int HeadSpriteIdToAvatarId(string avatarId)
+	private int HeadSpriteIdToAvatarId(string headSpriteId)
 	{
-		avatarId = avatarId.Remove(avatarId.Length - "_Head".Length, "_Head".Length);
+		headSpriteId = headSpriteId.Remove(headSpriteId.Length - OpponentSelectionBar.avatarHeadPostfix.Length, OpponentSelectionBar.avatarHeadPostfix.Length);
 		
 		int result;
 		
-		if(int.TryParse(avatarId.Substring(avatarId.Length - 1, 1), out result))
+		if(int.TryParse(headSpriteId.Substring(headSpriteId.Length - 1, 1), out result))
 		{
 			foreach(AvatarData av in _gina.GameData.Avatars)
 			{
-				if(av.Name == avatarId)
+				if(av.Name == headSpriteId)
 				{
 					result = av.AvatarId;
 				}

@@ -151,7 +151,7 @@ public class InventoryScreenController : Controller {
             _view.LockInput(false);
             _view.DecreaseItemCount();
         } else {
-            _ms.ShowErrorMessage("Cannot use item:\n" + response.Msg,1);
+            _ms.ShowErrorMessage("Cannot use item:\n" + response.Msg,ErrorScreenController.BUTTON_OK);
             _view.LockInput(false);
         }
         _ms.LockInput(false);

@@ -164,25 +164,25 @@ public class InfoPopupView: View {
     /// <summary>
     /// <para>Sets the message to be displayed on 'GoTo' button - no need to think about if the button is enabled</para>
     /// </summary>
-    /// <param name="origin">String to display on button</param>
-    /// <param name="localize">If true, origin string will be localized, otherwise not</param>
-    public void SetGoToButtonText(string origin, bool localize = false) {
+    /// <param name="text">String to display on button</param>
+    /// <param name="localize">If true, text string will be localized, otherwise not</param>
+    public void SetGoToButtonText(string text, bool localize = false) {
         if(localize) {
-            _buttonGoToLabel.text=Localization.Get(origin);
+            _buttonGoToLabel.text=Localization.Get(text);
         } else {
-            _buttonGoToLabel.text=origin!=null ? origin : "GO TO";
+            _buttonGoToLabel.text=text!=null ? text : "GO TO";
         }
     }
 
-    public void SetActiveIcon(bool origin) { }
+    public void SetActiveIcon(bool active) { }
 
-    public void SetStatIcon(FighterData.Attribute origin) {
+    public void SetStatIcon(FighterData.Attribute attribute) {
     }
 
-    public void SetStatIcon(string origin) {
+    public void SetStatIcon(string iconName) {
     }
 
-    public void SetNeedIcon(InfoPopupController.ItemNeeded origin) {
+    public void SetNeedIcon(InfoPopupController.ItemNeeded itemNeeded) {
     }
 
     public void DeactivateStatIcon() {
@@ -202,8 +202,8 @@ public class InfoPopupView: View {
     #endregion
     #endregion
 
-    void SetTitle(string origin) {
-        _infoTitle.text=origin;
+    void SetTitle(string title) {
+        _infoTitle.text=title;
     }
     void ActivateQuitButtons() {
         NGUITools.SetActiveSelf(_buttonOK.gameObject,true);

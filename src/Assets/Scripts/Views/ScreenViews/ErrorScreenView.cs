@@ -37,19 +37,19 @@ public class ErrorScreenView : View
 		NGUITools.SetActive(_buttonRetry.gameObject, false);
 		NGUITools.SetActive(_buttonCancel.gameObject, false);
 		_buttonsCount = 0;
-		if ((buttonMask & 1) != 0)
+		if ((buttonMask & ErrorScreenController.BUTTON_OK) != 0)
 		{
 			NGUITools.SetActive(_buttonOK.gameObject, true);
 			_buttonOK.isEnabled = true;
 			_buttonsCount++;
 		}
-		if ((buttonMask & 2) != 0)
+		if ((buttonMask & ErrorScreenController.BUTTON_RETRY) != 0)
 		{
 			NGUITools.SetActive(_buttonRetry.gameObject, true);
 			_buttonRetry.isEnabled = true;
 			_buttonsCount++;
 		}
-		if ((buttonMask & 4) != 0)
+		if ((buttonMask & ErrorScreenController.BUTTON_CANCEL) != 0)
 		{
 			NGUITools.SetActive(_buttonCancel.gameObject, true);
 			_buttonCancel.isEnabled = true;
