@@ -167,10 +167,10 @@ public class Gina : MonoBehaviour {
     /// </summary>
     #region Merchandise
 
-    public void SetMerchandise(Merchandise origin) {
-        TransitionPanelScreenView o = (TransitionPanelScreenView)mainScene.TransitionPanelScreenController.GetView();
-        o.SwitchMerchandise(origin);
-        if (origin == Merchandise.LorsaRen) {
+    public void SetMerchandise(Merchandise merchandise) {
+        TransitionPanelScreenView transitionView = (TransitionPanelScreenView)mainScene.TransitionPanelScreenController.GetView();
+        transitionView.SwitchMerchandise(merchandise);
+        if (merchandise == Merchandise.LorsaRen) {
             foreach (var v in CashSprites) {
                 v.spriteName = "premium_coin";
             }
@@ -389,7 +389,7 @@ public class Gina : MonoBehaviour {
     }
 
     public string GetAvatarSpriteName(com.gardedex.mma.shared.data.FighterData fd) {
-        string name = "Avatar_";
+        string name = LocalizationManager.avatarIconNamePrefix;
         name += fd.AvatarId;
         string fighterName = string.Empty;
         for (int j = 0; j < GameData.FighterTemplatesCount; j++) {
@@ -418,14 +418,14 @@ public class Gina : MonoBehaviour {
     }
     public void SetAvatar(UITexture avatarTexture, com.gardedex.mma.shared.data.FighterData fd, int maxHeight = 0) {
         string name = GetAvatarSpriteName(fd);
-        name = "Graphics/Avatars/" + name;
+        name = LocalizationManager.avatarResourcesPath + name;
         UnityEngine.Object avatarObject = Resources.Load(name);
         Texture avatarTextureTemp = avatarObject as Texture;
         avatarTexture.mainTexture = avatarTextureTemp;
     }
     public void SetAvatar(UITexture avatarTexture, string avatarName) {
         if (avatarName != string.Empty) {
-            avatarName = "Graphics/Avatars/" + avatarName;
+            avatarName = LocalizationManager.avatarResourcesPath + avatarName;
             UnityEngine.Object avatarObject = Resources.Load(avatarName);
             Texture avatarTextureTemp = avatarObject as Texture;
             avatarTexture.mainTexture = avatarTextureTemp;
@@ -650,8 +650,7 @@ public class Gina : MonoBehaviour {
     }
     public int GetTrainerId() {
         com.gardedex.mma.shared.data.CoachData trainer = (com.gardedex.mma.shared.data.CoachData)selectedFighter.Trainers[0];
-		int actualTrainerId = (trainer.CoachId == 0 ? 2 : trainer.CoachId);
-        return actualTrainerId;
+        return (trainer.CoachId == 0 ? 2 : trainer.CoachId);
     }
 	public void PrepareShopItemsList()
 	{

@@ -57,8 +57,8 @@ public class InfoPopupController : Controller{
 		
 	}
 
-	public void SetInfoTeacher(InfoTeacher origin){
-		_teacher = origin;
+	public void SetInfoTeacher(InfoTeacher teacher){
+		_teacher = teacher;
 		_view.SetTeacherTexture();
 	}
 		
@@ -77,10 +77,10 @@ public class InfoPopupController : Controller{
 		_view.SetQuitMessage(title,message, localization);
 	}
 		
-	public void SetMessageWithNeed(ItemNeeded _itemNeeded,  InfoButtonMask buttonmask, Scenes originScene){
+	public void SetMessageWithNeed(ItemNeeded itemNeeded,  InfoButtonMask buttonmask, Scenes scene){
 		string title = string.Empty;
-		string message = RecognizeNeedMessage(_itemNeeded, out title, originScene);
-		_view.SetMessageWithNeed(message, title, _itemNeeded, buttonmask);
+		string message = RecognizeNeedMessage(itemNeeded, out title, scene);
+		_view.SetMessageWithNeed(message, title, itemNeeded, buttonmask);
 	}
 	
 
@@ -96,12 +96,12 @@ public class InfoPopupController : Controller{
 	}
 	
 	
-	public void SetStatIcon(FighterData.Attribute origin){
-		_view.SetStatIcon(origin);
+	public void SetStatIcon(FighterData.Attribute attribute){
+		_view.SetStatIcon(attribute);
 	}
 	
-	public void SetTitleIcon(string origin){
-		_view.SetStatIcon(origin);
+	public void SetTitleIcon(string iconName){
+		_view.SetStatIcon(iconName);
 	}
 	
 	public void OkClick(){
@@ -178,8 +178,8 @@ public class InfoPopupController : Controller{
 		}
 	}
 
-	public static string RecognizeStatIcon(FighterData.Attribute origin ){
-		switch(origin){
+	public static string RecognizeStatIcon(FighterData.Attribute attribute ){
+		switch(attribute){
 		case FighterData.Attribute.STRENGTH:
 			return "strength";
 		case FighterData.Attribute.CONSTITUTION:
@@ -199,7 +199,7 @@ public class InfoPopupController : Controller{
 		case FighterData.Attribute.ONTHEGROUNDDEFENCE:
 			return "gg";
 		default:
-			return origin.ToString().ToLower()+"StatIcon";
+			return attribute.ToString().ToLower()+LocalizationManager.statIconSuffix;
 		}
 	}
 
@@ -244,7 +244,6 @@ public class InfoPopupController : Controller{
 	public static bool CheckIfNeededItemIsInInventory( ItemNeeded item){
 
 		InventoryData inventory = Gina.GetInstance().loggedPlayer.Inventory;
-		bool val = false;
 		for(int i = 0; i<= inventory.ItemsCount; i++){
 			try{
 			SuplementInventoryItemData sd = (SuplementInventoryItemData)inventory.GetItemByIdx(i);
@@ -261,38 +260,38 @@ public class InfoPopupController : Controller{
 				break;
 			}
 		}
-		return val;
+		return false;
 	}
 
-	public static string RecognizeNeedMessage(ItemNeeded origin, out string title, Scenes originScene){
+	public static string RecognizeNeedMessage(ItemNeeded itemNeeded, out string title, Scenes scene){
 		
 		string message = "Met_Text_Info";
 		title = "Met_Text_Info";
 		
-		switch(origin){
+		switch(itemNeeded){
 		case ItemNeeded.BASE_MONEY:
-		    if(originScene == Scenes._shopScreen){
+		    if(scene == Scenes._shopScreen){
                 title = "INF_Title_No_Currency_In_Shop";
                 message = "INF_Description_No_Currency_In_Shop";
-            }else if(originScene == Scenes._challengeOponent){
+            }else if(scene == Scenes._challengeOponent){
                 title = "INF_Title_No_Currency_In_Challenge";
                 message = "INF_Description_No_Currency_In_Challenge";
-            }else if(originScene == Scenes._coachScreen) {
+            }else if(scene == Scenes._coachScreen) {
                 title = "INF_Title_No_Currency";
                 message = "INF_Description_No_Currency_To_Change_Coach";
-            }else if(originScene == Scenes._groupScreen) {
+            }else if(scene == Scenes._groupScreen) {
                 title = "INF_Title_No_Currency";
                 message = "INF_Description_No_Currency_In_Group";
-            }else if(originScene == Scenes._gymScreen) {
+            }else if(scene == Scenes._gymScreen) {
                 title = "INF_Title_No_Currency";
                 message = "INF_Description_No_Currency_In_Gym_Upgrade";
             }
 			break;
 		case ItemNeeded.PREMIUM_MONEY:
-		    if(originScene == Scenes._shopScreen){
+		    if(scene == Scenes._shopScreen){
                 title = "INF_Title_No_Currency_In_Shop";
                 message = "INF_Description_No_Currency_In_Shop";
-            } else if(originScene == Scenes._groupScreen) {
+            } else if(scene == Scenes._groupScreen) {
                 title = "INF_Title_No_Currency";
                 message = "INF_Description_No_Currency_In_Group";
             }
@@ -306,10 +305,10 @@ public class InfoPopupController : Controller{
             message = "INF_Description_No_Energy_To_Train";
 			break;
 		case ItemNeeded.TIME_ITEM:
-			if(originScene == Scenes._trainingScreen){
+			if(scene == Scenes._trainingScreen){
 				title = "INF_Title_No_Time_To_Train";
                 message = "INF_Description_No_Time_To_Train";
-			}else if(originScene == Scenes._matchOpponent){
+			}else if(scene == Scenes._matchOpponent){
 				title = "INF_Title_No_Time_To_Fight";
                 message = "INF_Description_No_Time_To_Fight";
 			}
@@ -318,11 +317,9 @@ public class InfoPopupController : Controller{
 		return message;
 	}
 	
-	public static string RecognizeNeedIcon(ItemNeeded origin){
+	public static string RecognizeNeedIcon(ItemNeeded itemNeeded){
 		
-		string icon = string.Empty;
-		
-		switch(origin){
+		switch(itemNeeded){
 		case ItemNeeded.BASE_MONEY:
 			return "standard_coin";
 		case ItemNeeded.PREMIUM_MONEY:
@@ -334,7 +331,7 @@ public class InfoPopupController : Controller{
 		case ItemNeeded.TIME_ITEM:
 			return "time_icon";
 		}
-		return icon;
+		return string.Empty;
 	}
 	
 }

@@ -103,7 +103,7 @@ public class CoachSelectionPanel : MonoBehaviour {
             if (i < SelectedCoach.Trainings.Count)
             {
                 _coachTranings[i].GetComponent<UISprite>().spriteName = Gina.GetTrainingSpriteName(SelectedCoach.Trainings[i].TrainingId);
-                _coachTranings[i].name = "Training_" + SelectedCoach.Trainings[i].TrainingId.ToString();
+                _coachTranings[i].name = LocalizationManager.trainingIconNamePrefix + SelectedCoach.Trainings[i].TrainingId.ToString();
             }
         }
     }
@@ -141,16 +141,16 @@ public class CoachSelectionPanel : MonoBehaviour {
             Init();
         }
         for(int i =0; i < _scaleCenteredChild.transform.childCount; i++){
-            var child1GameObject = _scaleCenteredChild.transform.GetChild(i).gameObject;
+            var childGameObject = _scaleCenteredChild.transform.GetChild(i).gameObject;
             if (i < _coaches.Count)
             {
-                NGUITools.SetActive(child1GameObject, true);
-                StyleSelection elementInList = child1GameObject.GetComponent<StyleSelection>();
+                NGUITools.SetActive(childGameObject, true);
+                StyleSelection elementInList = childGameObject.GetComponent<StyleSelection>();
                 elementInList.SetData(_coaches[i].CoachId);
             }
             else
             {
-                NGUITools.SetActive(child1GameObject, false);
+                NGUITools.SetActive(childGameObject, false);
             }
         }
     }
@@ -159,7 +159,7 @@ public class CoachSelectionPanel : MonoBehaviour {
     {
         string iconName = icon.name;
         int trainingId = 0;
-        int.TryParse(iconName.Substring(9, iconName.Length - 9), out trainingId);
+        int.TryParse(iconName.Substring(LocalizationManager.trainingIconNamePrefix.Length, iconName.Length - LocalizationManager.trainingIconNamePrefix.Length), out trainingId);
         TrainingData chosen = new TrainingData();
         foreach (var training in SelectedCoach.Trainings)
         {

@@ -17,7 +17,7 @@ public class SliderPlaySound : UIPlaySound
     {
         _slider = GetComponent<UISlider>();
         _slider.onDragFinished += PlayReleaseSound;
-        _slider.onChange.Add(new EventDelegate((EventDelegate.Callback)PlayClickSound));
+        _slider.onChange.Add(new EventDelegate(PlayClickSound));
     }
 
     public void PlayReleaseSound()

@@ -22,21 +22,21 @@ public class StatListController : MonoBehaviour
 			statBar.Init();
 		}
 
-		SetStatBarValue(_statBars[0], (int)template.Attribs.Strength);
-		SetStatBarValue(_statBars[1], (int)template.Attribs.Dexterity);
-		SetStatBarValue(_statBars[2], (int)template.Attribs.Constitution);
-		SetStatBarValue(_statBars[3], (int)template.Attribs.Speed);
-		SetStatBarValue(_statBars[4], (int)template.Attribs.Grappling);
+		SetStatBarValue(_statBars[0], template.Attribs.Strength);
+		SetStatBarValue(_statBars[1], template.Attribs.Dexterity);
+		SetStatBarValue(_statBars[2], template.Attribs.Constitution);
+		SetStatBarValue(_statBars[3], template.Attribs.Speed);
+		SetStatBarValue(_statBars[4], template.Attribs.Grappling);
 		SetStatBarValue(_statBars[5], (int)template.MaxHealth);
 		SetStatBarValue(_statBars[6], (int)template.MaxEnergy);
 		SetStatBarValue(_statBars[7], (int)template.MaxTime);
 
 		if(_doubleStatBars.Length == 0 && _statBars.Length > 8)
 		{
-			SetStatBarValue(_statBars[8],(int)template.Attribs.StandUpAttack);
-			SetStatBarValue(_statBars[9],(int)template.Attribs.StandUpDefence);
-			SetStatBarValue(_statBars[10],(int)template.Attribs.OnTheGroundAttack);
-			SetStatBarValue(_statBars[11],(int)template.Attribs.OnTheGroundDefence);
+			SetStatBarValue(_statBars[8],template.Attribs.StandUpAttack);
+			SetStatBarValue(_statBars[9],template.Attribs.StandUpDefence);
+			SetStatBarValue(_statBars[10],template.Attribs.OnTheGroundAttack);
+			SetStatBarValue(_statBars[11],template.Attribs.OnTheGroundDefence);
 		}
 		else
 		{
@@ -56,26 +56,26 @@ public class StatListController : MonoBehaviour
 			statBar.Init();
 		}
 		
-		_statBars[0].SetValueMaxStat((int)template.Strength);
-		_statBars[1].SetValueMaxStat((int)template.Dexterity);
-		_statBars[2].SetValueMaxStat((int)template.Constitution);
-		_statBars[3].SetValueMaxStat((int)template.Speed);
-		_statBars[4].SetValueMaxStat((int)template.Grappling);
+		_statBars[0].SetValueMaxStat(template.Strength);
+		_statBars[1].SetValueMaxStat(template.Dexterity);
+		_statBars[2].SetValueMaxStat(template.Constitution);
+		_statBars[3].SetValueMaxStat(template.Speed);
+		_statBars[4].SetValueMaxStat(template.Grappling);
 		_statBars[5].SetInfinityMaxStat();
 		_statBars[6].SetInfinityMaxStat();
 		_statBars[7].SetInfinityMaxStat();
-		_statBars[8].SetValueMaxStat((int)template.StandUpAttack);
-		_statBars[9].SetValueMaxStat((int)template.StandUpDefence);
-		_statBars[10].SetValueMaxStat((int)template.OnTheGroundAttack);
-		_statBars[11].SetValueMaxStat((int)template.OnTheGroundDefence);
+		_statBars[8].SetValueMaxStat(template.StandUpAttack);
+		_statBars[9].SetValueMaxStat(template.StandUpDefence);
+		_statBars[10].SetValueMaxStat(template.OnTheGroundAttack);
+		_statBars[11].SetValueMaxStat(template.OnTheGroundDefence);
 	}
 
 	public void UpdateDoubleStatBars(FighterTemplateData template)
 	{
 		if(_doubleStatBars.Length != 0)
 		{
-			SetDoubleStatBarValue(_doubleStatBars[0],(int)template.Attribs.StandUpAttack, (int)template.Attribs.StandUpDefence);
-			SetDoubleStatBarValue(_doubleStatBars[1],(int)template.Attribs.OnTheGroundAttack, (int)template.Attribs.OnTheGroundDefence);
+			SetDoubleStatBarValue(_doubleStatBars[0],template.Attribs.StandUpAttack, template.Attribs.StandUpDefence);
+			SetDoubleStatBarValue(_doubleStatBars[1],template.Attribs.OnTheGroundAttack, template.Attribs.OnTheGroundDefence);
 		}
 	}
 

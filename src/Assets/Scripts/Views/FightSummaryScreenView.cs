@@ -131,11 +131,11 @@ private static string standard_coin="standard_coin";
 		string league_logo = string.Empty;
 		if (fightData.FightType == com.gardedex.mma.shared.data.FightData.FightLeague.LEGAL)
 		{
-			league_logo += "LegalLeague_0" + fightData.BeginLeagueIdA;
+			league_logo += LocalizationManager.legalLeagueIconNamePrefix + "0" + fightData.BeginLeagueIdA;
 		}
 		else if (fightData.FightType == com.gardedex.mma.shared.data.FightData.FightLeague.UNDERGROUND)
 		{
-			league_logo += "IllegalLeague_0" + fightData.BeginLeagueIdA;
+			league_logo += LocalizationManager.illegalLeagueIconNamePrefix + "0" + fightData.BeginLeagueIdA;
 		}
 
 		if (_animatedPanel.tweenFactor == 0)
@@ -217,17 +217,17 @@ private static string standard_coin="standard_coin";
 		}
 	}
 
-	private void SetTextureRatio(UITexture _playerAvatarTexture)
+	private void SetTextureRatio(UITexture texture)
 	{
-		UIWidget.AspectRatioSource ratio = _playerAvatarTexture.keepAspectRatio;
+		UIWidget.AspectRatioSource ratio = texture.keepAspectRatio;
 
-		_playerAvatarTexture.keepAspectRatio = UIWidget.AspectRatioSource.Free;
-		_playerAvatarTexture.height = _playerAvatarTexture.mainTexture.height;
-		_playerAvatarTexture.aspectRatio = (_playerAvatarTexture.mainTexture.width) / (_playerAvatarTexture.mainTexture.height);
-		_playerAvatarTexture.MakePixelPerfect();
+		texture.keepAspectRatio = UIWidget.AspectRatioSource.Free;
+		texture.height = texture.mainTexture.height;
+		texture.aspectRatio = (texture.mainTexture.width) / (texture.mainTexture.height);
+		texture.MakePixelPerfect();
 
-		_playerAvatarTexture.keepAspectRatio = ratio;
-		_playerAvatarTexture.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+		texture.keepAspectRatio = ratio;
+		texture.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 	}
 
 	public void ActivateFacebook(bool activate)
@@ -269,7 +269,7 @@ private static string standard_coin="standard_coin";
 	{
 		FightData fightData = _controller.GetFightData();
 
-		string picturePath = "Graphics/FightResults/" + (FightData.FightResult)fightData.Result;
+		string picturePath = LocalizationManager.fightResultResourcesPath + (FightData.FightResult)fightData.Result;
 		if (fightData.Result != (int)FightData.FightResult.DRAW)
 		{
 			if (_isWinner)

@@ -92,7 +92,7 @@ public class FighterStatisticScreenController : Controller
 		}
 		else
 		{
-			_gina.showError("Couldn't update statistics", 1, UnlockView, null, null);
+			_gina.showError("Couldn't update statistics", ErrorScreenController.BUTTON_OK, UnlockView, null, null);
 		}
 	}
 

@@ -219,13 +219,10 @@ public class FighterStatisticScreenView : View
 
 	public void SetStatBarValueWithCornerValues(StatisticBar statBar, int value)
 	{
-		int val = 0;
-		int add = 0;
-
 		statBar.SetTextColor(Color.white);
 
-		val = (int)Math.Floor((decimal)(value / 100));
-		add = value - (val * 100);
+		int val = value / 100;
+		int add = value - (val * 100);
 
 		if (add == 0)
 		{
@@ -272,12 +269,12 @@ public class FighterStatisticScreenView : View
 
     private void SetCoachTexture()
     {
-        int i = _gina.GetTrainerId();
-        i = i % 4 + 1;
-        if (i != 1)
+        int coachId = _gina.GetTrainerId();
+        coachId = coachId % 4 + 1;
+        if (coachId != 1)
         {
             _coachTexture.enabled = true;
-            string path = "Graphics/Coaches/Coach_" + i;
+            string path = LocalizationManager.coachResourcesPath + LocalizationManager.coachIconNamePrefix + coachId;
             _gina.SetTexture(_coachTexture, path);
         }
         else
@@ -516,9 +513,9 @@ public class FighterStatisticScreenView : View
             }
         }
 
-        foreach (FighterData finallList in _gina.loggedPlayer.GetFighters())
+        foreach (FighterData fighter in _gina.loggedPlayer.GetFighters())
         {
-            if (finallList.Level >= minLevel)
+            if (fighter.Level >= minLevel)
             {
                 groupTabAllowed = true;
             }

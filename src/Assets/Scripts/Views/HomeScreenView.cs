@@ -132,8 +132,7 @@ public class HomeScreenView : View {
 	/// <param name="avatarTexture">Represents how and where is it going to appear the background image</param>
 	///
 	private void SetAvatar(UITexture avatarTexture){
-		FighterData fd = _gina.selectedFighter;
-		_gina.SetAvatar(avatarTexture, fd, 0);
+		_gina.SetAvatar(avatarTexture, _gina.selectedFighter, 0);
 		UIWidget.AspectRatioSource source = avatarTexture.keepAspectRatio;
 		avatarTexture.MakePixelPerfect();
 		avatarTexture.keepAspectRatio = source;

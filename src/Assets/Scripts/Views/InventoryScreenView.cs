@@ -318,7 +318,7 @@ public class InventoryScreenView : View
 
     private void SetSelectedItemIcon()
     {
-        string path = "Graphics/Shop/Item_" + selectedItem.GetItemId();
+        string path = LocalizationManager.shopBigItemResourcesPath + LocalizationManager.shopBigItemPrefix + selectedItem.GetItemId();
         _gina.SetTexture(_bigItemTexture, path);
     }
 
@@ -442,10 +442,10 @@ public class InventoryScreenView : View
             _gina.SetHighestLvlGym(null);
         }
 
-        string gymTextureName = "Gym_" + _gina.highestLvlGym.GymId;
+        string gymTextureName = LocalizationManager.gymNamePrefix + _gina.highestLvlGym.GymId;
         if (_gina.highestLvlGym != null && _gymBackground.mainTexture.name != gymTextureName)
         {
-            string path = "Graphics/Gyms/" + gymTextureName;
+            string path = LocalizationManager.gymResourcesPath + gymTextureName;
             _gina.SetTexture(_gymBackground, path);
         }
     }

@@ -37,11 +37,11 @@ public class LeagueChangePopupView : View, IFacebookView
 
         if (leagueType == FightData.FightLeague.LEGAL)
         {
-            _leagueLogoSprite.spriteName = "LegalLeague_0" + leagueId;
+            _leagueLogoSprite.spriteName = LocalizationManager.legalLeagueIconNamePrefix + "0" + leagueId;
         }
         else
         {
-            _leagueLogoSprite.spriteName = "IllegalLeague_0" + leagueId;
+            _leagueLogoSprite.spriteName = LocalizationManager.illegalLeagueIconNamePrefix + "0" + leagueId;
         }
 
 

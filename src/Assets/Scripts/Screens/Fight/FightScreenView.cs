@@ -315,8 +315,8 @@ public class FightScreenView : View
 		NGUITools.SetActive(_countdownAnimator.gameObject, true);
 		_countdownAnimator.Play("Base Layer.CountdownAnimation");
 		_countdownAnimator.speed = _countdownSpeed;
-		yield return new WaitForSeconds(1.05f / (float)_countdownSpeed);
-		yield return new WaitForSeconds(1.05f / (float)_countdownSpeed);
+		yield return new WaitForSeconds(1.05f / _countdownSpeed);
+		yield return new WaitForSeconds(1.05f / _countdownSpeed);
 		NGUITools.SetActive(_countdownAnimator.gameObject, false);
 		_countdownLabel.text = "FIGHT !";
 		_fightAnimationPanel.SetFightSummary(-1, "FIGHT!");
@@ -352,32 +352,27 @@ public class FightScreenView : View
 				HitData hit = round.GetHitByIdx(j);
 				if (hit.AttackerId == _attacker.FighterId)
 				{
-					string text = logText;
-					logText = text + "\nHit: " + j + " " + _attacker.Name + " hits: " + _attacked.Name + " for: " + hit.Damage + "  Specials: " + hit.Specials;
+					logText += "\nHit: " + j + " " + _attacker.Name + " hits: " + _attacked.Name + " for: " + hit.Damage + "  Specials: " + hit.Specials;
 				}
 				else
 				{
-					string text = logText;
-					logText = text + "\nHit: " + j + " " + _attacked.Name + " hits: " + _attacker.Name + " for: " + hit.Damage + "  Specials: " + hit.Specials;
+					logText += "\nHit: " + j + " " + _attacked.Name + " hits: " + _attacker.Name + " for: " + hit.Damage + "  Specials: " + hit.Specials;
 				}
 			}
 			string attacker = _attacked.Name;
 			string defender = _attacker.Name;
 			string attackerColor = "[FF0000]";
 			string defenderColor = "[00FF00]";
-			if (fd.League != 1)
+			if (fd.League != (int)FightData.FightLeague.UNDERGROUND)
 			{
-				string text = fightTextComplete;
-				fightTextComplete = text + "\n" + Localization.Get("FIGHT_TEXT_ROUND") + " " + (i + 1) + ":";
-				text = shortFightTextComplete;
-				shortFightTextComplete = text + "\n" + Localization.Get("FIGHT_TEXT_ROUND") + " " + (i + 1) + ":";
+				fightTextComplete += "\n" + Localization.Get("FIGHT_TEXT_ROUND") + " " + (i + 1) + ":";
+				shortFightTextComplete += "\n" + Localization.Get("FIGHT_TEXT_ROUND") + " " + (i + 1) + ":";
 			}
 			for (int j = 0; j < round.HitsCount; j++)
 			{
 				HitData hit = round.GetHitByIdx(j);
 				float damage = hit.Damage;
-				HitData myhit = round.GetHitByIdx(j);
-				if (myhit.AttackerId == _attackerId)
+				if (hit.AttackerId == _attackerId)
 				{
 					attacker = _attacker.Name;
 					defender = _attacked.Name;
@@ -409,9 +404,9 @@ public class FightScreenView : View
 				string what = string.Empty;
 				string where = string.Empty;
 				bool onTheGround = hit.OnTheGround;
-				string roundTexts = _controller.GetFightLogTextGenerator().GetHitLogText(hit, onTheGround, attacker, defender, attackerColor, defenderColor, lastHit, (FightData.FightResult)fd.Result, ref what, ref where);
+				string hitText = _controller.GetFightLogTextGenerator().GetHitLogText(hit, onTheGround, attacker, defender, attackerColor, defenderColor, lastHit, (FightData.FightResult)fd.Result, ref what, ref where);
 				string roundText = string.Empty;
-				if (fd.League == 1)
+				if (fd.League == (int)FightData.FightLeague.UNDERGROUND)
 				{
 					attacknumber++;
 				}
@@ -419,9 +414,9 @@ public class FightScreenView : View
 				{
 					attacknumber = j;
 				}
-				string shortRoundText = _controller.GetShortFightLogTextGenerator().GetHitLogText(attacknumber, hit, onTheGround, myhit.AttackerId == _attackerId, attackerColor, attacker);
-				roundText = roundTexts;
-				fightTextComplete = fightTextComplete + "\n" + roundTexts + "\n";
+				string shortRoundText = _controller.GetShortFightLogTextGenerator().GetHitLogText(attacknumber, hit, onTheGround, hit.AttackerId == _attackerId, attackerColor, attacker);
+				roundText = hitText;
+				fightTextComplete = fightTextComplete + "\n" + hitText + "\n";
 				shortFightTextComplete = shortFightTextComplete + "\n" + shortRoundText + "\n";
 				opponentHpValues.Add(_opponentHp);
 				playerHpValues.Add(_playerHp);
@@ -441,18 +436,14 @@ public class FightScreenView : View
 		}
 		else if (fd.WinnerId == _attackerId)
 		{
-			string text = fightTextComplete;
-			fightTextComplete = text + "\n" + ((!_replay) ? "[00FF00]" : "[FF0000]") + _attacker.Name + " " + Localization.Get("FIGHT_TEXT_WIN") + " " + FightResultToString((FightData.FightResult)fd.Result) + "[FFFFFF]";
-			text = shortFightTextComplete;
-			shortFightTextComplete = text + "\n" + ((!_replay) ? "[00FF00]" : "[FF0000]") + _attacker.Name + " " + Localization.Get("FIGHT_TEXT_WIN") + " " + FightResultToString((FightData.FightResult)fd.Result) + "[FFFFFF]";
+			fightTextComplete += "\n" + ((!_replay) ? "[00FF00]" : "[FF0000]") + _attacker.Name + " " + Localization.Get("FIGHT_TEXT_WIN") + " " + FightResultToString((FightData.FightResult)fd.Result) + "[FFFFFF]";
+			shortFightTextComplete += "\n" + ((!_replay) ? "[00FF00]" : "[FF0000]") + _attacker.Name + " " + Localization.Get("FIGHT_TEXT_WIN") + " " + FightResultToString((FightData.FightResult)fd.Result) + "[FFFFFF]";
 			_fightAnimationPanel.SetFightSummary(fd.Result, _attacker.Name);
 		}
 		else
 		{
-			string text = fightTextComplete;
-			fightTextComplete = text + "\n" + ((!_replay) ? "[FF0000]" : "[00FF00]") + _attacked.Name + " " + Localization.Get("FIGHT_TEXT_WIN") + " " + FightResultToString((FightData.FightResult)fd.Result) + "[FFFFFF]";
-			text = shortFightTextComplete;
-			shortFightTextComplete = text + "\n" + ((!_replay) ? "[FF0000]" : "[00FF00]") + _attacked.Name + " " + Localization.Get("FIGHT_TEXT_WIN") + " " + FightResultToString((FightData.FightResult)fd.Result) + "[FFFFFF]";
+			fightTextComplete += "\n" + ((!_replay) ? "[FF0000]" : "[00FF00]") + _attacked.Name + " " + Localization.Get("FIGHT_TEXT_WIN") + " " + FightResultToString((FightData.FightResult)fd.Result) + "[FFFFFF]";
+			shortFightTextComplete += "\n" + ((!_replay) ? "[FF0000]" : "[00FF00]") + _attacked.Name + " " + Localization.Get("FIGHT_TEXT_WIN") + " " + FightResultToString((FightData.FightResult)fd.Result) + "[FFFFFF]";
 			_fightAnimationPanel.SetFightSummary(fd.Result, _attacked.Name);
 		}
 		if (!_gina.IsShortLog)
@@ -466,9 +457,9 @@ public class FightScreenView : View
 		_summaryButton.isEnabled = true;
 	}
 
-	private string FightResultToString(FightData.FightResult origin)
+	private string FightResultToString(FightData.FightResult result)
 	{
-		switch (origin)
+		switch (result)
 		{
 		case FightData.FightResult.KO:
 			return Localization.Get("FIGHT_TEXT_KO");
@@ -487,11 +478,10 @@ public class FightScreenView : View
 
 	public IEnumerator AnimateLogText(string text, UITextList list, List<float> playerHpValues, List<float> opponentHpValues)
 	{
-		string strComplete = text;
 		list.Clear();
 		int hpIndex = 0;
 		int buffor = 0;
-		string[] strings = strComplete.Split('\n');
+		string[] strings = text.Split('\n');
 		for (int j = 0; j < strings.Length; j++)
 		{
 			if (j > 12)

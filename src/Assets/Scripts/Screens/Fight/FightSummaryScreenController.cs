@@ -115,7 +115,7 @@ public class FightSummaryScreenController : Controller
 
 	public void ShowError(string msg)
 	{
-		_ms.ShowErrorMessage(msg, 1, null, null, null);
+		_ms.ShowErrorMessage(msg, ErrorScreenController.BUTTON_OK, null, null, null);
 	}
 
 	public void OnCloseButtonClick()

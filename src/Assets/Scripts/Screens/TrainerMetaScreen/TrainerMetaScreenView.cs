@@ -133,7 +133,7 @@ public class TrainerMetaScreenView : View
         oldStyle = StylePanel._styles.Where(x => x.StyleId == fd.StyleId).FirstOrDefault();
         if (oldStyle != null)
         {
-            _gina.SetTexture(selectedStyleTexture, "Graphics/Styles/" + oldStyle.Name);
+            _gina.SetTexture(selectedStyleTexture, LocalizationManager.styleResourcesPath + oldStyle.Name);
             selectedSlotNameLabel.text = Localization.Get("MET_TEXT_STYLE_" + oldStyle.StyleId);
         }
         else
@@ -283,7 +283,7 @@ public class TrainerMetaScreenView : View
         {
             RemoveAllCoaches();
             confirmedStyle = StylePanel.selectedStyle;
-            _gina.SetTexture(selectedStyleTexture, "Graphics/Styles/" + confirmedStyle.Name);
+            _gina.SetTexture(selectedStyleTexture, LocalizationManager.styleResourcesPath + confirmedStyle.Name);
             selectedSlotNameLabel.text = Localization.Get("MET_TEXT_STYLE_" + confirmedStyle.StyleId);
             UpdateCost();
         }

@@ -56,8 +56,8 @@ public class TrainingInfoPopupView : View
 
         _timeCostLabel.text = td.TimeCost.ToString();
 
-        _trainingNameLabel.text = Localization.Get("TRA_NAME_" + td.TrainingComboId.ToString());
-        _trainingDescriptionLabel.text = Localization.Get("TRA_DESCRIPTION_" + td.TrainingComboId.ToString());
+        _trainingNameLabel.text = Localization.Get(LocalizationManager.trainingNameLockitPrefix + td.TrainingComboId.ToString());
+        _trainingDescriptionLabel.text = Localization.Get(LocalizationManager.trainingDescriptionLockitPrefix + td.TrainingComboId.ToString());
 
         DisplayStatChangeIcons();
         _grid.repositionNow = true;
@@ -81,8 +81,8 @@ public class TrainingInfoPopupView : View
         int coachId = _gina.GetTrainerId();
         coachId = (coachId % 4) + 1;
         _coachTexture.enabled = true;
-        string coachSoldierLogoPath = "Graphics/Coaches/Coach_" + coachId;
-        _gina.SetTexture(_coachTexture, coachSoldierLogoPath);
+        string coachTexturePath = LocalizationManager.coachResourcesPath + LocalizationManager.coachIconNamePrefix + coachId;
+        _gina.SetTexture(_coachTexture, coachTexturePath);
     }
 
     void DisplayStatChangeIcons()

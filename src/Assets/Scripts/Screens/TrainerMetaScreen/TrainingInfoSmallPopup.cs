@@ -13,8 +13,8 @@ public class TrainingInfoSmallPopup : MonoBehaviour
     public void SetTrainingInfo(com.gardedex.mma.shared.data.TrainingData td)
     {
         NGUITools.SetActive(gameObject, true);
-        _name.text = Localization.Get("TRA_NAME_" + td.TrainingComboId.ToString());
-        _description.text = Localization.Get("TRA_DESCRIPTION_" + td.TrainingComboId.ToString());
+        _name.text = Localization.Get(LocalizationManager.trainingNameLockitPrefix + td.TrainingComboId.ToString());
+        _description.text = Localization.Get(LocalizationManager.trainingDescriptionLockitPrefix + td.TrainingComboId.ToString());
         STR.GetComponent<UISprite>().alpha = 0.2f;
         AGL.GetComponent<UISprite>().alpha = 0.2f;
         CAR.GetComponent<UISprite>().alpha = 0.2f;
